@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace AlleRen.Reward
+{
+
+    public class UIShopItem_Choregraphie : UIShopItem
+    {
+    }
+}

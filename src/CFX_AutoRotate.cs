@@ -1,0 +1,13 @@
+/*
+ * Spins the object each frame by rotation degrees per second, in local space by default.
+ */
+using UnityEngine;
+
+public class CFX_AutoRotate : MonoBehaviour {
+	public Vector3 rotation;
+	public Space space = Space.Self;
+
+	void Update () {
+		transform.Rotate(rotation * Time.deltaTime , space);
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public static class EditorLaunchGameFromAnywhere
+{
+    public static bool scene0;
+    public static bool scene1;
+    public static bool scene2;
+    public static bool scene3;
+    public static bool scene4;
+
+    static EditorLaunchGameFromAnywhere()
+    {
+    }
+}

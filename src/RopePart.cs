@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class RopePart : MonoBehaviour
+{
+    public HingeJoint joint;
+    public Rigidbody rigidBody;
+}

@@ -1,0 +1,7 @@
+/*
+ * Declares the empty HapticTypes class, which has no members or behavior.
+ */
+namespace TalraTia.Tech.Buttons {
+  public class HapticTypes {
+  }
+}

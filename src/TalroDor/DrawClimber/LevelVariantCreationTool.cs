@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace TalroDor.DrawClimber
+{
+	[ExecuteInEditMode]
+	public class LevelVariantCreationTool : MonoBehaviour
+	{
+	}
+}

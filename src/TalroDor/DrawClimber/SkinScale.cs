@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace TalroDor.DrawClimber
+{
+    public class SkinScale : MonoBehaviour
+    {
+        public float scale = 1.25f;
+    }
+}

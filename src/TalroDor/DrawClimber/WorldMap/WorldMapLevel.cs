@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+using TalroDor.Internal;
+
+namespace TalroDor.DrawClimber.WorldMap {
+    public class WorldMapLevel : IWorldMapLevel
+    {
+		
+	}
+}

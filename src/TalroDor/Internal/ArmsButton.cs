@@ -1,0 +1,5 @@
+namespace TalroDor.Internal{
+public class ArmsButton : UpgradeButton
+{
+}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using TalroDor.Internal.SOEvent;
+
+namespace TalroDor.Internal {
+	public class FixedUpdateBoolEvent : AAGameEventBool {
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine.Events;
+
+namespace TalroDor.Internal {
+	public class OnNetVerified : UnityEvent<bool> {
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine.Events;
+
+namespace TalroDor.Internal {
+	public class OnRemoteConfigUpdated : UnityEvent {
+	}
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+namespace TalroDor.Internal{
+[CreateAssetMenu]
+public class PanelMunitionSettings : ScriptableObject
+{
+	public bool usePanelMunition;
+
+	public MunitionItem itemPrefab;
+
+	public bool isFillImage;
+
+	public int newMunitionWhenStepCompleted;
+
+	public int poolCount = 20;
+}
+}

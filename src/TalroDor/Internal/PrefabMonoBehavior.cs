@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace TalroDor.Internal
+{
+    public class PrefabMonoBehavior : AAMonoBehaviour
+    {
+     
+        
+
+    }
+
+  
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using TalraTia.Tech;
+
+namespace TalroDor.Internal.SOEvent
+{
+    public class AAGameEventBool_OnGridStepCompleted : AAGameEventBool
+    {
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+using TalraTia.Tech;
+
+namespace TalroDor.Internal.SOEvent
+{
+    [CreateAssetMenu(fileName = "Game Event float", menuName = "AA/Create Event SO/Game Event float")]
+    public class AAGameEventFloat : IAAGameEvent<AAGameEventListenerFloat>
+    {
+        public void Raise(float j)
+        {
+            for (int i = count - 1; i >= 0; i--)
+            {
+                eventListeners[i].OnEventRaised(j);
+            }
+        }
+    }
+}

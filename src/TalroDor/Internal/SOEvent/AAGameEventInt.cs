@@ -1,0 +1,18 @@
+using UnityEngine;
+using TalraTia.Tech;
+
+namespace TalroDor.Internal.SOEvent
+{
+    [CreateAssetMenu(fileName = "Game Event int", menuName = "AA/Create Event SO/Game Event int")]
+    public class AAGameEventInt : IAAGameEvent<AAGameEventListenerInt>
+    {
+        public void Raise(int j)
+        {
+            for (int i = count - 1; i >= 0; i--)
+            {
+                eventListeners[i].OnEventRaised(j);
+            }
+        }
+
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using TalraTia.Tech;
+
+namespace TalroDor.Internal.SOEvent
+{
+    public class AAGameEventListener_OnStarsFull : AAGameEventListener
+    {
+
+
+    }
+}

@@ -1,0 +1,8 @@
+using TalraTia.Tech;
+
+namespace TalroDor.Internal.SOEvent
+{
+    public class AAGameEventString_OnGameOver : AAGameEventString
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace TalroDor.Internal.SOEvent
+{
+    public class AAGameEvent_OnClickedNextButton : AAGameEvent
+    {
+
+
+    }
+}

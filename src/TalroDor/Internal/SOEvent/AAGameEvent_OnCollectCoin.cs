@@ -1,0 +1,10 @@
+using UnityEngine;
+using TalraTia.Tech;
+
+namespace TalroDor.Internal.SOEvent
+{
+    public class AAGameEvent_OnCollectCoin : AAGameEvent
+    {
+
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace TalroDor.Internal.SOEvent
+{
+    public class IAAGameEventListener : MonoBehaviour
+    {
+
+    }
+}

@@ -1,0 +1,9 @@
+using TalraTia.Tech;
+
+namespace TalroDor.Internal.SOEvent
+{
+    public class SOGameEventListener_GameManagerHasStarted : AAGameEventListener
+    {
+
+    }
+}

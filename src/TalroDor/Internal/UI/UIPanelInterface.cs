@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace TalroDor.Internal.UI
+{
+    public class UIPanelInterface : AAMonoBehaviour
+    {
+        public UIPanelContainer container;
+    }
+}

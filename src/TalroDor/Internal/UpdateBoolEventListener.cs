@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace TalroDor.Internal {
+	public class UpdateBoolEventListener : SOEvent.AAGameEventListenerBool { }
+
+}

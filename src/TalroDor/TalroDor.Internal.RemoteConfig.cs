@@ -1,0 +1,8 @@
+using TalroDor.Internal;
+using UnityEngine;
+namespace TalroDor {
+namespace Internal {
+	public class RemoteConfig : MonoBehaviour {
+	}
+}
+}
