@@ -52,3 +52,91 @@ public abstract class SerializableDictionaryBase
 }
 
 #endregion
+
+#region Serializable Dictionary (generic base class)
+
+/// <summary>
+/// A dictionary whose pairs Unity keeps in two arrays, the values through a storage type:
+/// derived classes say how a value goes into and comes out of its storage slot.
+/// </summary>
+[Serializable]
+public abstract class SerializableDictionaryBase<TKey, TValue, TValueStorage> : SerializableDictionaryBase, IDictionary<TKey, TValue>, UnityEngine.ISerializationCallbackReceiver
+{
+    Dictionary<TKey, TValue> m_dict;
+
+    [UnityEngine.SerializeField]
+    TKey[] m_keys;
+
+    [UnityEngine.SerializeField]
+    TValueStorage[] m_values;
+
+    public SerializableDictionaryBase()
+    {
+        m_dict = new Dictionary<TKey, TValue>();
+    }
+
+    public SerializableDictionaryBase(IDictionary<TKey, TValue> dict)
+    {
+        m_dict = new Dictionary<TKey, TValue>(dict);
+    }
+
+    protected SerializableDictionaryBase(SerializationInfo info, StreamingContext context)
+    {
+        m_dict = new Dictionary<TKey, TValue>(info, context);
+    }
+
+    protected abstract void SetValue(TValueStorage[] storage, int i, TValue value);
+    protected abstract TValue GetValue(TValueStorage[] storage, int i);
+
+    public void OnAfterDeserialize()
+    {
+        if (m_keys != null && m_values != null && m_keys.Length == m_values.Length)
+        {
+            m_dict.Clear();
+            for (int i = 0; i < m_keys.Length; ++i)
+            {
+                m_dict.Add(m_keys[i], GetValue(m_values, i));
+            }
+            m_keys = null;
+            m_values = null;
+        }
+    }
+
+    public void OnBeforeSerialize()
+    {
+        m_keys = new TKey[m_dict.Count];
+        m_values = new TValueStorage[m_dict.Count];
+        int i = 0;
+        foreach (var kvp in m_dict)
+        {
+            m_keys[i] = kvp.Key;
+            SetValue(m_values, i, kvp.Value);
+            ++i;
+        }
+    }
+
+    public ICollection<TKey> Keys => m_dict.Keys;
+    public ICollection<TValue> Values => m_dict.Values;
+    public int Count => m_dict.Count;
+    public bool IsReadOnly => false;
+
+    public TValue this[TKey key]
+    {
+        get => m_dict[key];
+        set => m_dict[key] = value;
+    }
+
+    public void Add(TKey key, TValue value) => m_dict.Add(key, value);
+    public bool ContainsKey(TKey key) => m_dict.ContainsKey(key);
+    public bool Remove(TKey key) => m_dict.Remove(key);
+    public bool TryGetValue(TKey key, out TValue value) => m_dict.TryGetValue(key, out value);
+    public void Add(KeyValuePair<TKey, TValue> item) => m_dict.Add(item.Key, item.Value);
+    public void Clear() => m_dict.Clear();
+    public bool Contains(KeyValuePair<TKey, TValue> item) => ((ICollection<KeyValuePair<TKey, TValue>>)m_dict).Contains(item);
+    public void CopyTo(KeyValuePair<TKey, TValue>[] array, int arrayIndex) => ((ICollection<KeyValuePair<TKey, TValue>>)m_dict).CopyTo(array, arrayIndex);
+    public bool Remove(KeyValuePair<TKey, TValue> item) => ((ICollection<KeyValuePair<TKey, TValue>>)m_dict).Remove(item);
+    public IEnumerator<KeyValuePair<TKey, TValue>> GetEnumerator() => m_dict.GetEnumerator();
+    IEnumerator IEnumerable.GetEnumerator() => m_dict.GetEnumerator();
+}
+
+#endregion

@@ -1,0 +1,28 @@
+/*
+ * Shared helpers of the game's scripts.
+ */
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class SUtil
+{
+    public static bool isPlaying => Application.isPlaying;
+
+    /// <summary>
+    /// The element at index, the index wrapping around the list (past the end it starts again,
+    /// below zero it counts from the end); default when the list is null or empty.
+    /// </summary>
+    public static T Get<T>(this List<T> list, int index)
+    {
+        if (list == null || list.Count == 0)
+        {
+            return default;
+        }
+        index %= list.Count;
+        if (index < 0)
+        {
+            index += list.Count;
+        }
+        return list[index];
+    }
+}

@@ -1,0 +1,10 @@
+namespace TalroDor.Internal.Settings.UI
+{
+    public enum PROGRESSION_BAR_TYPE
+    {
+        NOTHING,
+        BAR,
+        BAR_ICON,
+        GRIDS
+    }
+}

@@ -1,0 +1,81 @@
+// Stand-in for UnityEngine.Events: UnityEvent and its generic forms. The listeners that the
+// inspector would save are added by whoever builds the scene (AddListener), and a clone made by
+// Instantiate keeps them.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
+    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
+
+    [Serializable]
+    public abstract partial class UnityEventBase
+    {
+        internal readonly List<Delegate> listeners = new List<Delegate>();
+
+        protected void AddDelegate(Delegate d) { if (d != null) listeners.Add(d); }
+        protected void RemoveDelegate(Delegate d) => listeners.Remove(d);
+        public void RemoveAllListeners() => listeners.Clear();
+        public int GetPersistentEventCount() => 0;
+
+        protected void Call(params object[] args)
+        {
+            foreach (var d in listeners.ToArray())
+            {
+                try { d.DynamicInvoke(args); }
+                catch (System.Reflection.TargetInvocationException e) { Engine.LogException(e.InnerException); }
+            }
+        }
+
+        internal UnityEventBase Copy()
+        {
+            var copy = (UnityEventBase)Activator.CreateInstance(GetType(), true);
+            copy.listeners.AddRange(listeners);
+            return copy;
+        }
+    }
+
+    [Serializable]
+    public partial class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) => AddDelegate(call);
+        public void RemoveListener(UnityAction call) => RemoveDelegate(call);
+        public void Invoke() => Call();
+    }
+
+    [Serializable]
+    public partial class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) => AddDelegate(call);
+        public void RemoveListener(UnityAction<T0> call) => RemoveDelegate(call);
+        public void Invoke(T0 arg0) => Call(arg0);
+    }
+
+    [Serializable]
+    public partial class UnityEvent<T0, T1> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1> call) => AddDelegate(call);
+        public void RemoveListener(UnityAction<T0, T1> call) => RemoveDelegate(call);
+        public void Invoke(T0 arg0, T1 arg1) => Call(arg0, arg1);
+    }
+
+    [Serializable]
+    public partial class UnityEvent<T0, T1, T2> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1, T2> call) => AddDelegate(call);
+        public void RemoveListener(UnityAction<T0, T1, T2> call) => RemoveDelegate(call);
+        public void Invoke(T0 arg0, T1 arg1, T2 arg2) => Call(arg0, arg1, arg2);
+    }
+
+    [Serializable]
+    public partial class UnityEvent<T0, T1, T2, T3> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1, T2, T3> call) => AddDelegate(call);
+        public void RemoveListener(UnityAction<T0, T1, T2, T3> call) => RemoveDelegate(call);
+        public void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3) => Call(arg0, arg1, arg2, arg3);
+    }
+}
