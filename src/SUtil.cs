@@ -25,4 +25,18 @@ public static class SUtil
         }
         return list[index];
     }
+
+    public static void EnableCG(CanvasGroup cg)
+    {
+        cg.alpha = 1f;
+        cg.interactable = true;
+        cg.blocksRaycasts = true;
+    }
+
+    public static void DisableCG(CanvasGroup cg)
+    {
+        cg.alpha = 0f;
+        cg.interactable = false;
+        cg.blocksRaycasts = false;
+    }
 }

@@ -1,0 +1,27 @@
+/*
+ * Random helpers over UnityEngine.Random.
+ */
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class AARandom
+{
+    public static float RandomRange(float min, float max)
+    {
+        return Random.Range(min, max);
+    }
+
+    /// <summary>
+    /// Shuffles the list in place (Fisher-Yates).
+    /// </summary>
+    public static void Shuffle<T>(IList<T> list)
+    {
+        for (int i = list.Count - 1; i > 0; i--)
+        {
+            int j = Random.Range(0, i + 1);
+            T tmp = list[i];
+            list[i] = list[j];
+            list[j] = tmp;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+/*
+ * Log level given to AALog.SetLogLevel.
+ */
+namespace TalroDor.Internal
+{
+    public enum AALogLevel
+    {
+    }
+}

@@ -1,0 +1,41 @@
+// Stand-in for the publisher SDK's internal types: its log, the premium (no-ads) state, the
+// settings asset and the purchase delegate.
+using UnityEngine;
+using UnityEngine.Purchasing;
+
+namespace Dalmevan.Sauce.Internal
+{
+    public static partial class DalmevanLog
+    {
+        static string Format(string tag, string message) => "[Dalmevan] " + tag + ": " + message;
+        public static void Log(string tag, string message) => Debug.Log(Format(tag, message));
+        public static void LogW(string tag, string message) => Debug.LogWarning(Format(tag, message));
+        public static void LogE(string tag, string message) => Debug.LogError(Format(tag, message));
+    }
+
+    public static partial class DalmevanPremium
+    {
+        static bool premium;
+        public static bool IsPremium() => premium;
+        public static void EnablePremium() => premium = true;
+    }
+
+    public partial class DalmevanSettings : ScriptableObject
+    {
+        public string NoAdsBundleId;
+    }
+}
+
+namespace Dalmevan.Sauce.Internal.IAP
+{
+    public partial interface IPurchaseDelegate
+    {
+        void OnInitializeSuccess();
+        void OnInitializeFailure(InitializationFailureReason reason);
+        void OnPurchaseComplete(string productId);
+        void OnPurchaseFailure(string productId, PurchaseFailureReason reason);
+    }
+}
+
+namespace Dalmevan.Sauce.Internal.Ads { internal static class NamespaceMarker { } }
+namespace Dalmevan.Sauce.Internal.Analytics { internal static class NamespaceMarker { } }
