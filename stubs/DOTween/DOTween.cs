@@ -13,7 +13,6 @@ namespace DG.Tweening
     public static partial class DOTween
     {
         internal static readonly List<Tween> running = new List<Tween>();
-        static bool hooked;
         public static float timeScale = 1f;
         public static bool useSafeMode = true;
         public static Ease defaultEaseType = Ease.OutQuad;
@@ -21,7 +20,7 @@ namespace DG.Tweening
 
         internal static T Add<T>(T t) where T : Tween
         {
-            if (!hooked) { hooked = true; Engine.updaters += Update; }
+            Engine.updaters -= Update; Engine.updaters += Update; // again after Engine.Reset
             t.ease = t is Sequence ? Ease.Linear : defaultEaseType;
             running.Add(t);
             return t;
