@@ -36,6 +36,3 @@ namespace Dalmevan.Sauce.Internal.IAP
         void OnPurchaseFailure(string productId, PurchaseFailureReason reason);
     }
 }
-
-namespace Dalmevan.Sauce.Internal.Ads { internal static class NamespaceMarker { } }
-namespace Dalmevan.Sauce.Internal.Analytics { internal static class NamespaceMarker { } }
