@@ -25,6 +25,7 @@ namespace Host
             PlayerPrefs.UseFile(save);
             Scenes.Register();
             Console.WriteLine($"[host] save file {save}; loading scene 0, running {seconds} s");
+            SceneManager.sceneLoaded += (s, m) => Console.WriteLine($"[host] frame {Time.frameCount}: scene {s.buildIndex} ({s.name}) loaded");
             SceneManager.LoadScene(0);
             Engine.RunSeconds(seconds);
             PlayerPrefs.Save();
