@@ -1,7 +1,7 @@
 /*
  * Namespaces that files name in a using but that hold no type of their own yet.
  */
-namespace TalraTia.Tech { }
 namespace TalroDor.DrawClimber { }
 namespace TalroDor.Internal.UI { }
 namespace __START__ { }
+namespace TalroDor.Internal.Utils { }

@@ -1,6 +1,5 @@
 // Namespaces of outside libraries that the game's files name in a using before the stand-in of
 // that library has a member they call. A namespace only exists across assemblies while it holds
 // a type, so each holds an internal marker.
-namespace UnityEngine.UI { internal static class NamespaceMarker { } }
 namespace UnityEngine.SocialPlatforms { internal static class NamespaceMarker { } }
 namespace GameAnalyticsSDK { internal static class NamespaceMarker { } }

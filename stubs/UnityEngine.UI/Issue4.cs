@@ -1,0 +1,58 @@
+// Stand-in for Unity UI (com.unity.ugui: UnityEngine.UI, UnityEngine.EventSystems) and the UI
+// parts of the engine (RectTransform, CanvasGroup): components that keep their state; a Button's
+// onClick is raised by whoever plays the user (host, test), pointer events likewise.
+using UnityEngine.Events;
+
+namespace UnityEngine
+{
+    public partial class RectTransform : Transform
+    {
+    }
+
+    public sealed partial class CanvasGroup : Behaviour
+    {
+        public float alpha = 1f;
+        public bool interactable = true;
+        public bool blocksRaycasts = true;
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public partial class BaseEventData { }
+    public partial class PointerEventData : BaseEventData { }
+    public interface IEventSystemHandler { }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public abstract partial class UIBehaviour : MonoBehaviour { }
+}
+
+namespace UnityEngine.UI
+{
+    public abstract partial class Graphic : EventSystems.UIBehaviour
+    {
+        public Color color = Color.white;
+        public Material material;
+        public RectTransform rectTransform => transform as RectTransform;
+    }
+
+    public abstract partial class MaskableGraphic : Graphic { }
+
+    public partial class Image : MaskableGraphic
+    {
+        public Sprite sprite;
+        public float fillAmount = 1f;
+    }
+
+    public partial class Selectable : EventSystems.UIBehaviour
+    {
+        public bool interactable = true;
+    }
+
+    public partial class Button : Selectable
+    {
+        public partial class ButtonClickedEvent : UnityEvent { }
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+    }
+}
