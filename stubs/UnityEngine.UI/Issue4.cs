@@ -56,3 +56,11 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
     }
 }
+
+namespace UnityEngine
+{
+    public sealed partial class Canvas : Behaviour
+    {
+        public Camera worldCamera;
+    }
+}
