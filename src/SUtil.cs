@@ -25,4 +25,17 @@ public static class SUtil
         }
         return list[index];
     }
+
+    /// <summary>Destroys the object while playing, at once otherwise (in the editor).</summary>
+    public static void DestroyIfInPlayMode(Object obj)
+    {
+        if (isPlaying)
+        {
+            Object.Destroy(obj);
+        }
+        else
+        {
+            Object.DestroyImmediate(obj);
+        }
+    }
 }

@@ -21,7 +21,7 @@ namespace DG.Tweening
 
         internal static T Add<T>(T t) where T : Tween
         {
-            if (!hooked) { hooked = true; Engine.updaters += Update; }
+            if (!hooked) { hooked = true; Engine.updaters += Update; Engine.resetting += () => { hooked = false; running.Clear(); }; }
             t.ease = t is Sequence ? Ease.Linear : defaultEaseType;
             running.Add(t);
             return t;

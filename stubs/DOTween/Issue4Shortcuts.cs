@@ -29,3 +29,13 @@ namespace DG.Tweening
             DOTween.DelayedCall(delay, callback, ignoreTimeScale);
     }
 }
+
+namespace DG.Tweening
+{
+    public static partial class ShortcutExtensions
+    {
+        // Tweens the local Euler angles, so FastBeyond360 turns go past 360.
+        public static TweenerCore<Vector3> DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) =>
+            Vector(target, () => target.localEulerAngles, v => target.localEulerAngles = v, endValue, duration);
+    }
+}

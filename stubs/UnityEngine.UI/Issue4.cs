@@ -64,3 +64,24 @@ namespace UnityEngine
         public Camera worldCamera;
     }
 }
+
+namespace UnityEngine
+{
+    public static partial class RectTransformUtility
+    {
+        // An overlay canvas (no camera) puts screen pixels in world units; otherwise the point is
+        // taken on the camera ray at the rect's depth.
+        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+        {
+            Vector3 world = new Vector3(screenPoint.x, screenPoint.y, 0f);
+            if (cam != null)
+            {
+                float depth = Vector3.Dot(rect.position - cam.transform.position, cam.transform.rotation * Vector3.forward);
+                world = cam.ScreenToWorldPoint(new Vector3(screenPoint.x, screenPoint.y, depth));
+            }
+            Vector3 local = rect.InverseTransformPoint(world);
+            localPoint = new Vector2(local.x, local.y);
+            return true;
+        }
+    }
+}

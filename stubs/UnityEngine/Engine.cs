@@ -31,6 +31,8 @@ namespace UnityEngine
         /// <summary>Called every frame after Update, for libraries that tick (tweens, input).</summary>
         public static event Action updaters;
         public static event Action lateUpdaters;
+        /// <summary>Raised by Reset, for libraries that keep state of their own (DOTween's running tweens).</summary>
+        internal static event Action resetting;
 
         internal sealed class Invocation
         {
@@ -257,6 +259,7 @@ namespace UnityEngine
             foreach (var o in allObjects.ToList()) o.destroyed = true;
             allObjects.Clear(); behaviours.Clear(); destroyQueue.Clear(); invokes.Clear(); coroutines.Clear(); pendingSync.Clear();
             exceptions.Clear(); updaters = null; lateUpdaters = null;
+            resetting?.Invoke(); resetting = null;
             loadingDepth = 0; assetDepth = 0;
             Time.Reset();
             PlayerPrefs.UseFile(null);
