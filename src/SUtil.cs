@@ -39,4 +39,17 @@ public static class SUtil
         cg.interactable = false;
         cg.blocksRaycasts = false;
     }
+
+    /// <summary>Destroys the object while playing, at once otherwise (in the editor).</summary>
+    public static void DestroyIfInPlayMode(Object obj)
+    {
+        if (isPlaying)
+        {
+            Object.Destroy(obj);
+        }
+        else
+        {
+            Object.DestroyImmediate(obj);
+        }
+    }
 }
