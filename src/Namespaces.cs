@@ -2,6 +2,5 @@
  * Namespaces that files name in a using but that hold no type of their own yet.
  */
 namespace TalraTia.Tech { }
-namespace TalroDor.DrawClimber { }
 namespace TalroDor.Internal.UI { }
 namespace __START__ { }

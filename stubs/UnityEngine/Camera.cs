@@ -1,0 +1,88 @@
+// Stand-in for Unity's Camera (real perspective/orthographic projection from the transform),
+// Screen (a fixed size the host may set) and Input (mouse/touch state that the host or a test sets).
+namespace UnityEngine
+{
+    public partial class Camera : Behaviour
+    {
+        public bool orthographic;
+        public float orthographicSize = 5f, fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f;
+        public Color backgroundColor;
+        public int cullingMask = -1;
+        public float aspect => (float)Screen.width / Screen.height;
+        public int pixelWidth => Screen.width;
+        public int pixelHeight => Screen.height;
+
+        /// <summary>The enabled camera tagged MainCamera.</summary>
+        public static Camera main
+        {
+            get
+            {
+                foreach (var c in FindObjectsOfType<Camera>())
+                    if (c.enabled && c.CompareTag("MainCamera")) return c;
+                return null;
+            }
+        }
+
+        // Half extents of the view at a depth along the forward axis.
+        Vector2 HalfSize(float depth)
+        {
+            float h = orthographic ? orthographicSize : depth * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            return new Vector2(h * aspect, h);
+        }
+
+        public Vector3 ScreenToWorldPoint(Vector3 p)
+        {
+            var half = HalfSize(p.z);
+            var t = transform;
+            return t.position + t.right * ((p.x / Screen.width * 2f - 1f) * half.x) + t.up * ((p.y / Screen.height * 2f - 1f) * half.y) + t.forward * p.z;
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 w)
+        {
+            var t = transform;
+            var local = Quaternion.Inverse(t.rotation) * (w - t.position);
+            var half = HalfSize(local.z);
+            return new Vector3((local.x / half.x + 1f) * 0.5f * Screen.width, (local.y / half.y + 1f) * 0.5f * Screen.height, local.z);
+        }
+
+        public Ray ScreenPointToRay(Vector3 p)
+        {
+            if (orthographic)
+                return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane)), transform.forward);
+            return new Ray(transform.position, ScreenToWorldPoint(new Vector3(p.x, p.y, 1f)) - transform.position);
+        }
+    }
+
+    public static partial class Screen
+    {
+        public static int width = 1080;
+        public static int height = 1920;
+        public static float dpi = 326f;
+    }
+
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+    public partial struct Touch
+    {
+        public int fingerId;
+        public Vector2 position, deltaPosition;
+        public TouchPhase phase;
+    }
+
+    public static partial class Input
+    {
+        public static Vector3 mousePosition;
+        public static Touch[] touches = new Touch[0];
+        public static int touchCount => touches.Length;
+        public static Touch GetTouch(int index) => touches[index];
+        /// <summary>Buttons held; the host or a test sets them.</summary>
+        public static readonly bool[] mouseButtons = new bool[3];
+        public static bool GetMouseButton(int button) => mouseButtons[button];
+        public static bool GetMouseButtonDown(int button) => false;
+        public static bool GetMouseButtonUp(int button) => false;
+        public static bool GetKeyDown(KeyCode key) => false;
+        public static bool GetKey(KeyCode key) => false;
+    }
+
+    public enum KeyCode { None = 0, Escape = 27, Space = 32, A = 97, R = 114, S = 115 }
+}
