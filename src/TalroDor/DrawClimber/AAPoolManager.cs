@@ -25,7 +25,6 @@ namespace TalroDor.DrawClimber
         public Spline GetNewSpline(Transform parent)
         {
             var spline = Spawn(splinePrefab, parent);
-            spline.nodes.Clear();
             spline.gameObject.SetActive(true);
             return spline;
         }
@@ -38,11 +37,6 @@ namespace TalroDor.DrawClimber
         public SplineMeshColliderContainer GetNewMeshCollider(Transform parent)
         {
             return Spawn(meshColliderPrefab, parent);
-        }
-
-        public override void Despawn(Transform t)
-        {
-            if (t != null) Destroy(t.gameObject);
         }
 
         T Spawn<T>(T prefab, Transform parent) where T : Component

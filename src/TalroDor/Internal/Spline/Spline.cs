@@ -11,7 +11,7 @@ namespace TalroDor.Internal.Spline
     {
         public List<SplineNode> nodes = new List<SplineNode>();
 
-        [HideInInspector] private List<CubicBezierCurve> curveList = new List<CubicBezierCurve>();
+        private List<CubicBezierCurve> curveList = new List<CubicBezierCurve>();
 
         public List<CubicBezierCurve> curves
         {

@@ -18,6 +18,8 @@ namespace TalroDor.Internal.Spline
         public Vector3 Direction { get => direction; set => direction = value; }
         public Vector3 Up { get => up; set => up = value; }
 
+        private SplineNode() { }
+
         public SplineNode(Vector3 position, Vector3 direction)
         {
             this.position = position;
