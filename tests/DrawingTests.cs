@@ -63,11 +63,13 @@ namespace Game.Tests
             Near(new Vector3(4, 0, 0), spline.GetSampleAtDistance(9f).location);
             Near(Vector3.right, spline.GetSampleAtDistance(2f).tangent);
 
-            // A bend: the curve still meets every node, and is longer than the straight chord.
+            // A bend: the curve still meets every node, and turns there without a kink.
             spline.nodes[2].Position = new Vector3(2, 0, 2);
             spline.GetComponent<SplineSmoother>().SmoothAll();
-            Assert.InRange(spline.Length, 4f, 4.6f);
-            Near(new Vector3(2, 0, 0), spline.GetSampleAtDistance(spline.curves[0].Length).location);
+            float corner = spline.curves[0].Length;
+            Near(new Vector3(2, 0, 0), spline.GetSampleAtDistance(corner).location);
+            Near(new Vector3(1, 0, 1).normalized, spline.GetSampleAtDistance(corner - 0.001f).tangent, 0.05f);
+            Near(new Vector3(1, 0, 1).normalized, spline.GetSampleAtDistance(corner + 0.001f).tangent, 0.05f);
             Near(new Vector3(2, 0, 2), spline.GetSampleAtDistance(spline.Length).location);
 
             var copy = Pool().GetNewSpline(null);
