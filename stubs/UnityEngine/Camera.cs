@@ -1,5 +1,5 @@
-// Stand-in for Unity's Camera (real perspective/orthographic projection from the transform),
-// Screen (a fixed size the host may set) and Input (mouse/touch state that the host or a test sets).
+// Stand-in for Unity's Camera (real perspective/orthographic projection from the transform, over
+// its pixel size) and Input (mouse/touch state that the host or a test sets).
 namespace UnityEngine
 {
     public partial class Camera : Behaviour
@@ -8,17 +8,17 @@ namespace UnityEngine
         public float orthographicSize = 5f, fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f;
         public Color backgroundColor;
         public int cullingMask = -1;
-        public float aspect => (float)Screen.width / Screen.height;
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
+        public int pixelWidth = 1080;
+        public int pixelHeight = 1920;
+        public float aspect => (float)pixelWidth / pixelHeight;
 
-        /// <summary>The enabled camera tagged MainCamera.</summary>
+        /// <summary>The camera tagged MainCamera.</summary>
         public static Camera main
         {
             get
             {
                 foreach (var c in FindObjectsOfType<Camera>())
-                    if (c.enabled && c.CompareTag("MainCamera")) return c;
+                    if (c.CompareTag("MainCamera")) return c;
                 return null;
             }
         }
@@ -34,7 +34,7 @@ namespace UnityEngine
         {
             var half = HalfSize(p.z);
             var t = transform;
-            return t.position + t.right * ((p.x / Screen.width * 2f - 1f) * half.x) + t.up * ((p.y / Screen.height * 2f - 1f) * half.y) + t.forward * p.z;
+            return t.position + t.right * ((p.x / pixelWidth * 2f - 1f) * half.x) + t.up * ((p.y / pixelHeight * 2f - 1f) * half.y) + t.forward * p.z;
         }
 
         public Vector3 WorldToScreenPoint(Vector3 w)
@@ -42,7 +42,7 @@ namespace UnityEngine
             var t = transform;
             var local = Quaternion.Inverse(t.rotation) * (w - t.position);
             var half = HalfSize(local.z);
-            return new Vector3((local.x / half.x + 1f) * 0.5f * Screen.width, (local.y / half.y + 1f) * 0.5f * Screen.height, local.z);
+            return new Vector3((local.x / half.x + 1f) * 0.5f * pixelWidth, (local.y / half.y + 1f) * 0.5f * pixelHeight, local.z);
         }
 
         public Ray ScreenPointToRay(Vector3 p)
@@ -51,13 +51,6 @@ namespace UnityEngine
                 return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane)), transform.forward);
             return new Ray(transform.position, ScreenToWorldPoint(new Vector3(p.x, p.y, 1f)) - transform.position);
         }
-    }
-
-    public static partial class Screen
-    {
-        public static int width = 1080;
-        public static int height = 1920;
-        public static float dpi = 326f;
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }

@@ -1,5 +1,6 @@
-// Stand-in for DOTween's Transform shortcuts the drawing and the legs use (DOScale, DOScaleZ,
-// DOLocalRotate, DOLocalMoveY): each tweens the transform's local value through the generic tweener.
+// Stand-in for DOTween's Transform shortcuts the drawing and the legs use (DOScale, DOLocalRotate,
+// DOLocalMoveY): each tweens the transform's local value. (Issue 5's copy of what the toolkit work
+// also declares; dropped when the two are merged.)
 using UnityEngine;
 
 namespace DG.Tweening
@@ -10,8 +11,6 @@ namespace DG.Tweening
             Vector(target, () => target.localScale, v => target.localScale = v, new Vector3(endValue, endValue, endValue), duration);
         public static TweenerCore<Vector3> DOScale(this Transform target, Vector3 endValue, float duration) =>
             Vector(target, () => target.localScale, v => target.localScale = v, endValue, duration);
-        public static TweenerCore<float> DOScaleZ(this Transform target, float endValue, float duration) =>
-            Float(target, () => target.localScale.z, z => target.localScale = new Vector3(target.localScale.x, target.localScale.y, z), endValue, duration);
         public static TweenerCore<Vector3> DOLocalRotate(this Transform target, Vector3 endValue, float duration) =>
             Vector(target, () => target.localEulerAngles, v => target.localEulerAngles = v, endValue, duration);
         public static TweenerCore<float> DOLocalMoveY(this Transform target, float endValue, float duration) =>
