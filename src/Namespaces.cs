@@ -1,7 +1,6 @@
 /*
  * Namespaces that files name in a using but that hold no type of their own yet.
  */
-namespace TalroDor.DrawClimber { }
 namespace TalroDor.Internal.UI { }
 namespace __START__ { }
 namespace TalroDor.Internal.Utils { }
