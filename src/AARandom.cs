@@ -12,6 +12,14 @@ public static class AARandom
     }
 
     /// <summary>
+    /// A whole number from 0 to 99; the key names what the draw is for.
+    /// </summary>
+    public static int GetRandom100(string key)
+    {
+        return Random.Range(0, 100);
+    }
+
+    /// <summary>
     /// Shuffles the list in place (Fisher-Yates).
     /// </summary>
     public static void Shuffle<T>(IList<T> list)

@@ -12,7 +12,7 @@ public static class SUtil
     /// The element at index, the index wrapping around the list (past the end it starts again,
     /// below zero it counts from the end); default when the list is null or empty.
     /// </summary>
-    public static T Get<T>(this List<T> list, int index)
+    public static T Get<T>(this IList<T> list, int index)
     {
         if (list == null || list.Count == 0)
         {
@@ -24,6 +24,13 @@ public static class SUtil
             index += list.Count;
         }
         return list[index];
+    }
+
+    /// <summary>Whether the centre of the renderer's bounds is in the camera's view.</summary>
+    public static bool IsVisibleFrom(Renderer renderer, Camera camera)
+    {
+        Vector3 p = camera.WorldToScreenPoint(renderer.bounds.center);
+        return p.z > 0f && p.x >= 0f && p.x <= camera.pixelWidth && p.y >= 0f && p.y <= camera.pixelHeight;
     }
 
     public static void EnableCG(CanvasGroup cg)

@@ -127,7 +127,7 @@ namespace Internal {
 				if (LEVEL_PLAYED_SINCE_WAKE_UP.value > 2) QuadaNo.ShowCrossPromo();
 				QuadaNo.OnGameStarted(currentLevel);
 				onGameManagerStarted.Raise();
-				FadeManager.instance.DOFadeOut();
+				FadeManager.instance.DOFadeOut(null);
 				SetColors();
 				StartCoroutine(waitForButtonStart());
 				return;

@@ -51,7 +51,7 @@ namespace DG.Tweening
                     completedLoops++;
                     Call(onStepComplete);
                     if (killed) return false;
-                    if (loops >= 0 && completedLoops >= loops) { Complete(); return false; }
+                    if (loops >= 0 && completedLoops >= loops) { Finish(); return false; }
                     elapsed = duration <= 0f ? 0f : elapsed - duration;
                     NextLoop();
                     if (duration <= 0f) return true;
@@ -64,7 +64,7 @@ namespace DG.Tweening
             }
         }
 
-        internal void Complete()
+        internal void Finish()
         {
             isComplete = true;
             Call(onComplete);
@@ -100,7 +100,8 @@ namespace DG.Tweening
         public float Duration(bool includeLoops = true) => duration;
         public float Elapsed(bool includeLoops = true) => elapsed;
         public float ElapsedPercentage(bool includeLoops = true) => duration <= 0 ? 1f : Mathf.Clamp01(elapsed / duration);
-        public void Complete(bool withCallbacks) { if (!started) { started = true; Startup(); } Apply(1f); Complete(); }
+        public void Complete(bool withCallbacks) { if (!started) { started = true; Startup(); } Apply(1f); Finish(); }
+        public void Complete() => Complete(false);
     }
 
     /// <summary>A tween of one value between a start and an end, read and written through getter and setter.</summary>

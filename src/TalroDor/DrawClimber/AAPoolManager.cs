@@ -6,7 +6,8 @@ namespace TalroDor.DrawClimber
 {
     /// <summary>
     /// Hands out the objects the drawing and the levels make at run time: splines (with their
-    /// MeshAlongSplineV2 and SplineSmoother), mesh benders and their colliders, parented where asked.
+    /// MeshAlongSplineV2 and SplineSmoother), mesh benders and their colliders, parented where asked,
+    /// and the effects, and keys of a run, each from the pool of its prefab.
     /// </summary>
     public class AAPoolManager : IAAPoolManager
     {
@@ -15,6 +16,12 @@ namespace TalroDor.DrawClimber
         [SerializeField] private Spline splinePrefab = null;
         [SerializeField] private MeshBender meshBenderPrefab = null;
         [SerializeField] private SplineMeshColliderContainer meshColliderPrefab = null;
+
+        [SerializeField] private TimedFXPoolObject boostFXPrefab = null;
+        [SerializeField] private TimedFXPoolObject coinCollectedFXPrefab = null;
+        [SerializeField] private float coinCollectedFXDuration = 1f;
+        [SerializeField] private TimedFXPoolObject deathFXPrefab = null;
+        [SerializeField] private GameObject keyCollectablePrefab = null;
 
         public override void Awake()
         {
@@ -37,6 +44,51 @@ namespace TalroDor.DrawClimber
         public SplineMeshColliderContainer GetNewMeshCollider(Transform parent)
         {
             return Spawn(meshColliderPrefab, parent);
+        }
+
+        /// <summary>A duration below 0 keeps the effect until it is despawned.</summary>
+        public TimedFXPoolObject SpawnBoostFX(Transform parent, Vector3 position, float duration = -1f)
+        {
+            return Pooled(boostFXPrefab).Init(parent, position, duration);
+        }
+
+        public void SpawnCoinCollectedFX(Transform parent, Vector3 position)
+        {
+            Pooled(coinCollectedFXPrefab).Init(parent, position, coinCollectedFXDuration);
+        }
+
+        public void SpawnDeathFX(Transform parent, Vector3 position, float duration)
+        {
+            Pooled(deathFXPrefab).Init(parent, position, duration);
+        }
+
+        public void SpawnKeyCollectable(Transform parent, Vector3 position)
+        {
+            var key = Instantiate(keyCollectablePrefab, parent);
+            key.transform.position = position;
+        }
+
+        /// <summary>A pooled copy goes back to its pool; anything else is destroyed.</summary>
+        public override void Despawn(Transform t)
+        {
+            var pooled = t.GetComponent<PooledPrefabMonobehavior>();
+            if (pooled != null)
+                pooled.ReturnToPool();
+            else
+                Destroy(t.gameObject);
+        }
+
+        public override void DespawnAll()
+        {
+            foreach (var prefab in new PooledPrefabMonobehavior[] { boostFXPrefab, coinCollectedFXPrefab, deathFXPrefab })
+                if (prefab != null && prefab.poolInstanceForPrefab != null)
+                    prefab.DespawnAll();
+        }
+
+        TimedFXPoolObject Pooled(TimedFXPoolObject prefab)
+        {
+            prefab.InitPool(transform);
+            return prefab.GetPooledInstance<TimedFXPoolObject>(transform);
         }
 
         T Spawn<T>(T prefab, Transform parent) where T : Component

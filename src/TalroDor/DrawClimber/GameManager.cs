@@ -213,7 +213,7 @@ namespace TalroDor.DrawClimber {
             drawingManager.Init(player);
 
             // menu
-            initMenuManager.Raise(currentLevel);
+            initMenuManager.Raise(currentLevel, 0);
 
             waitForFirstDraw = false;
             base.Start();
@@ -260,7 +260,7 @@ namespace TalroDor.DrawClimber {
             onStartDone = true;
             base.ONStart();
 
-            initMenuManager.Raise(currentLevel);
+            initMenuManager.Raise(currentLevel, 0);
 
             waitForFirstDraw = true;
             textStart.gameObject.SetActive(true);
@@ -522,7 +522,7 @@ namespace TalroDor.DrawClimber {
         public override void FadeInGameEndCallBack() {
             if (ABTestHandler.instance.FS_WHEN_REACH_END == false &&
                 AdName != "choose_level") {
-                 QuadaNo.ShowInterstitial(MyInterstitialCallback,AdName: AdName);
+                 QuadaNo.ShowInterstitial(MyInterstitialCallback,tag: AdName);
             }
 
             onMainSceneWillBeReload.Raise();

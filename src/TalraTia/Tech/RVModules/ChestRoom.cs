@@ -13,8 +13,9 @@ using TalraTia.Tech.Items;
 using TalraTia.Tech.ChestRoom;
 using TalraTia.Tool.Shop;
 using TalroDor.Internal.SOEvent;
+using TalraTia.Tech.RVModules;
 
-namespace TalraTia.Tech.RVModules
+namespace TalraTia.Tech.ChestRoom
 {
     public class ChestRoom : RVModule
     {
