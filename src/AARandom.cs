@@ -4,7 +4,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public static class AARandom
+public static partial class AARandom
 {
     public static float RandomRange(float min, float max)
     {

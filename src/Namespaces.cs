@@ -4,3 +4,6 @@
 namespace TalroDor.Internal.UI { }
 namespace __START__ { }
 namespace TalroDor.Internal.Utils { }
+namespace TalroDor.Internal.Settings.Engine { }
+namespace TalroDor.Internal.Settings.Game { }
+namespace TalroDor.Internal.Particle { }

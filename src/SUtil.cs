@@ -4,7 +4,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public static class SUtil
+public static partial class SUtil
 {
     public static bool isPlaying => Application.isPlaying;
 
@@ -41,7 +41,7 @@ public static class SUtil
     }
 
     /// <summary>Destroys the object while playing, at once otherwise (in the editor).</summary>
-    public static void DestroyIfInPlayMode(Object obj)
+    public static void DestroyIfInPlayMode(this Object obj)
     {
         if (isPlaying)
         {

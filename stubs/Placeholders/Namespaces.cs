@@ -4,3 +4,6 @@
 namespace UnityEngine.SocialPlatforms { internal static class NamespaceMarker { } }
 namespace Dalmevan.Sauce.Internal.Ads { internal static class NamespaceMarker { } }
 namespace Dalmevan.Sauce.Internal.Analytics { internal static class NamespaceMarker { } }
+namespace UnityEngine.Scripting { internal static class NamespaceMarker { } }
+namespace HighlightPlus { internal static class NamespaceMarker { } }
+namespace PJ_EasySurvey { internal static class NamespaceMarker { } }

@@ -71,7 +71,8 @@ namespace TalroDor.Internal.UI
         public enum STATE
         {
             DEFAULT,
-            ACTIVATED
+            ACTIVATED,
+            DISABLED
         }
     }
 }

@@ -31,7 +31,7 @@ namespace TalroDor.Internal.UI
         {
             get
             {
-                return SOSingleton<MenuManagerSettings>.instance;
+                return Settings.SOSingleton<MenuManagerSettings>.instance;
             }
         }
         Color colorLineBackground => settings.progressBarGridSettings.colorLineBackground;

@@ -3,7 +3,7 @@
  */
 using UnityEngine;
 
-namespace TalroDor.Internal.Settings.UI
+namespace TalroDor.Internal.Settings
 {
     [CreateAssetMenu(fileName = "ButtonRvClaimSettings", menuName = "AA/ButtonRvClaimSettings")]
     public class ButtonRvClaimSettings : SOSingleton<ButtonRvClaimSettings>

@@ -1,5 +1,5 @@
 /*
- * Settings asset of the start button. INIT registers the instance.
+ * Settings asset of the start button: colours of its outline, text and body. INIT registers the instance.
  */
 using UnityEngine;
 
@@ -8,6 +8,10 @@ namespace TalroDor.Internal.Settings.UI
     [CreateAssetMenu(fileName = "ButtonStartSettings", menuName = "AA/ButtonStartSettings")]
     public class ButtonStartSettings : SOSingleton<ButtonStartSettings>
     {
+        public Color buttonStartOulineColor = Color.white;
+        public Color buttonStartTextColor = Color.white;
+        public Color buttonStartMainColor = Color.green;
+
         public override void INIT()
         {
             _instance = this;
