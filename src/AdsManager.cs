@@ -1,21 +1,21 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class AdsManager : MonoBehaviour
+public class MyAdsManager : MonoBehaviour
 {
-    public static AdsManager sInstance;
+    public static MyAdsManager sInstance;
     public AndroidJavaObject androidJavaObject;//c#调用Java对象
     public GameObject gameObj;//Unity对象
     public System.Action<bool> onCompleteResults;
 
-    public static AdsManager Instance
+    public static MyAdsManager Instance
     {
         get
         {
             if (sInstance == null)
             {
                 var obj = new GameObject("AdsManager");
-                sInstance = obj.AddComponent<AdsManager>();
+                sInstance = obj.AddComponent<MyAdsManager>();
                 DontDestroyOnLoad(obj);
 
                 var playerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
@@ -77,6 +77,14 @@ public class AdsManager : MonoBehaviour
         }
     }
 
+
+    /// <summary>
+    /// The Java side's answer (UnitySendMessage): "1" when the video was watched to the end.
+    /// </summary>
+    public void onVideoAdsResult(string result)
+    {
+        onCompleteResults?.Invoke(result == "1");
+    }
 
     protected string objMethName = "";
 }

@@ -1,6 +1,7 @@
 /*
  * Shared helpers that the menus call: uniform scale, an x scale set and then tweened (after an
- * optional delay), a component's RectTransform, a canvas group set to given values, and the
+ * optional delay), a component's RectTransform, a canvas group set to given values or faded out
+ * (input off at once, the callback when it is hidden), and the
  * ranking progress (cumulated score before and after the last level, rank reached).
  */
 using DG.Tweening;
@@ -15,6 +16,14 @@ public static partial class SUtil
         cg.alpha = alpha;
         cg.interactable = interactable;
         cg.blocksRaycasts = blocksRaycasts;
+    }
+
+    public static void DisableCGWithAnim(this CanvasGroup cg, float duration, TweenCallback onDone)
+    {
+        cg.interactable = false;
+        cg.blocksRaycasts = false;
+        cg.DOKill();
+        cg.DOFade(0f, duration).OnComplete(onDone);
     }
 
     public static void SetScale(Transform t, float s)

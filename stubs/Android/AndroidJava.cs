@@ -1,16 +1,18 @@
 // Stand-in for Unity's Android bridge (AndroidJavaObject/AndroidJavaClass): no Java VM here, so
-// every call is a no-op and every answer the type's default.
+// every call is a no-op and every answer the type's default, except the player activity
+// (UnityPlayer.currentActivity, see UnityPlayerActivity.cs), whose "showAds" plays a video ad.
 using System;
 
 namespace UnityEngine
 {
     public partial class AndroidJavaObject : IDisposable
     {
-        public AndroidJavaObject(string className, params object[] args) { }
+        readonly string className;
+        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
         public void Call(string methodName, params object[] args) { }
-        public T Call<T>(string methodName, params object[] args) => default;
+        public T Call<T>(string methodName, params object[] args) => ActivityCall<T>(methodName, args);
         public T Get<T>(string fieldName) => default;
-        public T GetStatic<T>(string fieldName) => default;
+        public T GetStatic<T>(string fieldName) => StaticField<T>(fieldName);
         public T CallStatic<T>(string methodName, params object[] args) => default;
         public void CallStatic(string methodName, params object[] args) { }
         public void Dispose() { }

@@ -35,3 +35,13 @@ namespace DG.Tweening
         }
     }
 }
+
+namespace DG.Tweening
+{
+    public static partial class ShortcutExtensions
+    {
+        // Tweens a tween's own time scale (DOTween's DOTimeScale on a Tween).
+        public static TweenerCore<float> DOTimeScale(this Tween target, float endValue, float duration) =>
+            Float(target, () => target.timeScale, s => target.timeScale = s, endValue, duration);
+    }
+}

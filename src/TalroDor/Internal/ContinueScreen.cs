@@ -265,7 +265,7 @@ namespace TalroDor.Internal
             canvasGroupAskForContinue.alpha = 0;
             canvasGroupAskForContinue.gameObject.SetActive(false);
 
-            QuadaNo.ShowRewardedVideo(RewardedVideoCallback, QuadaNo.context);
+            QuadaNo.ShowRewardedVideo(RewardedVideoCallback, "double_mfzs");
 
             gameObject.SetActive(false);
         }

@@ -1,7 +1,7 @@
 /*
  * Tracks key collection across levels and saves it in PlayerPrefs. Awake loads the last level on
  * which a key was collected and the key total. ComputeKeyCollected updates and saves both, then
- * notifies listeners. TryOpenChestRoom clears the total and shows the chest room. ShouldSpawnKey
+ * notifies listeners. TryOpenChestRoom, with enough keys, clears the total and shows the chest room. ShouldSpawnKey
  * and HasEnoughKey return false unless the meta or shop test flag is on.
  */
 using System;
@@ -73,8 +73,8 @@ namespace TalraTia.Tech.ChestRoom
 
         public bool TryOpenChestRoom()
         {
-            // Resets the saved total and the count to zero without checking KeysNeededToOpen, and
-            // always returns true.
+            // With enough keys, resets the saved total and the count to zero and shows the room.
+            if (!HasEnoughKey()) return false;
             PlayerPrefs.SetInt(TOTAL_COLLECTED_KEY, 0);
             _keysCount = 0;
             SingletonMB<RVWrapper>.Instance.Show("ChestRoom");

@@ -1,0 +1,12 @@
+// Stand-in for the SDK's ads module (Dalmevan.Sauce.Internal.Ads.DalmevanAds): the event that
+// announces a rewarded video finished loading. Videos are always available here, so it is never raised.
+using System;
+
+namespace Dalmevan.Sauce.Internal.Ads
+{
+    public static partial class DalmevanAds
+    {
+        public static event Action<bool> OnRewardedVideoLoadComplete;
+        internal static void RaiseRewardedVideoLoadComplete(bool ok) => OnRewardedVideoLoadComplete?.Invoke(ok);
+    }
+}
