@@ -109,3 +109,165 @@ namespace Game.Tests
         }
     }
 }
+
+// The menu canvas from the host (MenuScene), driven by the SO events the GameManager raises. It
+// compiles once GameManager, Coin3D and the chest room (RVWrapper) are in the build; until then
+// only with MENUS defined.
+#if MENUS
+namespace Game.Tests
+{
+    using System;
+    using System.IO;
+    using TalraTia.Tech;
+    using TalraTia.Tech.Items;
+    using TalroDor.DrawClimber;
+    using TalroDor.Internal;
+    using UnityEngine.SceneManagement;
+
+    public class MenuFlowTests : EngineTest
+    {
+        readonly Assets assets = new Assets();
+        readonly string save = Path.Combine(Path.GetTempPath(), "binaryprefs-" + Guid.NewGuid().ToString("N") + ".txt");
+        readonly Currency coins;
+        MenuScene.Menus menus;
+
+        public MenuFlowTests()
+        {
+            BinaryPrefs.FilePath = save;
+            coins = Inspector.Asset<Currency>("Coins");
+            coins.id = 1;
+            Resources.Register("Data/Coins", coins);
+            ABTestHandler.instance = null;
+            MyAdsManager.sInstance = null;
+            QuadaNo.instance = null;
+            assets.Get<CurrentLevel>("currentLevel").currentLevel = 4;
+            assets.Get<CurrentLevel>("currentLevel").INIT();
+            assets.Get<GlobalBool>("useButtonToStart").value = true;
+            SceneManager.Register(0, "Loading", () =>
+            {
+                assets.Add<ABTestHandler>(new GameObject("ABTestHandler"));
+                QuadaNoTests.QuadaNoObject(assets);
+                menus = MenuScene.Build(assets);
+            });
+            SceneManager.Register(1, "Main", () => { });
+            SceneManager.LoadScene(0);
+            Engine.Run(2);
+            Engine.Step();
+        }
+
+        public override void Dispose()
+        {
+            base.Dispose();
+            File.Delete(save);
+        }
+
+        void Raise(string name) => assets.Get<AAGameEvent>(name).Raise();
+
+        [Fact]
+        public void HomeShowsLevelStartButtonAndCoinsThenTheTapRaisesTheStartEvent()
+        {
+            var started = MenuTests.Count(assets.Get<AAGameEvent>("onClickedStartButton"));
+            assets.Get<AAGameEventIntInt>("initMenuManager").Raise(4, 0);
+            Raise("onGameManagerStarted");
+            Engine.RunSeconds(1f);
+            Assert.Empty(Engine.exceptions);
+            var bar = (FillImage)menus.panelInGame.Get("fillImage");
+            Assert.Equal("LEVEL 4", ((TMP_Text)bar.Get("textLevel")).text);
+            var start = (UIButtonStart)menus.panelInGame.Get("buttonStart");
+            Assert.True(start.gameObject.activeInHierarchy);
+            Assert.True(((CanvasGroup)menus.rewardManager.Get("coinParent")).gameObject.activeSelf);
+            start.OnClicked();
+            Assert.Equal(1, started[0]);
+        }
+
+        void Win(int coinsEarned, int score = 0)
+        {
+            Raise("onGameManagerStarted");
+            for (int i = 0; i < coinsEarned; i++) Raise("onCollectCoin");
+            assets.Get<AAGameEventIntBoolInt>("levelCompletedEvent").Raise(4, true, score);
+            Engine.RunSeconds(assets.Get<PanelSuccessSettings>("").delay + 1.5f);
+        }
+
+        [Fact]
+        public void SuccessOffersTheRewardAndTheClaimAddsTheCoinsOnceThenLoadsTheNextLevel()
+        {
+            var next = MenuTests.Count(assets.Get<AAGameEvent>("onClickedNextLevelButton"));
+            Win(3);
+            var reward = menus.panelSuccess.uiCollectRewardContainer;
+            Assert.True(reward.gameObject.activeInHierarchy);
+            Assert.True(reward.claimRvBtn.gameObject.activeInHierarchy);
+            Assert.True(reward.noThanksBtn.gameObject.activeInHierarchy);
+            Assert.Equal(0.0, coins.currentAmount);
+
+            reward.OnClickedNoThanks();
+            Assert.False(reward.noThanksBtn.interactable);
+            Engine.RunSeconds(15f);
+            Assert.Empty(Engine.exceptions);
+            Assert.Equal(3.0, coins.currentAmount);
+            Assert.Equal(1, next[0]);
+        }
+
+        [Fact]
+        public void ClaimTimesFiveWatchesTheVideoThenMultipliesTheCoins()
+        {
+            var next = MenuTests.Count(assets.Get<AAGameEvent>("onClickedNextLevelButton"));
+            Win(2);
+            menus.panelSuccess.uiCollectRewardContainer.OnClickedClaimX5();
+            Engine.RunSeconds(8f);
+            Assert.Empty(Engine.exceptions);
+            Assert.Equal(10.0, coins.currentAmount);
+            Assert.Equal(1, next[0]);
+        }
+
+        [Fact]
+        public void ChestRoomOpensInsteadOfTheNextLevelOnlyWithEnoughKeys()
+        {
+            var next = MenuTests.Count(assets.Get<AAGameEvent>("onClickedNextLevelButton"));
+            PlayerPrefs.SetInt(TalraTia.Tech.ChestRoom.ChestRoomKeysManager.TOTAL_COLLECTED_KEY, 2);
+            Win(0);
+            var button = menus.panelSuccess.buttonNextLevel;
+            Assert.True(button.gameObject.activeInHierarchy);
+            button.OnClicked();
+            Assert.Equal(1, next[0]);
+
+            PlayerPrefs.SetInt(TalraTia.Tech.ChestRoom.ChestRoomKeysManager.TOTAL_COLLECTED_KEY, 3);
+            UnityEngine.Object.DestroyImmediate(TalraTia.Tech.ChestRoom.ChestRoomKeysManager.Instance.gameObject);
+            button.OnClicked();
+            Assert.Equal(1, next[0]);
+            Assert.Equal(0, PlayerPrefs.GetInt(TalraTia.Tech.ChestRoom.ChestRoomKeysManager.TOTAL_COLLECTED_KEY));
+        }
+
+        [Fact]
+        public void GameOverShowsTheReasonAndItsButtonRetries()
+        {
+            var next = MenuTests.Count(assets.Get<AAGameEvent>("onClickedNextLevelButton"));
+            Raise("onGameManagerStarted");
+            assets.Get<AAGameEventString>("gameOverWhyEvent").Raise("TOO SLOW");
+            assets.Get<AAGameEventIntBoolInt>("levelCompletedEvent").Raise(4, false, 0);
+            Engine.RunSeconds(assets.Get<PanelGameOverSettings>("").delay + 1.5f);
+            Assert.Empty(Engine.exceptions);
+            var panel = menus.panelGameOver;
+            Assert.Equal((1f, 0f), (panel.container.GetCanvasGroup().alpha, menus.panelSuccess.container.GetCanvasGroup().alpha));
+            Assert.Equal("TOO SLOW", ((TMP_Text)panel.tutoGameOver.Get("text")).text);
+            panel.buttonNextLevel.OnClicked();
+            Assert.Equal(1, next[0]);
+        }
+
+        [Fact]
+        public void BestScoreIsKeptAndTheNewBestShowsOnlyWhenBeaten()
+        {
+            int shown = 0;
+            menus.menuManager.onBestScoreUpdated.AddListener(s => shown++);
+            var addPoint = assets.Get<AAGameEventInt>("addPoint");
+            addPoint.Raise(7);
+            Win(0);
+            Assert.Equal((7, 1), (PlayerPrefs.GetInt("BEST_SCORE"), shown));
+
+            assets.Get<GlobalInt>("score").value = 0;
+            addPoint.Raise(5);
+            assets.Get<AAGameEventIntBoolInt>("levelCompletedEvent").Raise(5, false, 5);
+            Assert.Equal((7, 1, 0), (PlayerPrefs.GetInt("BEST_SCORE"), shown, assets.Get<GlobalInt>("score").value));
+        }
+    }
+}
+#endif

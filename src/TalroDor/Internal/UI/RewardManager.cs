@@ -307,6 +307,7 @@ namespace TalroDor.Internal.UI
                                        instance.Add1coin();
                                    }
                                }
+                               if (--callbackCount == 0) callbackAnimCoins?.Invoke();
 
                            });
                    }

@@ -1,0 +1,153 @@
+// The menu canvas (issue 7): IMenuManager (MenuManager) with its panels - the in-game HUD with its
+// three progress bars, start button and tutorial; the success panel with the reward popup; the
+// game-over panel with the continue popup; confetti, ranking, stars, munition - and the coin HUD
+// (RewardManager), as the canvas prefab holds them. Every settings singleton the menus read is
+// registered. Each serialized field the prefab fills (images, texts, canvas groups, sub-panels) gets
+// a child object of its type, as the inspector leaves them; SO fields take the shared asset of that
+// name (Assets.Wire), so they meet the GameManager's events. Listeners relay the GameManager's
+// events to the panels, as the scene's listener objects do.
+// The menus compile once GameManager, Coin3D and the chest room (RVWrapper) are in the build
+// (see README); until then this file is compiled only with MENUS defined.
+#if MENUS
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using TalroDor.Internal;
+using TalroDor.Internal.Settings;
+using TalroDor.Internal.Settings.UI;
+using TalroDor.Internal.SOEvent;
+using TalroDor.Internal.UI;
+using UnityEngine;
+using UnityEngine.Events;
+using Object = UnityEngine.Object;
+
+namespace Host
+{
+    public static class MenuScene
+    {
+        /// <summary>What Build made: the menu manager and the panels the GameManager's events reach.</summary>
+        public class Menus
+        {
+            public TalroDor.Internal.MenuManager menuManager;
+            public UIPanelInGame panelInGame;
+            public UIPanelSuccess panelSuccess;
+            public UIPanelGameOver panelGameOver;
+            public RewardManager rewardManager;
+        }
+
+        static readonly Type[] settingsTypes =
+        {
+            typeof(MenuManagerSettings), typeof(ProgressBarSettings), typeof(ProgressBarGridSettings),
+            typeof(ProgressBarIconSettings), typeof(GridBonusSettings), typeof(PanelSuccessSettings),
+            typeof(PanelGameOverSettings), typeof(ButtonNextLevelSettings), typeof(ButtonRvClaimSettings),
+            typeof(ButtonStartSettings), typeof(RewardManagerSettings), typeof(StarPanelSettings),
+        };
+
+        /// <summary>Builds the menu canvas and the coin HUD (call inside Engine.Build, as a scene load does).</summary>
+        public static Menus Build(Assets assets)
+        {
+            foreach (var t in settingsTypes)
+                ((SOSSingletonBase)assets.Get(t, "")).INIT();
+            assets.Get<MenuManagerSettings>("").PROGRESSION_BAR_TYPE = PROGRESSION_BAR_TYPE.BAR;
+            assets.Get<GlobalBool>("useRewardManager").value = true;
+
+            var m = new Menus();
+            var canvas = new GameObject("MenuManager", typeof(RectTransform));
+            m.panelInGame = Child<UIPanelInGame>(canvas.transform, "uiPanelInGame");
+            m.menuManager = canvas.AddComponent<TalroDor.Internal.MenuManager>();
+            Assets.Set(m.menuManager, "uiPanelInGame", m.panelInGame.gameObject);
+            Fill(assets, m.menuManager, 0);
+            Fill(assets, m.panelInGame, 0);
+            m.panelSuccess = (UIPanelSuccess)Assets.Field(typeof(IMenuManager), "uiPanelSuccess").GetValue(m.menuManager);
+            m.panelGameOver = (UIPanelGameOver)Assets.Field(typeof(IMenuManager), "uiPanelGameOver").GetValue(m.menuManager);
+
+            var coins = new GameObject("RewardManager", typeof(RectTransform));
+            m.rewardManager = coins.AddComponent<RewardManager>();
+            CoinUI coinUI = Engine.Asset(() => new GameObject("CoinUI", typeof(RectTransform)).AddComponent<CoinUI>());
+            coinUI.InitTransform();
+            Assets.Set(m.rewardManager, "coinUIPrefab", coinUI);
+            Fill(assets, m.rewardManager, 0);
+
+            var mm = m.menuManager;
+            On<AAGameEventListener>(canvas, assets.Get<AAGameEvent>("onGameManagerStarted"),
+                R(m.panelInGame.OnGameManagerStarted, mm.OnGameManagerStarted, m.rewardManager.OnGameManagerStarted));
+            On<AAGameEventListenerBool>(canvas, assets.Get<AAGameEventBool>("gameHasStartedEvent"),
+                R<bool>(m.panelInGame.OnGameHasStarted, mm.OnGameStarted, m.rewardManager.OnGameHasStarted));
+            var completed = new UnityEvent<int, bool, int>();
+            completed.AddListener(mm.OnLevelCompleted);
+            completed.AddListener(m.panelSuccess.OnLevelCompleted);
+            completed.AddListener(m.panelGameOver.OnLevelCompleted);
+            completed.AddListener(m.rewardManager.OnLevelCompleted);
+            On<AAGameEventListenerIntBoolInt>(canvas, assets.Get<AAGameEventIntBoolInt>("levelCompletedEvent"), completed);
+            On<AAGameEventListenerString>(canvas, assets.Get<AAGameEventString>("gameOverWhyEvent"), R<string>(m.panelGameOver.GameOverWhy));
+            var init = new UnityEvent<int, int>();
+            init.AddListener((l, s) => mm.Init(l, s));
+            On<AAGameEventListenerIntInt>(canvas, assets.Get<AAGameEventIntInt>("initMenuManager"), init);
+            On<AAGameEventListener>(canvas, assets.Get<AAGameEvent>("incrementProgression"), R(() => mm.IncrementProgression()));
+            On<AAGameEventListenerFloat>(canvas, assets.Get<AAGameEventFloat>("forceProgression"), R<float>(p => mm.ForceProgression(p)));
+            On<AAGameEventListenerInt>(canvas, assets.Get<AAGameEventInt>("addPoint"), R<int>(mm.OnAddPoint));
+            On<AAGameEventListener>(canvas, assets.Get<AAGameEvent>("onCollectCoin"), R(m.rewardManager.OnCollectCoin));
+
+            // The IMenuManager's relays, wired to the HUD in the prefab.
+            mm.initProgressionEvent.AddListener((l, s) => m.panelInGame.Init(l, s));
+            mm.incrementProgressionVoidEvent.AddListener(() => m.panelInGame.Increment());
+            mm.forceProgressionEvent.AddListener(p => m.panelInGame.ForceProgression(p));
+            mm.doOnStart.AddListener(m.panelInGame.DOOnStart);
+            mm.onScoreUpdated.AddListener(s => m.panelInGame.OnScoreUpdated());
+            return m;
+        }
+
+        static T Child<T>(Transform parent, string name) where T : Component
+        {
+            var go = new GameObject(name, typeof(RectTransform));
+            go.transform.SetParent(parent);
+            return typeof(T) == typeof(RectTransform) || typeof(T) == typeof(Transform) ? (T)(Component)go.transform : go.AddComponent<T>();
+        }
+
+        /// <summary>Fills the empty serialized fields as the prefab holds them: assets by name, the
+        /// object itself for its own gameObject field, a child object for every component or object.</summary>
+        static void Fill(Assets assets, Component c, int depth)
+        {
+            assets.Wire(c);
+            for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsDefined(typeof(NonSerializedAttribute)) || !(f.IsPublic || f.IsDefined(typeof(SerializeField)))) continue;
+                    if (f.GetValue(c) is Object o && o != null) continue;
+                    Type ft = f.FieldType;
+                    if (ft == typeof(GameObject))
+                        f.SetValue(c, f.Name == "gameObject" ? c.gameObject : Child<RectTransform>(c.transform, f.Name).gameObject);
+                    else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && depth < 4
+                             && !typeof(PooledPrefabMonobehavior).IsAssignableFrom(ft) && !typeof(IMenuManager).IsAssignableFrom(ft))
+                    {
+                        var child = (Component)typeof(MenuScene).GetMethod(nameof(Child), BindingFlags.NonPublic | BindingFlags.Static)
+                            .MakeGenericMethod(ft).Invoke(null, new object[] { c.transform, f.Name });
+                        f.SetValue(c, child);
+                        if (child is MonoBehaviour) Fill(assets, child, depth + 1);
+                    }
+                }
+        }
+
+        static UnityEvent R(params UnityAction[] calls)
+        {
+            var e = new UnityEvent();
+            foreach (var c in calls) e.AddListener(c);
+            return e;
+        }
+
+        static UnityEvent<T> R<T>(params UnityAction<T>[] calls)
+        {
+            var e = new UnityEvent<T>();
+            foreach (var c in calls) e.AddListener(c);
+            return e;
+        }
+
+        static void On<TListener>(GameObject go, ScriptableObject gameEvent, UnityEventBase response) where TListener : Component
+        {
+            var listener = go.AddComponent<TListener>();
+            Assets.Set(listener, "soGameEvent", gameEvent);
+            Assets.Set(listener, "response", response);
+        }
+    }
+}
+#endif
