@@ -60,6 +60,7 @@ namespace Game.Tests
             Engine.Run(3);
             Assert.Empty(Engine.exceptions);
             Assert.True(QuadaNo.adsManager.adManagerIsInit);
+            Assert.True(PlayerPrefs.HasKey("UNIQUE_ID"));
             Assert.Equal(Screen.width / (float)Screen.height, assets.Get<GlobalFloat>("screenRatioWidthHeight").value, 4);
             Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
 
