@@ -3,15 +3,13 @@
 // game-over panel with the continue popup; confetti, ranking, stars, munition - and the coin HUD
 // (RewardManager), as the canvas prefab holds them. Every settings singleton the menus read is
 // registered. Each serialized field the prefab fills (images, texts, canvas groups, sub-panels) gets
-// a child object of its type, as the inspector leaves them; SO fields take the shared asset of that
+// a child object of its type (Prefab.Fill), as the inspector leaves them; SO fields take the shared asset of that
 // name (Assets.Wire), so they meet the GameManager's events. Listeners relay the GameManager's
 // events to the panels, as the scene's listener objects do.
 // The menus compile once GameManager, Coin3D and the chest room (RVWrapper) are in the build
 // (see README); until then this file is compiled only with MENUS defined.
 #if MENUS
 using System;
-using System.Collections.Generic;
-using System.Reflection;
 using TalroDor.Internal;
 using TalroDor.Internal.Settings;
 using TalroDor.Internal.Settings.UI;
@@ -53,11 +51,11 @@ namespace Host
 
             var m = new Menus();
             var canvas = new GameObject("MenuManager", typeof(RectTransform));
-            m.panelInGame = Child<UIPanelInGame>(canvas.transform, "uiPanelInGame");
+            m.panelInGame = Prefab.Child<UIPanelInGame>(canvas.transform, "uiPanelInGame");
             m.menuManager = canvas.AddComponent<TalroDor.Internal.MenuManager>();
             Assets.Set(m.menuManager, "uiPanelInGame", m.panelInGame.gameObject);
-            Fill(assets, m.menuManager, 0);
-            Fill(assets, m.panelInGame, 0);
+            Prefab.Fill(assets, m.menuManager, 0);
+            Prefab.Fill(assets, m.panelInGame, 0);
             m.panelSuccess = (UIPanelSuccess)Assets.Field(typeof(IMenuManager), "uiPanelSuccess").GetValue(m.menuManager);
             m.panelGameOver = (UIPanelGameOver)Assets.Field(typeof(IMenuManager), "uiPanelGameOver").GetValue(m.menuManager);
 
@@ -66,7 +64,7 @@ namespace Host
             CoinUI coinUI = Engine.Asset(() => new GameObject("CoinUI", typeof(RectTransform)).AddComponent<CoinUI>());
             coinUI.InitTransform();
             Assets.Set(m.rewardManager, "coinUIPrefab", coinUI);
-            Fill(assets, m.rewardManager, 0);
+            Prefab.Fill(assets, m.rewardManager, 0);
 
             var mm = m.menuManager;
             On<AAGameEventListener>(canvas, assets.Get<AAGameEvent>("onGameManagerStarted"),
@@ -95,37 +93,6 @@ namespace Host
             mm.doOnStart.AddListener(m.panelInGame.DOOnStart);
             mm.onScoreUpdated.AddListener(s => m.panelInGame.OnScoreUpdated());
             return m;
-        }
-
-        static T Child<T>(Transform parent, string name) where T : Component
-        {
-            var go = new GameObject(name, typeof(RectTransform));
-            go.transform.SetParent(parent);
-            return typeof(T) == typeof(RectTransform) || typeof(T) == typeof(Transform) ? (T)(Component)go.transform : go.AddComponent<T>();
-        }
-
-        /// <summary>Fills the empty serialized fields as the prefab holds them: assets by name, the
-        /// object itself for its own gameObject field, a child object for every component or object.</summary>
-        static void Fill(Assets assets, Component c, int depth)
-        {
-            assets.Wire(c);
-            for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (f.IsDefined(typeof(NonSerializedAttribute)) || !(f.IsPublic || f.IsDefined(typeof(SerializeField)))) continue;
-                    if (f.GetValue(c) is Object o && o != null) continue;
-                    Type ft = f.FieldType;
-                    if (ft == typeof(GameObject))
-                        f.SetValue(c, f.Name == "gameObject" ? c.gameObject : Child<RectTransform>(c.transform, f.Name).gameObject);
-                    else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && depth < 4
-                             && !typeof(PooledPrefabMonobehavior).IsAssignableFrom(ft) && !typeof(IMenuManager).IsAssignableFrom(ft))
-                    {
-                        var child = (Component)typeof(MenuScene).GetMethod(nameof(Child), BindingFlags.NonPublic | BindingFlags.Static)
-                            .MakeGenericMethod(ft).Invoke(null, new object[] { c.transform, f.Name });
-                        f.SetValue(c, child);
-                        if (child is MonoBehaviour) Fill(assets, child, depth + 1);
-                    }
-                }
         }
 
         static UnityEvent R(params UnityAction[] calls)

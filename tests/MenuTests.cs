@@ -1,4 +1,4 @@
-// Issue 7: the menus around a level - the progress bar that decides the win and the start button.
+// Issue 7: the menus around a level - the progress bars that decide the win and the start button.
 using Host;
 using TalroDor.Internal.Settings;
 using TalroDor.Internal.Settings.UI;
@@ -15,14 +15,6 @@ namespace Game.Tests
     public class MenuTests : EngineTest
     {
         readonly Assets assets = new Assets();
-
-        static T UI<T>(string name, Transform parent = null) where T : Component
-        {
-            var go = new GameObject(name);
-            go.AddComponent<RectTransform>();
-            if (parent) go.transform.SetParent(parent);
-            return go.AddComponent<T>();
-        }
 
         /// <summary>Counts the raises of a void SO event, through a listener as a scene holds one.</summary>
         internal static int[] Count(AAGameEvent ev)
@@ -44,17 +36,7 @@ namespace Game.Tests
             barSettings.useDotweenToAnimProgressionBar = true;
             barSettings.INIT();
             FillImage bar = null;
-            Engine.Build(() =>
-            {
-                bar = UI<FillImage>("FillImage");
-                bar.fillImage = UI<Image>("fill", bar.transform);
-                foreach (var f in new[] { "imageRoundLeft", "imageRoundLeftBorder", "imageRoundRight", "imageRoundRightBorder", "imageFillBorder" })
-                    bar.Set(f, UI<Image>(f, bar.transform));
-                foreach (var f in new[] { "textCurrentLevel", "textNextLevel", "textLevel" })
-                    bar.Set(f, UI<TextMeshProUGUI>(f, bar.transform));
-                bar.Set("containerBar", bar.transform);
-                assets.Wire(bar).InitTransform();
-            });
+            Engine.Build(() => bar = Prefab.Fill(assets, Prefab.Child<FillImage>(null, "FillImage")));
             var completed = Count(bar.progressionCompletedEvent);
             Engine.Step();
 
@@ -79,6 +61,38 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void GridStepsLightUpOneByOneAndTheLastRaisesCompleted()
+        {
+            var settings = assets.Get<MenuManagerSettings>("");
+            settings.PROGRESSION_BAR_TYPE = PROGRESSION_BAR_TYPE.GRIDS;
+            settings.INIT();
+            UIGridManager grid = null;
+            var steps = new System.Collections.Generic.List<GridProgressionElement>();
+            Engine.Build(() =>
+            {
+                grid = Prefab.Fill(assets, Prefab.Child<UIGridManager>(null, "Grid"));
+                for (int i = 0; i < 4; i++)
+                    steps.Add(Prefab.Fill(assets, Prefab.Child<GridProgressionElement>(grid.transform, "step" + i)));
+                grid.Set("gridProgressionElements", steps);
+            });
+            var completed = Count(grid.progressionCompletedEvent);
+            Engine.Step();
+
+            grid.Init(2, 3);
+            Assert.False(steps[3].gameObject.activeSelf);
+            grid.Increment(false);
+            grid.Increment(true);
+            Assert.Equal(new[] { true, true, false }, steps.GetRange(0, 3).ConvertAll(e => e.unlockedGO.activeSelf));
+            Assert.Equal(0, completed[0]);
+            grid.DecrementProgression(1);
+            Assert.Equal(new[] { true, false, false }, steps.GetRange(0, 3).ConvertAll(e => e.unlockedGO.activeSelf));
+            grid.Increment(false);
+            grid.Increment(false);
+            Assert.Equal(1, completed[0]);
+            Assert.True(steps[2].unlockedGO.activeSelf);
+        }
+
+        [Fact]
         public void StartButtonShowsInItsColoursAndItsClickRaisesTheStartEvent()
         {
             var buttonSettings = assets.Get<ButtonStartSettings>("");
@@ -87,11 +101,8 @@ namespace Game.Tests
             UIButtonStart start = null;
             Engine.Build(() =>
             {
-                start = UI<UIButtonStart>("ButtonStart");
-                start.Set("canvasGroup", start.gameObject.AddComponent<CanvasGroup>());
-                start.Set("imageOutline", UI<Image>("outline", start.transform)).Set("imageMain", UI<Image>("main", start.transform));
-                start.Set("text", UI<TextMeshProUGUI>("text", start.transform));
-                assets.Wire(start);
+                start = Prefab.Fill(assets, Prefab.Child<UIButtonStart>(null, "ButtonStart"));
+                ((CanvasGroup)start.Get("canvasGroup")).alpha = 0f;
                 start.gameObject.SetActive(false);
             });
             var started = Count(assets.Get<AAGameEvent>("onClickedStartButton"));

@@ -1,0 +1,44 @@
+// A UI prefab as the editor leaves it: each empty serialized field the prefab fills (images,
+// texts, canvas groups, sub-panels) gets a child object of its type, filled in turn; SO fields take
+// the shared asset of that name (Assets.Wire); a component's own gameObject field is its object.
+// Pooled prefabs and the menu manager itself are left to the caller.
+using System;
+using System.Reflection;
+using TalroDor.Internal.UI;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace Host
+{
+    public static class Prefab
+    {
+        public static T Child<T>(Transform parent, string name) where T : Component
+        {
+            var go = new GameObject(name, typeof(RectTransform));
+            if (parent) go.transform.SetParent(parent);
+            return typeof(T) == typeof(RectTransform) || typeof(T) == typeof(Transform) ? (T)(Component)go.transform : go.AddComponent<T>();
+        }
+
+        public static T Fill<T>(Assets assets, T c, int depth = 0) where T : Component
+        {
+            assets.Wire(c);
+            for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsDefined(typeof(NonSerializedAttribute)) || !(f.IsPublic || f.IsDefined(typeof(SerializeField)))) continue;
+                    if (f.GetValue(c) is Object o && o != null) continue;
+                    Type ft = f.FieldType;
+                    if (ft == typeof(GameObject))
+                        f.SetValue(c, f.Name == "gameObject" ? c.gameObject : Child<RectTransform>(c.transform, f.Name).gameObject);
+                    else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && depth < 4
+                             && !typeof(PooledPrefabMonobehavior).IsAssignableFrom(ft) && ft.Name != "IMenuManager")
+                    {
+                        var child = (Component)typeof(Prefab).GetMethod(nameof(Child)).MakeGenericMethod(ft).Invoke(null, new object[] { c.transform, f.Name });
+                        f.SetValue(c, child);
+                        if (child is MonoBehaviour) Fill(assets, child, depth + 1);
+                    }
+                }
+            return c;
+        }
+    }
+}
