@@ -2,10 +2,10 @@
 // three progress bars, start button and tutorial; the success panel with the reward popup; the
 // game-over panel with the continue popup; confetti, ranking, stars, munition - and the coin HUD
 // (RewardManager), as the canvas prefab holds them. Every settings singleton the menus read is
-// registered. Each serialized field the prefab fills (images, texts, canvas groups, sub-panels) gets
-// a child object of its type (Prefab.Fill), as the inspector leaves them; SO fields take the shared asset of that
-// name (Assets.Wire), so they meet the GameManager's events. Listeners relay the GameManager's
-// events to the panels, as the scene's listener objects do.
+// registered; the HUD shows the BAR progress bar. The prefab's fields are filled by Prefab.Fill;
+// SO fields take the shared asset of that name (Assets.Wire), so they meet the GameManager's
+// events. Listeners relay the GameManager's events to the panels, as the scene's listener objects
+// do. Build runs inside Engine.Build or a scene builder, as a scene load does.
 // The menus compile once GameManager, Coin3D and the chest room (RVWrapper) are in the build
 // (see README); until then this file is compiled only with MENUS defined.
 #if MENUS
