@@ -4,19 +4,11 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public static class AARandom
+public static partial class AARandom
 {
     public static float RandomRange(float min, float max)
     {
         return Random.Range(min, max);
-    }
-
-    /// <summary>
-    /// A whole number from 0 to 99; the key names what the draw is for.
-    /// </summary>
-    public static int GetRandom100(string key)
-    {
-        return Random.Range(0, 100);
     }
 
     /// <summary>

@@ -1,7 +1,6 @@
 /*
  * Namespaces that files name in a using but that hold no type of their own yet.
  */
-namespace TalroDor.Internal.UI { }
 namespace __START__ { }
 namespace TalroDor.Internal.Utils { }
 namespace TalroDor.Internal.Analytics { }
@@ -10,3 +9,5 @@ namespace TalroDor.Internal.Particle { }
 namespace TalroDor.DrawClimber.Systems { }
 namespace TalraTia.RoomLevel { }
 namespace Tool.Shop { }
+namespace TalroDor.Internal.Settings.Engine { }
+namespace TalroDor.Internal.Settings.Game { }

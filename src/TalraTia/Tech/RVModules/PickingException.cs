@@ -1,6 +1,6 @@
 /*
- * A rule of RewardPickerOverrides: at the given pick and show counts (below 0: any), the reward
- * rewardId is forced (inclusive) or left out.
+ * One override rule of the reward picker: at a given pick count and show count (negative = any),
+ * force the reward (inclusive) or exclude it.
  */
 using System;
 

@@ -1,5 +1,6 @@
 /*
- * Where a rewarded-video module stands (RVModule.State), and the event raised when it changes.
+ * The states a rewarded-video module goes through (hidden, shown and idle, ready, playing the
+ * video, reward complete), the event raised on each change, and the module marker.
  */
 namespace TalraTia.Tech.RVModules
 {
@@ -14,13 +15,7 @@ namespace TalraTia.Tech.RVModules
 
     public delegate void StateChangeEvent(RVModuleState state);
 
-    /// <summary>A module the RVWrapper shows (RVModule).</summary>
     public interface IRVModule
-    {
-    }
-
-    /// <summary>A picker of rewards (RewardPicker).</summary>
-    public interface IRewardPicker
     {
     }
 }
