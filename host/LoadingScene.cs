@@ -1,9 +1,7 @@
 // The loading scene's pieces that come with QuadaNo (issue 3): QuadaNo's own components on the
 // scene-1 object (the internet check, the ads component, QuadaNo itself, and the listener that hands
 // the loading page's end to it), and the loading page canvas ("CANVAS UI LOADING PAGE"), kept across
-// the loads it watches. They compile with the menus (QuadaNo calls IMenuManager); until then this
-// file is compiled only with MENUS defined.
-#if MENUS
+// the loads it watches.
 using TalroDor.Internal;
 using TalroDor.Internal.Settings;
 using TalroDor.Internal.Settings.UI;
@@ -54,4 +52,3 @@ namespace Host
         }
     }
 }
-#endif

@@ -6,9 +6,6 @@
 // SO fields take the shared asset of that name (Assets.Wire), so they meet the GameManager's
 // events. Listeners relay the GameManager's events to the panels, as the scene's listener objects
 // do. Build runs inside Engine.Build or a scene builder, as a scene load does.
-// The menus compile once GameManager, Coin3D and the chest room (RVWrapper) are in the build
-// (see README); until then this file is compiled only with MENUS defined.
-#if MENUS
 using System;
 using TalroDor.Internal;
 using TalroDor.Internal.Settings;
@@ -56,6 +53,11 @@ namespace Host
             Assets.Set(m.menuManager, "uiPanelInGame", m.panelInGame.gameObject);
             Prefab.Fill(assets, m.menuManager, 0);
             Prefab.Fill(assets, m.panelInGame, 0);
+            // The start button's object holds its canvas group; the menu manager registers that object
+            // as the button the GameManager shows.
+            var start = (UIButtonStart)Assets.Field(typeof(UIPanelInGame), "buttonStart").GetValue(m.panelInGame);
+            Assets.Set(start, "canvasGroup", start.gameObject.AddComponent<CanvasGroup>());
+            Assets.Set(m.menuManager, "buttonStartGO", start.gameObject);
             m.panelSuccess = (UIPanelSuccess)Assets.Field(typeof(IMenuManager), "uiPanelSuccess").GetValue(m.menuManager);
             m.panelGameOver = (UIPanelGameOver)Assets.Field(typeof(IMenuManager), "uiPanelGameOver").GetValue(m.menuManager);
 
@@ -117,4 +119,3 @@ namespace Host
         }
     }
 }
-#endif

@@ -1,5 +1,6 @@
-// The start: plays Unity's part. Lists the scenes (Scenes.cs), names the save file, loads scene 0
-// and runs the frame loop for a bounded time while the game's log goes to the console.
+// The start: plays Unity's part. Lists the scenes (Scenes.cs), names the save file, plays the
+// session of Play.cs from scene 0 while the game's log goes to the console, then runs the frame
+// loop for the given time.
 // Usage: dotnet run --project host [-- [--seconds N] [--save PATH]]
 using System;
 using System.Globalization;
@@ -13,7 +14,7 @@ namespace Host
     {
         public static int Main(string[] args)
         {
-            float seconds = 5f;
+            float seconds = 1f;
             string save = Path.Combine(Path.GetTempPath(), "game-save.prefs");
             for (int i = 0; i + 1 < args.Length; i += 2)
             {
@@ -23,16 +24,16 @@ namespace Host
             }
 
             PlayerPrefs.UseFile(save);
-            Scenes.Register();
-            Console.WriteLine($"[host] save file {save}; loading scene 0, running {seconds} s");
+            var assets = Scenes.Register();
+            Console.WriteLine($"[host] save file {save}; loading scene 0");
             SceneManager.sceneLoaded += (s, m) => Console.WriteLine($"[host] frame {Time.frameCount}: scene {s.buildIndex} ({s.name}) loaded");
-            SceneManager.LoadScene(0);
+            bool played = Play.Run(assets);
             Engine.RunSeconds(seconds);
             PlayerPrefs.Save();
 
             var scene = SceneManager.GetActiveScene();
             Console.WriteLine($"[host] stopped at frame {Time.frameCount}, t={Time.time:0.00} s, scene {scene.buildIndex} ({scene.name}); {Engine.exceptions.Count} exception(s) in the game's messages");
-            return 0;
+            return played ? 0 : 1;
         }
     }
 }

@@ -27,12 +27,17 @@ namespace Host
             SceneManager.Register(0, "Boot", Boot);
             SceneManager.Register(1, "Loading", Loading);
             SceneManager.Register(2, "WorldMap", () => { });
-            SceneManager.Register(3, "Main", () => { });
+            MainScene.Register(assets);
             return assets;
         }
 
         static void Boot()
         {
+            // SO registers the settings singletons; the level list and the colours are the
+            // LevelManager and ColorManager assets, in both of the fields that name them.
+            var so = assets.Add<SO>(new GameObject("SO"));
+            Assets.Set(so, "_LevelManagerInterface", assets.Get<LevelManager>("LevelManager"));
+            Assets.Set(so, "_IColorManager", assets.Get<ColorManager>("ColorManager"));
             assets.Add<ABTestHandler>(new GameObject("ABTestHandler"));
             assets.Add<OldDeviceDetection>(new GameObject("OldDeviceDetection"));
             assets.Add<FacebookInit>(new GameObject("FacebookInit"));
@@ -64,6 +69,11 @@ namespace Host
 
             assets.Add<NicknameManager>(new GameObject("NicknameManager"));
             assets.Add<NoAdsManager>(new GameObject("NoAdsManager"));
+
+            // QuadaNo on its object, the loading page, and the menu canvas kept across the loads.
+            LoadingScene.AddQuadaNo(assets, quadaNo);
+            LoadingScene.BuildLoadingPage(assets);
+            MenuScene.Build(assets);
         }
     }
 }

@@ -20,8 +20,7 @@ namespace Game.Tests
     }
 }
 
-// QuadaNo (issue 3) compiles with the menus; until then only with MENUS defined.
-#if MENUS
+// QuadaNo (issue 3).
 namespace Game.Tests
 {
     using Host;
@@ -103,4 +102,3 @@ namespace Game.Tests
         }
     }
 }
-#endif

@@ -63,7 +63,7 @@ namespace Game.Tests
             var assets = Scenes.Register();
             var settings = assets.Get<QuadaNoSettings>("settings");
             SceneManager.LoadScene(0);
-            Engine.Run(3);
+            Engine.Run(2);   // still the boot scene (SO hands over to the loading scene after that)
             // The Android bridge answers SDK_INT 0: an old device.
             Assert.True(assets.Get<GlobalBool>("isOldDevice").value);
             Assert.False(HapticHelper.vibrationEnabled);

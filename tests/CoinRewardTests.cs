@@ -1,8 +1,5 @@
 // Issue 4: the coins a level earns, multiplied at the claim, fly to the counter and end up in
 // the main currency (TalroDor.Internal.UI.RewardManager with its pooled CoinUI).
-// RewardManager compiles once AAPoolManager (Coin3D needs it) and MenuManagerSettings are in the
-// build; until then this file is compiled only with REWARD_MANAGER defined (it passes so).
-#if REWARD_MANAGER
 using System;
 using System.IO;
 using TalraTia.Tech;
@@ -92,4 +89,3 @@ namespace Game.Tests
         }
     }
 }
-#endif

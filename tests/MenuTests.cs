@@ -121,10 +121,7 @@ namespace Game.Tests
     }
 }
 
-// The menu canvas from the host (MenuScene), driven by the SO events the GameManager raises. It
-// compiles once GameManager, Coin3D and the chest room (RVWrapper) are in the build; until then
-// only with MENUS defined.
-#if MENUS
+// The menu canvas from the host (MenuScene), driven by the SO events the GameManager raises.
 namespace Game.Tests
 {
     using System;
@@ -281,4 +278,3 @@ namespace Game.Tests
         }
     }
 }
-#endif

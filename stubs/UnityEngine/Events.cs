@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Events: UnityEvent and its generic forms. The listeners that the
 // inspector would save are added by whoever builds the scene (AddListener), and a clone made by
-// Instantiate keeps them.
+// Instantiate keeps them (those on objects inside the clone call the cloned objects).
 using System;
 using System.Collections.Generic;
 
@@ -31,10 +31,13 @@ namespace UnityEngine.Events
             }
         }
 
-        internal UnityEventBase Copy()
+        // A listener on an object inside the copied hierarchy calls the copy of that object, as a
+        // persistent call saved in a prefab does.
+        internal UnityEventBase Copy(Dictionary<Object, Object> map = null)
         {
             var copy = (UnityEventBase)Activator.CreateInstance(GetType(), true);
-            copy.listeners.AddRange(listeners);
+            foreach (var d in listeners)
+                copy.listeners.Add(map != null && d.Target is Object o && map.TryGetValue(o, out var t) ? Delegate.CreateDelegate(d.GetType(), t, d.Method) : d);
             return copy;
         }
     }

@@ -96,7 +96,7 @@ namespace UnityEngine
                     foreach (var e in l) copy.Add(CopyValue(e, map, depth));
                     return copy;
                 }
-                case Events.UnityEventBase e: return e.Copy();
+                case Events.UnityEventBase e: return e.Copy(map);
             }
             if (depth < 7 && IsSerializableClass(v.GetType()))
             {

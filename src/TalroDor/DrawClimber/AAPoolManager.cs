@@ -7,7 +7,7 @@ namespace TalroDor.DrawClimber
     /// <summary>
     /// Hands out the objects the drawing and the levels make at run time: splines (with their
     /// MeshAlongSplineV2 and SplineSmoother), mesh benders and their colliders, parented where asked,
-    /// and the effects, and keys of a run, each from the pool of its prefab.
+    /// and the effects, keys and texts of a run, each from the pool of its prefab.
     /// </summary>
     public class AAPoolManager : IAAPoolManager
     {
@@ -22,6 +22,7 @@ namespace TalroDor.DrawClimber
         [SerializeField] private float coinCollectedFXDuration = 1f;
         [SerializeField] private TimedFXPoolObject deathFXPrefab = null;
         [SerializeField] private GameObject keyCollectablePrefab = null;
+        [SerializeField] private ITextScoreInGame textInGamePrefab = null;
 
         public override void Awake()
         {
@@ -68,6 +69,12 @@ namespace TalroDor.DrawClimber
             key.transform.position = position;
         }
 
+        public void SpawnTextInGame(string text, Vector3 position, Quaternion rotation)
+        {
+            textInGamePrefab.InitPool(transform);
+            textInGamePrefab.GetPooledInstance<ITextScoreInGame>(position, rotation).INIT(text, position);
+        }
+
         /// <summary>A pooled copy goes back to its pool; anything else is destroyed.</summary>
         public override void Despawn(Transform t)
         {
@@ -80,7 +87,7 @@ namespace TalroDor.DrawClimber
 
         public override void DespawnAll()
         {
-            foreach (var prefab in new PooledPrefabMonobehavior[] { boostFXPrefab, coinCollectedFXPrefab, deathFXPrefab })
+            foreach (var prefab in new PooledPrefabMonobehavior[] { boostFXPrefab, coinCollectedFXPrefab, deathFXPrefab, textInGamePrefab })
                 if (prefab != null && prefab.poolInstanceForPrefab != null)
                     prefab.DespawnAll();
         }
