@@ -46,8 +46,11 @@ namespace Host
                 var a2 = assets.Add<Arm>(go);
                 a2.rigidBody = go.GetComponent<Rigidbody>();
                 a2.hingeJoint = go.GetComponent<HingeJoint>();
-                a2.rightArmParent = Child(go, "right").transform;
-                a2.leftArmParent = Child(go, "left").transform;
+                // Each leg hangs on its own pivot; the left pivot is turned half a turn: the mirror.
+                a2.rightArmParent = Child(Child(go, "right pivot"), "right").transform;
+                var leftPivot = Child(go, "left pivot");
+                leftPivot.transform.localRotation = Quaternion.Euler(0, 0, 180);
+                a2.leftArmParent = Child(leftPivot, "left").transform;
                 a2.onDestroyArmParts = assets.Get<AAGameEventListVector3>("onDestroyArmParts");
                 return a2;
             });

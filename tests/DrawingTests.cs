@@ -264,6 +264,43 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AStrokeBecomesMirroredLegsOnTheHingeThatGrowAndANewStrokeReplacesThem()
+        {
+            var gm = RaceTests.Boot(1, out var assets);
+            RaceTests.DrawStep(gm, assets);
+            RaceTests.Stroke(RaceTests.Curve);
+            var arm = gm.player.GetComponentInChildren<Arm>();
+            var body = gm.player.GetComponent<Rigidbody>();
+            Assert.Same(body, arm.hingeJoint.connectedBody);
+            var right = arm.rightArmParent.GetComponentInChildren<Spline>();
+            var left = arm.leftArmParent.GetComponentInChildren<Spline>();
+            Assert.NotSame(right, left);
+            Assert.Equal(right.nodes.Select(n => n.Position), left.nodes.Select(n => n.Position));
+
+            // Speed ratio: the farthest node from the first over the drawing plane's diagonal.
+            var size = gm.lineDrawingExtrusion.planeCollider.bounds.size;
+            float reach = right.nodes.Max(n => (n.Position - right.nodes[0].Position).magnitude);
+            float ratio = reach / Mathf.Sqrt(size.x * size.x + size.y * size.y);
+            Assert.Equal(ratio, gm.player.GetArmLengthRatio(), 3);
+            Assert.Equal(1 + Mathf.Sqrt(ratio), arm.rigidBody.mass, 3);
+            Assert.Equal(1 + Mathf.Sqrt(1 + ratio), body.mass, 3);
+
+            // The pieces are hidden, then shown a few per frame.
+            var pieces = arm.GetComponentsInChildren<MeshRenderer>(true);
+            Engine.Run(3);
+            Assert.Contains(pieces, r => !r.gameObject.activeSelf);
+            Engine.Run(pieces.Length);
+            Assert.All(pieces, r => Assert.True(r.gameObject.activeSelf));
+
+            RaceTests.Stroke((450, 850), (600, 1150), (700, 850));
+            Engine.Step();
+            Assert.True(arm == null);
+            var second = gm.player.GetComponentInChildren<Arm>();
+            Assert.Equal(3, second.rightArmParent.GetComponentInChildren<Spline>().nodes.Count);
+            Assert.Empty(Engine.exceptions);
+        }
+
+        [Fact]
         public void ATapMakesNoSplineAndTheStrokeStopsAtTheLengthAndInkLimits()
         {
             var (ex, counts, noInk, _) = Drawing(maxLength: 2f);

@@ -22,8 +22,10 @@ namespace Game.Tests
     {
         Assets assets;
 
+        GameManager Main(int level, System.Action<Assets> before = null) => Boot(level, out assets, before);
+
         // Boots from a fresh engine; the game's boot chain reaches the main scene at that level.
-        GameManager Main(int level, System.Action<Assets> before = null)
+        internal static GameManager Boot(int level, out Assets assets, System.Action<Assets> before = null)
         {
             Engine.Reset();
             ABTestHandler.isInit = false;
@@ -42,14 +44,16 @@ namespace Game.Tests
             return GameManager.instance;
         }
 
-        void Start(GameManager gm)
+        void Start(GameManager gm) => DrawStep(gm, assets);
+
+        internal static void DrawStep(GameManager gm, Assets assets)
         {
             assets.Get<AAGameEvent>("onClickedStartButton").Raise();
             Assert.True(Engine.RunUntil(() => Text(gm) == "DRAW!", 300));
             Engine.RunSeconds(0.5f);
         }
 
-        static void Stroke(params (float x, float y)[] points)
+        internal static void Stroke(params (float x, float y)[] points)
         {
             void Touch(int phase, (float x, float y) p)
             {
@@ -62,7 +66,7 @@ namespace Game.Tests
             Touch(2, points.Last());
         }
 
-        static readonly (float, float)[] Curve = { (380, 900), (480, 1080), (640, 1100), (730, 920) };
+        internal static readonly (float, float)[] Curve = { (380, 900), (480, 1080), (640, 1100), (730, 920) };
 
         static string Text(GameManager gm) => ((TMP_Text)gm.Get("textStart")).text;
 
