@@ -380,6 +380,18 @@ namespace Host
             On(listeners, assets.Get<AAGameEventBool>("enteringFinishLine"), gm.OnEnteringFinishingLine);
             On(listeners, assets.Get<AAGameEventIntBoolInt>("levelCompletedEvent"), dm.StopDrawing);
 
+            // The leader's crown, with the listeners on it.
+            var crownGo = new GameObject("Crown");
+            var crown = assets.Add<Crown>(crownGo);
+            Assets.Set(crown, "myModel", Child(crownGo, "model").transform);
+            var created = crownGo.AddComponent<OnPlayerAndOpponentCreatedListener>();
+            Assets.Set(created, "gameEvent", assets.Get<OnPlayerAndOpponentCreated>("onPlayerAndOpponentCreated"));
+            ((UnityEventTransformTransform)Assets.Field(created.GetType(), "Action").GetValue(created)).AddListener(crown.Init);
+            On(crownGo, assets.Get<AAGameEvent>("raceIsStartedEvent"), crown.RaceIsStarted);
+            On(crownGo, assets.Get<UpdateBoolEvent>("OnUpdate"), crown.ONUpdate);
+            On(crownGo, assets.Get<AAGameEventIntBoolInt>("levelCompletedEvent"), crown.LevelCompleted);
+            On(crownGo, assets.Get<AAGameEventBool>("gameHasStartedEvent"), crown.OnGameStarted);
+
             listeners.AddComponent<Racing>();
             gmGo.SetActive(true);
         }
