@@ -61,6 +61,35 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void IconBarCountsStepsInItsTextAndAFullBarRaisesCompletedOnce()
+        {
+            var settings = assets.Get<MenuManagerSettings>("");
+            settings.PROGRESSION_BAR_TYPE = PROGRESSION_BAR_TYPE.BAR_ICON;
+            settings.INIT();
+            var iconSettings = assets.Get<ProgressBarIconSettings>("");
+            iconSettings.showTextProgression = true;
+            iconSettings.INIT();
+            FillImageWithIcon bar = null;
+            Engine.Build(() => bar = Prefab.Fill(assets, Prefab.Child<FillImageWithIcon>(null, "FillImageWithIcon")));
+            var completed = Count(bar.progressionCompletedEvent);
+            Engine.Step();
+
+            bar.Setup();
+            bar.Init(2, 3);
+            bar.Increment();
+            bar.Increment();
+            Assert.Equal(2f / 3f, bar.fillImage.fillAmount, 3);
+            Assert.Equal("2/3", ((TMP_Text)bar.Get("textProgression")).text);
+            Assert.Equal(0, completed[0]);
+
+            bar.Increment();
+            bar.Increment();
+            Assert.Equal(1f, bar.fillImage.fillAmount, 3);
+            Assert.Equal("3/3", ((TMP_Text)bar.Get("textProgression")).text);
+            Assert.Equal(1, completed[0]);
+        }
+
+        [Fact]
         public void GridStepsLightUpOneByOneAndTheLastRaisesCompleted()
         {
             var settings = assets.Get<MenuManagerSettings>("");
