@@ -115,8 +115,7 @@ namespace DG.Tweening
         public static T SetLink<T>(this T t, GameObject gameObject) where T : Tween => t;
         public static T From<T>(this T t) where T : Tweener
         {
-            var field = t.GetType().GetField("fromMode", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-            field?.SetValue(t, true);
+            t.fromMode = true;
             return t;
         }
         public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { t.onStart = action; return t; }

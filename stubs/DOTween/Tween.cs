@@ -107,6 +107,7 @@ namespace DG.Tweening
     /// <summary>A tween of one value between a start and an end, read and written through getter and setter.</summary>
     public partial class Tweener : Tween
     {
+        internal bool fromMode;
         internal Action<float> applier;
         internal Action startup;
         internal override void Startup() => startup?.Invoke();
@@ -119,7 +120,6 @@ namespace DG.Tweening
     public sealed partial class TweenerCore<T> : Tweener
     {
         internal T startValue, endValue, changeValue;
-        internal bool fromMode;
         internal Func<T> getter; internal Action<T> setter;
         internal Func<T, T, float, T> lerp; internal Func<T, T, T> add, sub;
 
