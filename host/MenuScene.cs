@@ -68,6 +68,19 @@ namespace Host
             Assets.Set(m.rewardManager, "coinUIPrefab", coinUI);
             Prefab.Fill(assets, m.rewardManager, 0);
 
+            // The prefab's buttons, their onClick wired to the panels. Those that Show activates
+            // start inactive, fading with a canvas group of their own; so does the continue popup.
+            Prefab.Tap(start, start.OnClicked);
+            var reward = m.panelSuccess.uiCollectRewardContainer;
+            Prefab.Tap(Hidden(reward.claimBtn), reward.OnClickedClaim);
+            Prefab.Tap(Hidden(reward.claimRvBtn), reward.OnClickedClaimX5);
+            Prefab.Tap(reward.noThanksBtn, reward.OnClickedNoThanks).gameObject.SetActive(false);
+            reward.gameObject.SetActive(false);
+            foreach (var next in new[] { m.panelSuccess.buttonNextLevel, m.panelGameOver.buttonNextLevel })
+                Prefab.Tap(Hidden(next), next.OnClicked);
+            m.panelGameOver.continueScreen.gameObject.SetActive(false);
+            ((Component)Assets.Field(typeof(IMenuManager), "_continueScreen").GetValue(m.menuManager)).gameObject.SetActive(false);
+
             var mm = m.menuManager;
             On<AAGameEventListener>(canvas, assets.Get<AAGameEvent>("onGameManagerStarted"),
                 R(m.panelInGame.OnGameManagerStarted, mm.OnGameManagerStarted, m.rewardManager.OnGameManagerStarted));
@@ -95,6 +108,13 @@ namespace Host
             mm.doOnStart.AddListener(m.panelInGame.DOOnStart);
             mm.onScoreUpdated.AddListener(s => m.panelInGame.OnScoreUpdated());
             return m;
+        }
+
+        static T Hidden<T>(T button) where T : Component
+        {
+            Assets.Set(button, "canvasGroup", button.gameObject.AddComponent<CanvasGroup>());
+            button.gameObject.SetActive(false);
+            return button;
         }
 
         static UnityEvent R(params UnityAction[] calls)

@@ -19,7 +19,7 @@ namespace Host
     {
         static void Log(string s) => Console.WriteLine($"[host] frame {Time.frameCount}, t={Time.time:0.00} s: {s}");
 
-        static void Wait(string what, Func<bool> until, float seconds)
+        internal static void Wait(string what, Func<bool> until, float seconds)
         {
             if (!Engine.RunUntil(until, Mathf.CeilToInt(seconds / Time.fixedDeltaTime)))
                 throw new TimeoutException("gave up waiting for " + what);
@@ -81,9 +81,9 @@ namespace Host
             }
         }
 
-        static string Text(GameManager gm) => ((TMPro.TMP_Text)Assets.Field(typeof(GameManager), "textStart").GetValue(gm)).text;
+        internal static string Text(GameManager gm) => ((TMPro.TMP_Text)Assets.Field(typeof(GameManager), "textStart").GetValue(gm)).text;
 
-        static GameManager Level(Assets assets)
+        internal static GameManager Level(Assets assets)
         {
             Wait("the main scene", () => GameManager.instance != null && GameManager.instance.level != null, 5);
             var gm = GameManager.instance;
@@ -104,9 +104,12 @@ namespace Host
         }
 
         // A finger drags across the drawing plane: down, a curve, up.
-        static void Stroke()
+        internal static void Stroke() =>
+            Stroke(new[] { (380f, 900f), (420f, 1000f), (480f, 1080f), (560f, 1120f), (640f, 1100f), (700f, 1020f), (730f, 920f) });
+
+        // Screen points; one point is a tap.
+        internal static void Stroke((float x, float y)[] points)
         {
-            var points = new[] { (380f, 900f), (420f, 1000f), (480f, 1080f), (560f, 1120f), (640f, 1100f), (700f, 1020f), (730f, 920f) };
             Touch(0, points[0]);
             for (int i = 1; i < points.Length; i++) { Touch(1, points[i]); Engine.Step(); }
             Touch(2, points[points.Length - 1]);

@@ -19,6 +19,14 @@ namespace Host
             return typeof(T) == typeof(RectTransform) || typeof(T) == typeof(Transform) ? (T)(Component)go.transform : go.AddComponent<T>();
         }
 
+        /// <summary>The Button on that object, its onClick calling click as the inspector wires it.</summary>
+        public static UnityEngine.UI.Button Tap(Component on, UnityEngine.Events.UnityAction click)
+        {
+            var b = on.GetComponent<UnityEngine.UI.Button>() ?? on.gameObject.AddComponent<UnityEngine.UI.Button>();
+            b.onClick.AddListener(click);
+            return b;
+        }
+
         public static T Fill<T>(Assets assets, T c, int depth = 0) where T : Component
         {
             assets.Wire(c);

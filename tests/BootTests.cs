@@ -60,11 +60,12 @@ namespace Game.Tests
         [Fact]
         public void OldDeviceGetsThirtyFpsAndNoVibration()
         {
+            AndroidJavaObject.sdkInt = 24;
             var assets = Scenes.Register();
             var settings = assets.Get<QuadaNoSettings>("settings");
             SceneManager.LoadScene(0);
             Engine.Run(2);   // still the boot scene (SO hands over to the loading scene after that)
-            // The Android bridge answers SDK_INT 0: an old device.
+            // An Android 7 phone: an old device.
             Assert.True(assets.Get<GlobalBool>("isOldDevice").value);
             Assert.False(HapticHelper.vibrationEnabled);
             Assert.False(assets.Get<GlobalPlayerPrefsBool>("vibrationEnabled").value);

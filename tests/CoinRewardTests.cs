@@ -80,7 +80,7 @@ namespace Game.Tests
             Assert.Equal(17, coins.currentAmount);
             Assert.Empty(Engine.exceptions);
 
-            Engine.SendMessage(CurrencyManager.Instance.gameObject, "OnApplicationQuit");
+            Engine.Quit();
             Engine.Reset();
             BinaryPrefs.FilePath = save;
             coins = Coins();

@@ -50,7 +50,7 @@ namespace Game.Tests
             picker.Pick();
             Assert.Equal(50, CurrencyManager.Instance.MainCurrency.currentAmount);
 
-            Engine.SendMessage(CurrencyManager.Instance.gameObject, "OnApplicationQuit");
+            Engine.Quit();
             Restart();
             Data<Currency>("Coins", 1);
             Assert.Equal(50, CurrencyManager.Instance.MainCurrency.currentAmount);

@@ -1,6 +1,7 @@
 // Stand-in for Unity's Android bridge (AndroidJavaObject/AndroidJavaClass): no Java VM here, so
 // every call is a no-op and every answer the type's default, except the player activity
-// (UnityPlayer.currentActivity, see UnityPlayerActivity.cs), whose "showAds" plays a video ad.
+// (UnityPlayer.currentActivity, see UnityPlayerActivity.cs), whose "showAds" plays a video ad,
+// and the phone's SDK_INT.
 using System;
 
 namespace UnityEngine

@@ -1,4 +1,5 @@
-// Stand-in for the game's Android activity (UnityPlayer.currentActivity). Its "showAds" plays a
+// Stand-in for the game's Android activity (UnityPlayer.currentActivity) and the phone's version
+// (Build.VERSION.SDK_INT, a current Android unless a test sets an old one). Its "showAds" plays a
 // video ad that is always watched to the end and, one frame later (when the ad closes), answers as
 // the Java side does, by UnitySendMessage to the "AdsManager" GameObject: "onVideoAdsResult" with
 // "1" for a completed video. Its other methods answer the type's default.
@@ -12,9 +13,13 @@ namespace UnityEngine
         const string UnityPlayer = "com.unity3d.player.UnityPlayer", CurrentActivity = "UnityPlayerActivity";
         static readonly List<Action> answers = new List<Action>();
 
+        /// <summary>The phone's Android version (Build.VERSION.SDK_INT): a current one; a test may set an old one.</summary>
+        public static int sdkInt = 29;
+
         T StaticField<T>(string fieldName) =>
             className == UnityPlayer && fieldName == "currentActivity" && typeof(T) == typeof(AndroidJavaObject)
-                ? (T)(object)new AndroidJavaObject(CurrentActivity) : default;
+                ? (T)(object)new AndroidJavaObject(CurrentActivity)
+                : className == "android.os.Build$VERSION" && fieldName == "SDK_INT" && typeof(T) == typeof(int) ? (T)(object)sdkInt : default;
 
         T ActivityCall<T>(string methodName, object[] args)
         {

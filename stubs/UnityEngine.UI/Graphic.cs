@@ -33,6 +33,19 @@ namespace UnityEngine.UI
     public partial class Selectable : EventSystems.UIBehaviour
     {
         public bool interactable = true;
+
+        /// <summary>Its own flag and those of the canvas groups above it, up to one that ignores its parents.</summary>
+        public bool IsInteractable()
+        {
+            if (!interactable) return false;
+            for (Transform t = transform; t != null; t = t.parent)
+                foreach (var g in t.GetComponents<CanvasGroup>())
+                {
+                    if (g.enabled && !g.interactable) return false;
+                    if (g.ignoreParentGroups) return true;
+                }
+            return true;
+        }
     }
 
     public partial class Button : Selectable
@@ -40,10 +53,16 @@ namespace UnityEngine.UI
         public partial class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
 
-        /// <summary>Stand-in only: a tap on the button.</summary>
+        /// <summary>Stand-in only: a finger's tap on the button: pointer down and up, then the click,
+        /// to the button and to every pointer handler on its object, as the event system sends them.</summary>
         public void Press()
         {
-            if (isActiveAndEnabled && interactable) onClick.Invoke();
+            if (!isActiveAndEnabled || !IsInteractable()) return;
+            var data = new EventSystems.PointerEventData();
+            foreach (var h in GetComponents<EventSystems.IPointerDownHandler>()) h.OnPointerDown(data);
+            foreach (var h in GetComponents<EventSystems.IPointerUpHandler>()) h.OnPointerUp(data);
+            onClick.Invoke();
+            foreach (var h in GetComponents<EventSystems.IPointerClickHandler>()) h.OnPointerClick(data);
         }
     }
 }

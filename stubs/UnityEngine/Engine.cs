@@ -253,6 +253,15 @@ namespace UnityEngine
             return condition();
         }
 
+        /// <summary>The application's stop, as Unity's: OnApplicationQuit to every behaviour of an active
+        /// object, then PlayerPrefs saved.</summary>
+        public static void Quit()
+        {
+            foreach (var mb in behaviours.ToList())
+                if (!mb.destroyed && mb.gameObject.activeInHierarchy) Message(mb, "OnApplicationQuit", null);
+            PlayerPrefs.Save();
+        }
+
         /// <summary>Forgets every object, scene, saved value and clock: a fresh start, for tests.</summary>
         public static void Reset()
         {
@@ -263,6 +272,7 @@ namespace UnityEngine
             loadingDepth = 0; assetDepth = 0;
             Time.Reset();
             PlayerPrefs.UseFile(null);
+            AndroidJavaObject.sdkInt = 29;
             Resources.registry.Clear();
             SceneManagement.SceneManager.Reset();
         }

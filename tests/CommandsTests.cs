@@ -1,0 +1,89 @@
+// Issue 19: the start's typed commands, the quit as Unity's, one save for the whole game, a
+// current phone.
+using System;
+using System.IO;
+using Host;
+using TalroDor.DrawClimber;
+using TalroDor.Internal;
+using TalroDor.Internal.Settings;
+using TalroDor.Internal.UI;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class CommandsTests : EngineTest
+    {
+        readonly string save = Path.Combine(Path.GetTempPath(), $"commands-{Guid.NewGuid():N}.prefs");
+
+        public override void Dispose()
+        {
+            base.Dispose();
+            File.Delete(save);
+            File.Delete(save + ".binary");
+            File.Delete(save + ".commands");
+        }
+
+        // A start of the host on the save file (its static state fresh, as a new process's).
+        string Start(string commands)
+        {
+            Engine.Reset();
+            ABTestHandler.isInit = false;
+            ABTestHandler.instance = null;
+            GameManager.instance = null;
+            AAPoolManager.instance = null;
+            RewardManager.instance = null;
+            QuadaNo.instance = null;
+            HedgehogTeam.EasyTouch.EasyTouch.Clear();
+            File.WriteAllText(save + ".commands", commands);
+            var output = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(output);
+            try { Assert.Equal(0, Program.Main(new[] { "--save", save, "--commands", save + ".commands", "--seconds", "0" })); }
+            finally { Console.SetOut(console); }
+            return output.ToString();
+        }
+
+        [Fact]
+        public void TheExampleFilePlaysLevelOneToTheClaimAndASecondRunKeepsCoinsAndLevel()
+        {
+            string first = Start(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "level1.commands")));
+            Assert.Contains("[host] race won: level now 2", first);
+            Assert.Contains("[host]   scene 3 (Main); level 2; main currency 15; keys 0", first);
+            Assert.Contains("[host]   buttonStart (in uiPanelInGame)", first);
+
+            Assert.True(File.Exists(save + ".binary"));   // the coins' store beside the save
+            string second = Start("state\nquit\nstate\n");
+            Assert.Contains("[host]   scene 3 (Main); level 2; main currency 15;", second);
+            Assert.Equal(2, second.Split("> state").Length);   // quit stops reading
+        }
+
+        [Fact]
+        public void UnknownCommandsAndNamesSayOneErrorAndTheHostGoesOn()
+        {
+            string output = Start("fly\ntap nothing\ndraw 0.5\nwait 0.1\nstate\n");
+            Assert.Contains("[host] error: unknown command: fly", output);
+            Assert.Contains("[host] error: no active button named nothing", output);
+            Assert.Contains("[host] error: bad number in: draw 0.5", output);
+            Assert.Contains("[host]   scene 3 (Main); level 1", output);
+        }
+
+        [Fact]
+        public void AStrokeThroughPointsOfTheDrawingAreaGivesTheClimberLegs()
+        {
+            string output = Start("tap buttonStart\ndraw 0.2,0.2 0.3,0.6 0.5,0.8 0.7,0.6 0.8,0.2\nrace\n");
+            Assert.Contains("stroke drawn through 5 points", output);
+            Assert.Contains("[host] race won", output);
+        }
+
+        [Fact]
+        public void ACurrentPhoneIsNoOldDevice()
+        {
+            var assets = Scenes.Register();
+            UnityEngine.SceneManagement.SceneManager.LoadScene(0);
+            Engine.Run(2);
+            Assert.False(assets.Get<GlobalBool>("isOldDevice").value);
+            Assert.True(assets.Get<GlobalPlayerPrefsBool>("vibrationEnabled").value);
+        }
+    }
+}
