@@ -4,7 +4,10 @@ using UnityEngine.Events;
 
 namespace UnityEngine.EventSystems
 {
-    public partial class UIBehaviour : MonoBehaviour { }
+    public partial class UIBehaviour : MonoBehaviour
+    {
+        protected virtual void Start() { }
+    }
 }
 
 namespace UnityEngine.UI
@@ -13,6 +16,9 @@ namespace UnityEngine.UI
     {
         public virtual Color color { get; set; } = Color.white;
         public bool raycastTarget = true;
+        /// <summary>Counts the mesh rebuilds asked for (no renderer here).</summary>
+        public int verticesDirty;
+        public void SetVerticesDirty() => verticesDirty++;
     }
 
     public partial class MaskableGraphic : Graphic { }

@@ -15,6 +15,7 @@ namespace UnityEngine
         public void Stop() => isPlaying = false;
         public void Stop(bool withChildren) => isPlaying = false;
         public void Clear() => emitted = 0;
+        public void Clear(bool withChildren) => Clear();
         public bool IsAlive() => isPlaying;
         public void Emit(int count) => emitted += count;
         public void Emit(EmitParams emitParams, int count) => emitted += count;
