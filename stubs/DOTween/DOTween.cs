@@ -110,7 +110,7 @@ namespace DG.Tweening
         public static T SetId<T>(this T t, object id) where T : Tween { t.id = id; return t; }
         public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
         public static T SetAutoKill<T>(this T t, bool autoKill = true) where T : Tween { t.autoKill = autoKill; return t; }
-        public static T SetSpeedBased<T>(this T t, bool isSpeedBased = true) where T : Tween => t;
+        public static T SetSpeedBased<T>(this T t, bool isSpeedBased = true) where T : Tween { t.speedBased = isSpeedBased; return t; }
         public static T SetRecyclable<T>(this T t, bool recyclable = true) where T : Tween => t;
         public static T SetLink<T>(this T t, GameObject gameObject) where T : Tween => t;
         public static T From<T>(this T t) where T : Tweener

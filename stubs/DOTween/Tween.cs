@@ -97,6 +97,9 @@ namespace DG.Tweening
         public bool IsActive() => !killed;
         public bool IsPlaying() => !killed && !paused && !isComplete;
         public bool IsComplete() => isComplete;
+        internal bool speedBased;
+        /// <summary>The time reached in the current loop.</summary>
+        public float position => elapsed;
         public float Duration(bool includeLoops = true) => duration;
         public float Elapsed(bool includeLoops = true) => elapsed;
         public float ElapsedPercentage(bool includeLoops = true) => duration <= 0 ? 1f : Mathf.Clamp01(elapsed / duration);
@@ -132,6 +135,8 @@ namespace DG.Tweening
                 T current = getter();
                 if (fromMode) { startValue = relative && add != null ? add(current, endValue) : endValue; endValue = current; }
                 else { startValue = current; if (relative && add != null) endValue = add(current, endValue); }
+                // Speed-based: the duration given is a speed in units a second.
+                if (speedBased && startValue is Vector3 a && endValue is Vector3 b) this.duration = Vector3.Distance(a, b) / this.duration;
             };
             applier = t => setter(lerp(startValue, endValue, t));
             nextLoop = () =>

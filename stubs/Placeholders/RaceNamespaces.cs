@@ -13,3 +13,4 @@ namespace PJ_EasySurvey { internal static class RaceMarker { } }
 namespace Doozy.Engine.UI { internal static class RaceMarker { } }
 namespace UnityEngine.Networking { internal static class RaceMarker { } }
 namespace Sirenix.Utilities { internal static class RaceMarker { } }
+namespace DG.Tweening.Core { internal static class PropsMarker { } }
