@@ -393,6 +393,7 @@ namespace Host
             On(crownGo, assets.Get<AAGameEventBool>("gameHasStartedEvent"), crown.OnGameStarted);
 
             listeners.AddComponent<Racing>();
+            SkinShopScene.Build(assets);
             gmGo.SetActive(true);
         }
 

@@ -1,0 +1,75 @@
+// Stand-in for the parts of Unity UI and the engine's RectTransform/Canvas that the skin shop and
+// the chest room use: an image's override sprite, a rect's corner offsets (pivot at the centre),
+// the outermost canvas, a selectable's canvas groups, a horizontal layout's padding and the event
+// system's selection (plain state).
+namespace UnityEngine
+{
+    public partial class RectTransform : Transform
+    {
+        public Vector2 offsetMin
+        {
+            get => anchoredPosition - sizeDelta * 0.5f;
+            set { Vector2 max = offsetMax; sizeDelta = max - value; anchoredPosition = value + sizeDelta * 0.5f; }
+        }
+        public Vector2 offsetMax
+        {
+            get => anchoredPosition + sizeDelta * 0.5f;
+            set { Vector2 min = offsetMin; sizeDelta = value - min; anchoredPosition = min + sizeDelta * 0.5f; }
+        }
+    }
+
+    public sealed partial class Canvas : Behaviour
+    {
+        public Canvas rootCanvas
+        {
+            get
+            {
+                Canvas root = this;
+                for (Transform t = transform.parent; t != null; t = t.parent)
+                    if (t.GetComponent<Canvas>() is Canvas c && c != null) root = c;
+                return root;
+            }
+        }
+    }
+
+    public class RectOffset { public int left; }
+}
+
+namespace UnityEngine.UI
+{
+    public partial class Image : MaskableGraphic
+    {
+        Sprite _overrideSprite;
+        public Sprite overrideSprite { get => _overrideSprite != null ? _overrideSprite : sprite; set => _overrideSprite = value; }
+    }
+
+    public partial class Selectable : EventSystems.UIBehaviour
+    {
+        // As in Unity: a canvas group above that is not interactable (up to one that ignores its
+        // parents) makes the selectable not interactable, as a hidden View's buttons are.
+        public bool IsInteractable()
+        {
+            for (Transform t = transform; t != null && interactable; t = t.parent)
+                foreach (var g in t.GetComponents<CanvasGroup>())
+                {
+                    if (!g.interactable) return false;
+                    if (g.ignoreParentGroups) return true;
+                }
+            return interactable;
+        }
+    }
+
+    public partial class HorizontalLayoutGroup : Behaviour
+    {
+        public RectOffset padding = new RectOffset();
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public partial class EventSystem : UIBehaviour
+    {
+        public static EventSystem current;
+        public GameObject currentSelectedGameObject;
+    }
+}
