@@ -37,7 +37,7 @@ namespace Host
 
             var canvas = new GameObject("SkinShopCanvas", typeof(RectTransform), typeof(Canvas)).transform;
             var shop = Shop(assets, canvas);
-            var entry = ChestRoom(assets, canvas);
+            var entry = ChestRoom(assets, canvas, out var ui);
             Btn(canvas, "OpenSkinShop", () =>
             {
                 shop.OpenShop(() => Log("skin shop closed"));
@@ -51,7 +51,7 @@ namespace Host
                 if (!keys.HasEnoughKey()) { Log($"chest room: {keys.CurrentKeys}/{keys.KeysNeededToOpen} keys, not enough"); return; }
                 entry.OpenView(() => Log($"chest room closed, {keys.CurrentKeys} key(s) left"));
                 int n = 0;
-                foreach (var chest in UnityEngine.Object.FindObjectsOfType<ChestUI>(true)) chest.name = "Chest" + ++n;
+                foreach (var chest in ui.GetComponentsInChildren<ChestUI>(true)) chest.name = "Chest" + ++n;
                 Log($"chest room entry opened with {keys.CurrentKeys} keys");
             });
         }
@@ -135,7 +135,7 @@ namespace Host
             rv.ClickButton.onClick.AddListener(rv.OnClick);
         }
 
-        static ChestRoomEntry ChestRoom(Assets assets, Transform canvas)
+        static ChestRoomEntry ChestRoom(Assets assets, Transform canvas, out PPChestRoomUI ui)
         {
             var entry = C<ChestRoomEntry>(canvas, "ChestRoomEntry");
             entry.m_Group = entry.gameObject.AddComponent<CanvasGroup>();
@@ -145,7 +145,7 @@ namespace Host
             Btn(entry.transform, "ChestRoomEntryButton", entry.OnButtonClicked);
 
             var config = assets.Get<ChestRoomPrizeConfig>("ChestRoomPrizeConfig");
-            if (config._GeneralPrizes == null)
+            if (!(config._GeneralPrizes?.Length > 0))
             {
                 ChestRoomPrize Prize(string name, ChestAwards type, int value)
                 {
@@ -172,7 +172,7 @@ namespace Host
                 return c;
             });
             var controller = new GameObject("PPChestController").AddComponent<PPChestController>();
-            var ui = C<PPChestRoomUI>(canvas, "ChestRoomUI");
+            ui = C<PPChestRoomUI>(canvas, "ChestRoomUI");
             Assets.Set(controller, "_chestRoomPrizeConfig", config);
             Assets.Set(controller, "_chestRoomUI", ui);
             Assets.Set(controller, "_chestRoomCamera", C<Camera>(controller.transform, "ChestRoomCamera").gameObject);
