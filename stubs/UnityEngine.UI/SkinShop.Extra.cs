@@ -1,7 +1,6 @@
 // Stand-in for the parts of Unity UI and the engine's RectTransform/Canvas that the skin shop and
 // the chest room use: an image's override sprite, a rect's corner offsets (pivot at the centre),
-// the outermost canvas, a selectable's canvas groups, a horizontal layout's padding and the event
-// system's selection (plain state).
+// the outermost canvas, a horizontal layout's padding and the event system's selection (plain state).
 namespace UnityEngine
 {
     public partial class RectTransform : Transform
@@ -41,22 +40,6 @@ namespace UnityEngine.UI
     {
         Sprite _overrideSprite;
         public Sprite overrideSprite { get => _overrideSprite != null ? _overrideSprite : sprite; set => _overrideSprite = value; }
-    }
-
-    public partial class Selectable : EventSystems.UIBehaviour
-    {
-        // As in Unity: a canvas group above that is not interactable (up to one that ignores its
-        // parents) makes the selectable not interactable, as a hidden View's buttons are.
-        public bool IsInteractable()
-        {
-            for (Transform t = transform; t != null && interactable; t = t.parent)
-                foreach (var g in t.GetComponents<CanvasGroup>())
-                {
-                    if (!g.interactable) return false;
-                    if (g.ignoreParentGroups) return true;
-                }
-            return interactable;
-        }
     }
 
     public partial class HorizontalLayoutGroup : Behaviour
