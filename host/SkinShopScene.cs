@@ -38,6 +38,8 @@ namespace Host
             var canvas = new GameObject("SkinShopCanvas", typeof(RectTransform), typeof(Canvas)).transform;
             var shop = Shop(assets, canvas);
             var entry = ChestRoom(assets, canvas, out var ui);
+            // The shop's skin display: what the game shows, as the screen would.
+            shop.OnSkinChanged += s => Log($"skin shop shows {s.id} ({(s.unlocked ? "owned" : "locked")}), worn {InventoryManager.instance.GetCurrentSkin().id}");
             Btn(canvas, "OpenSkinShop", () =>
             {
                 shop.OpenShop(() => Log("skin shop closed"));
