@@ -74,6 +74,7 @@ namespace Host
             list.levels.Add(Level("Level 1", start, middle, finish));
             list.levels.Add(Level("Level 2", start, middle, middle, finish));
             levels.dicLevels["LEVEL MANAGER v1"] = list;
+            QuestsScene.Register(assets);
             SceneManager.Register(3, "Main", Build);
         }
 
@@ -392,6 +393,7 @@ namespace Host
             On(crownGo, assets.Get<AAGameEventIntBoolInt>("levelCompletedEvent"), crown.LevelCompleted);
             On(crownGo, assets.Get<AAGameEventBool>("gameHasStartedEvent"), crown.OnGameStarted);
 
+            QuestsScene.Build(assets);
             listeners.AddComponent<Racing>();
             gmGo.SetActive(true);
         }

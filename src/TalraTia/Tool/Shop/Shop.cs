@@ -18,6 +18,10 @@ namespace TalraTia.Tool.Shop {
       return chestRoomSkins.FindAll(skin => skin.IsCollected).Count;
     }
 
+    public Skin GetSkin(SubCategorySkinData subCategory) {
+      return subCategory == null ? null : subCategory.skins.Find(skin => skin != null && !skin.IsCollected);
+    }
+
     public Skin GetRandomSkin() {
       Skin[] skins = Resources.LoadAll<Skin>("Data");
       return skins.Length == 0 ? null : skins[Random.Range(0, skins.Length)];
