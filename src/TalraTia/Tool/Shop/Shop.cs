@@ -1,6 +1,7 @@
 /*
  * The skins shop: the skin worn in each shop category, and a random skin of the catalogue
- * (Resources "Data") for an opponent, and how many of the chest room's skins are collected.
+ * (Resources "Data") for an opponent, an uncollected skin of a sub-category (the daily reward's
+ * skin day), and how many of the chest room's skins are collected.
  */
 using System.Collections.Generic;
 using TalraTia.Tech;
