@@ -77,7 +77,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AClaimPaysTheDaysValueOnceTheVideoPaysThreeTimesAndTheSixthDayGivesTheSkin()
+        public void AClaimPaysTheDaysValueOnceTheVideoPaysThreeTimesTheSixthDayGivesTheSkinAndTheNextCycleStartsHigher()
         {
             Launch();
             var c = Launch();
@@ -103,8 +103,14 @@ namespace Game.Tests
             Tap("ClaimDailySkin");
             Assert.False(Shown(c));
 
+            // Day 7 starts the next cycle one step higher: its first day pays 60.
+            c.NextDay();
+            Assert.True(Shown(c));
+            Tap("ClaimDailyReward");
+            Assert.Equal(210 + 60, Coins);
+
             c = Launch();
-            Assert.Equal((210.0, false), (Coins, Shown(c)));
+            Assert.Equal((270.0, false), (Coins, Shown(c)));
         }
     }
 }
