@@ -150,6 +150,7 @@ namespace Host
                 foreach (var f in new[] { "particleSpeedUpgrade", "particleOfflineEarningsUpgrade", "particleArmsUpgrade" })
                     Assets.Set(p, f, Child(go, f).AddComponent<ParticleSystem>());
                 Assets.Set(p, "particleInkUpgrade", Child(go, "particleInkUpgrade"));
+                UpgradeScene.PlayerPrefab(assets, p);
             }
             // The listeners the prefab carries, calling its own racer.
             On(go, assets.Get<AAGameEvent>("soUpdateEvent"), racer.DoUpdate);
@@ -302,6 +303,7 @@ namespace Host
             camGo.tag = "MainCamera";
             camGo.AddComponent<Camera>();
             var lookAt = camGo.AddComponent<PathologicalGames.SmoothLookAtConstraint>();
+            UpgradeScene.CameraParent(assets, camParent, camGo.GetComponent<Camera>());
 
             // The drawing plane 6x6 in front of its own camera, on layer 8.
             var drawing = new GameObject("Drawing");

@@ -11,3 +11,5 @@ namespace TalraTia.RoomLevel { }
 namespace Tool.Shop { }
 namespace TalroDor.Internal.Settings.Engine { }
 namespace TalroDor.Internal.Settings.Game { }
+namespace TalroDor.Internal.Money { }
+namespace TalroDor.Internal.Audio { }

@@ -175,6 +175,7 @@ namespace Game.Tests
             coins.id = 1;
             Resources.Register("Data/Coins", coins);
             ABTestHandler.instance = null;
+            ABTestHandler.isInit = false;
             MyAdsManager.sInstance = null;
             QuadaNo.instance = null;
             assets.Get<CurrentLevel>("currentLevel").currentLevel = 4;

@@ -1,0 +1,126 @@
+// The home screen's upgrades (issue 13). In the menu canvas, kept across loads: the UpgradeManager
+// with its speed, arms and offline-earnings UpgradeButtons (level, price, hand tutorial, a Button to
+// tap), and the offline-earnings popup with its claim buttons. Each button writes its VALUE_TO_USE
+// into the asset its reader holds: the racers' upgrade_speedValue and upgrade_armsStrenghtValue, the
+// popup's; the arms level is the ArmUpgradePack's. In the main scene the camera parent and the
+// player answer onUpgradeCompetence; the camera's zoom gives the panel back at its end.
+// --hours-away N moves the saved last opening back N hours with the game's own Add1Hour (the game
+// reads DateTime.Now itself), before the popup wakes.
+using System.Collections.Generic;
+using TalroDor.DrawClimber;
+using TalroDor.Internal;
+using TalroDor.Internal.Settings;
+using TalroDor.Internal.SOEvent;
+using TalroDor.Internal.UI;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static class UpgradeScene
+    {
+        public static int hoursAway;
+
+        /// <summary>The panel and the popup, children of the menu canvas (inside its scene build).</summary>
+        public static void Build(Assets assets, GameObject canvas)
+        {
+            for (; hoursAway > 0; hoursAway--) UICollectOfflineEarningsContainer.Add1Hour();
+            assets.Get<GlobalBool>("useUpgradeManager").value = true;
+            assets.Get<GlobalListColor>("colors").value = new List<Color> { Color.white };
+            assets.Get<GlobalListColor>("RVColors").value = new List<Color> { Color.green };
+
+            var panel = Panel<UpgradeManager>(assets, canvas, "UpgradeManager");
+            var buttons = new List<UpgradeButton>
+            {
+                Button<SpeedUpgradeButton>(assets, panel, "SPEED", "speedUpgradeLevel", "upgrade_speedValue", "SpeedUpgrade"),
+                Button<ArmsButton>(assets, panel, "ARMS", "armUpgradeLevel", "upgrade_armsStrenghtValue", "ArmsUpgrade"),
+                Button<OfflineEarningsUpgradeButton>(assets, panel, "OFFLINE EARNINGS ", "offlineEarningsUpgradeLevel", "upgrade_offlineEarningsValue", "OfflineEarningsUpgrade"),
+            };
+            Assets.Set(panel, "buttons", buttons);
+            Assets.Set(panel, "gameHasStarted", assets.Get<GlobalBool>("gameIsStarted"));
+            MainScene.On(panel.gameObject, assets.Get<AAGameEvent>("onGameManagerStarted"), panel.OnGameManagerStarted);
+            MainScene.On(panel.gameObject, assets.Get<AAGameEventBool>("gameHasStartedEvent"), panel.OnGameStarted);
+            On(panel.gameObject, assets.Get<AAGameEventString>("onUpgradeCompetence"), panel.OnUpgrade);
+            MainScene.On(panel.gameObject, assets.Get<AAGameEvent>("OnAnimCamUpgradeUICompleted"), panel.OnAnimCamUpgradeCompleted);
+
+            var popup = Panel<UICollectOfflineEarningsContainer>(assets, canvas, "UICollectOfflineEarningsContainer");
+            Assets.Set(popup, "VALUE_TO_USE", assets.Get<GlobalFloat>("upgrade_offlineEarningsValue"));
+            Prefab.Fill(assets, popup);
+            foreach (var c in new[] { popup.claimBtn, popup.claimRvBtn }) c.canvasGroup = c.gameObject.AddComponent<CanvasGroup>();
+            Tap(popup.claimBtn, "OfflineClaim", popup.OnClickedClaim);
+            Tap(popup.claimRvBtn, "OfflineClaimX5", popup.OnClickedClaimX5);
+            MainScene.On(popup.gameObject, assets.Get<AAGameEvent>("onGameManagerStarted"), popup.OnGameManagerHasStarted);
+        }
+
+        /// <summary>The player prefab's listener of the upgrades (its particles).</summary>
+        public static void PlayerPrefab(Assets assets, Player p) => On(p.gameObject, assets.Get<AAGameEventString>("onUpgradeCompetence"), p.OnUpgradeCompetence);
+
+        /// <summary>The race camera's parent: its zoom on an upgrade, then the panel given back.</summary>
+        public static void CameraParent(Assets assets, GameObject parent, Camera cam)
+        {
+            assets.Get<GlobalFloat>("cameraScale").value = 1f;
+            var c = assets.Add<MainCameraParent>(parent);
+            Assets.Set(c, "smoothTransform", parent.GetComponent<PathologicalGames.SmoothTransformConstraint>());
+            Assets.Set(c, "cam", cam);
+            c.mainCamera = cam;
+            On(parent, assets.Get<AAGameEventString>("onUpgradeCompetence"), c.OnUpgradeCompetence);
+        }
+
+        static T Panel<T>(Assets assets, GameObject canvas, string name) where T : UIPanelContainer
+        {
+            var go = new GameObject(name, typeof(RectTransform));
+            go.transform.SetParent(canvas.transform);
+            var p = assets.Add<T>(go);
+            Assets.Set(p, "canvasGroup", go.AddComponent<CanvasGroup>());
+            Assets.Set(p, "canvas", go.AddComponent<Canvas>());
+            return Assets.Set(p, "gameObject", go);
+        }
+
+        // An upgrade button: the object named as the game names it, its level and value assets, and
+        // the child holding the Button to tap.
+        static UpgradeButton Button<T>(Assets assets, UpgradeManager panel, string name, string level, string value, string tap) where T : UpgradeButton
+        {
+            var go = new GameObject(name + " Upgrade Button", typeof(RectTransform));
+            go.SetActive(false);
+            go.transform.SetParent(panel.transform);
+            var b = go.AddComponent<T>();
+            var title = assets.Get<GlobalString>("NAME " + name);
+            title.value = name.Trim();
+            var curve = assets.Get<GlobalAnimationCurved>("curve " + name);
+            curve.value = AnimationCurve.Linear(0, 0, 10, 1);
+            Assets.Set(b, "NAME", title);
+            Assets.Set(b, "animCurved", curve);
+            Assets.Set(b, "level", assets.Get<GlobalPlayerPrefsInt>(level));
+            Assets.Set(b, "VALUE_TO_USE", assets.Get<GlobalFloat>(value));
+            var child = Tap(Prefab.Child<Image>(go.transform, "button"), tap, b.OnClicked);
+            Assets.Set(b, "button", child.transform);
+            Assets.Set(b, "imagesToGreyScaleIfSoon", new List<Image> { child.GetComponent<Image>() });
+            Assets.Set(b, "canvasGroup", go.AddComponent<CanvasGroup>());
+            Assets.Set(b, "textPrice", Prefab.Child<TextMeshProUGUI>(go.transform, "price"));
+            Assets.Set(b, "textLevel", Prefab.Child<TextMeshProUGUI>(go.transform, "level"));
+            Assets.Set(b, "rvText", Prefab.Child<RectTransform>(go.transform, "rvText").gameObject);
+            Assets.Set(b, "AVAILABLE_SOON_GO", Prefab.Child<RectTransform>(go.transform, "soon").gameObject);
+            var tuto = Prefab.Child<ButtonUpgradeTuto>(go.transform, "ButtonUpgradeTuto");
+            tuto.animator = tuto.gameObject.AddComponent<Animator>();
+            Assets.Set(b, "buttonUpgradeTuto", tuto);
+            return assets.Wire(b);
+        }
+
+        static Button Tap(Component on, string name, UnityAction click)
+        {
+            on.gameObject.name = name;
+            var b = on.gameObject.AddComponent<Button>();
+            b.onClick.AddListener(click);
+            return b;
+        }
+
+        static void On(GameObject go, AAGameEventString ev, UnityAction<string> action)
+        {
+            var l = go.AddComponent<AAGameEventListenerString>();
+            Assets.Set(l, "soGameEvent", ev);
+            ((UnityEvent<string>)Assets.Field(l.GetType(), "response").GetValue(l)).AddListener(action);
+        }
+    }
+}
