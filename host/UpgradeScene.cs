@@ -39,11 +39,11 @@ namespace Host
                 Button<OfflineEarningsUpgradeButton>(assets, panel, "OFFLINE EARNINGS ", "offlineEarningsUpgradeLevel", "upgrade_offlineEarningsValue", "OfflineEarningsUpgrade"),
             };
             Assets.Set(panel, "buttons", buttons);
-            Assets.Set(panel, "gameHasStarted", assets.Get<GlobalBool>("gameIsStarted"));
-            MainScene.On(panel.gameObject, assets.Get<AAGameEvent>("onGameManagerStarted"), panel.OnGameManagerStarted);
-            MainScene.On(panel.gameObject, assets.Get<AAGameEventBool>("gameHasStartedEvent"), panel.OnGameStarted);
-            On(panel.gameObject, assets.Get<AAGameEventString>("onUpgradeCompetence"), panel.OnUpgrade);
-            MainScene.On(panel.gameObject, assets.Get<AAGameEvent>("OnAnimCamUpgradeUICompleted"), panel.OnAnimCamUpgradeCompleted);
+            Listen(assets, panel);
+            // The other variant, kept instead under the incremental-ink AB test: one panel, a button
+            // per upgrade selecting it, and one buy button.
+            var incremental = Panel<UpgradeManager>(assets, canvas, "UpgradeManager Incremental");
+            Listen(assets, Assets.Set(incremental, "IncrementalPanelView", View(assets, incremental)));
 
             var popup = Panel<UICollectOfflineEarningsContainer>(assets, canvas, "UICollectOfflineEarningsContainer");
             Assets.Set(popup, "VALUE_TO_USE", assets.Get<GlobalFloat>("upgrade_offlineEarningsValue"));
@@ -67,6 +67,54 @@ namespace Host
             c.mainCamera = cam;
             On(parent, assets.Get<AAGameEventString>("onUpgradeCompetence"), c.OnUpgradeCompetence);
         }
+
+        static void Listen(Assets assets, UpgradeManager panel)
+        {
+            Assets.Set(panel, "gameHasStarted", assets.Get<GlobalBool>("gameIsStarted"));
+            MainScene.On(panel.gameObject, assets.Get<AAGameEvent>("onGameManagerStarted"), panel.OnGameManagerStarted);
+            MainScene.On(panel.gameObject, assets.Get<AAGameEventBool>("gameHasStartedEvent"), panel.OnGameStarted);
+            On(panel.gameObject, assets.Get<AAGameEventString>("onUpgradeCompetence"), panel.OnUpgrade);
+            MainScene.On(panel.gameObject, assets.Get<AAGameEvent>("OnAnimCamUpgradeUICompleted"), panel.OnAnimCamUpgradeCompleted);
+        }
+
+        static IncrementalPanelView View(Assets assets, UpgradeManager panel)
+        {
+            var view = Prefab.Child<IncrementalPanelView>(panel.transform, "IncrementalPanelView");
+            var go = view.gameObject;
+            go.SetActive(false);
+            foreach (var f in new[] { "onUpgradeCompetence", "onShowHandTutoUpgrade", "onHideHandTutoUpgrade", "onUpdateCoinEvent" })
+                Assets.Set(view, "_" + f, assets.Get(Assets.Field(view.GetType(), "_" + f).FieldType, f == "onUpdateCoinEvent" ? "OnUpdateCoinEvent" : f));
+            Prefab.Fill(assets, view);
+            Tap(view.Get<Button>("_buyButton"), "IncrementalBuy", view.OnClicked).gameObject.AddComponent<Animator>();
+            Tap(view.Get<Button>("_rvButton"), "IncrementalBuyRV", view.OnClicked).gameObject.AddComponent<Animator>();
+            view.Buttons = new List<IncrementalPanelButton>
+            {
+                Config(assets, go, "SPEED", "speedUpgradeLevel", "upgrade_speedValue", true),
+                Config(assets, go, "INK", "inkUpgradeLevel", "ink_value_to_use", true),
+                Config(assets, go, "OFFLINE EARNINGS", "offlineEarningsUpgradeLevel", "upgrade_offlineEarningsValue", false),
+            };
+            return view;
+        }
+
+        // A button of the panel with its config (the offline one has no curve: level^1.5).
+        static IncrementalPanelButton Config(Assets assets, GameObject view, string name, string level, string value, bool curved)
+        {
+            var c = ScriptableObject.CreateInstance<IncrementalPanelConfig>();
+            c.NAME = assets.Get<GlobalString>("NAME " + name);
+            c.NAME.value = name;
+            if (curved) c.animCurved = assets.Get<GlobalAnimationCurved>("curve " + name);
+            if (curved) c.animCurved.value = AnimationCurve.Linear(0, 0, 10, 1);
+            Assets.Set(c, "level", assets.Get<GlobalPlayerPrefsInt>(level));
+            c.VALUE_TO_USE = assets.Get<GlobalFloat>(value);
+            var b = Prefab.Child<IncrementalPanelButton>(view.transform, name);
+            b.Config = c;
+            b.BG = b.gameObject.AddComponent<Image>();
+            b.BGOutline = Prefab.Child<Image>(b.transform, "outline");
+            b.Button = Tap(b, "Incremental" + name.Split(' ')[0][0] + name.Split(' ')[0].Substring(1).ToLower(), b.OnButtonClicked);
+            return b;
+        }
+
+        static T Get<T>(this Component c, string field) => (T)Assets.Field(c.GetType(), field).GetValue(c);
 
         static T Panel<T>(Assets assets, GameObject canvas, string name) where T : UIPanelContainer
         {
@@ -111,7 +159,7 @@ namespace Host
         static Button Tap(Component on, string name, UnityAction click)
         {
             on.gameObject.name = name;
-            var b = on.gameObject.AddComponent<Button>();
+            var b = on.GetComponent<Button>() ?? on.gameObject.AddComponent<Button>();
             b.onClick.AddListener(click);
             return b;
         }

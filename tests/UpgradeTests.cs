@@ -77,6 +77,17 @@ namespace Game.Tests
             Assert.Empty(Engine.exceptions);
         }
 
+        [Fact]
+        public void UnderTheIncrementalInkTestOnePanelBuysTheUpgradeItsButtonSelects()
+        {
+            Boot(2, 120, a => a.Get<GlobalBool>("_ABT_130_IncrementalInk").value = true);
+            Assert.Empty(UnityEngine.Object.FindObjectsOfType<UpgradeButton>(true));
+            Tap("IncrementalInk");
+            Tap("IncrementalBuy");
+            Assert.Equal((70.0, 1, 0.1f), (Coins.currentAmount, Level("inkUpgradeLevel"), assets.Get<GlobalFloat>("ink_value_to_use").value));
+            Assert.Empty(Engine.exceptions);
+        }
+
         // A restart with the offline upgrade at level 2 (2^1.5 coins an hour), away that long.
         UICollectOfflineEarningsContainer Away(int hours, int minutes = 0)
         {
