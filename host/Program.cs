@@ -2,7 +2,7 @@
 // BinaryPrefs in PATH.binary), plays the session of Play.cs, or the typed commands of Commands.cs,
 // from scene 0 while the game's log goes to the console, then runs the frame loop for the given
 // time and quits as Unity does (OnApplicationQuit, PlayerPrefs saved).
-// Usage: dotnet run --project host [-- [--seconds N] [--save PATH] [--commands FILE|-]]
+// Usage: dotnet run --project host [-- [--seconds N] [--save PATH] [--commands FILE|-] [--hours-away N]]
 using System;
 using System.Globalization;
 using System.IO;
@@ -22,6 +22,7 @@ namespace Host
                 if (args[i] == "--seconds") seconds = float.Parse(args[i + 1], CultureInfo.InvariantCulture);
                 else if (args[i] == "--save") save = args[i + 1];
                 else if (args[i] == "--commands") commands = args[i + 1];
+                else if (args[i] == "--hours-away") UpgradeScene.hoursAway = int.Parse(args[i + 1], CultureInfo.InvariantCulture);
                 else { Console.Error.WriteLine("unknown option " + args[i]); return 2; }
             }
 
