@@ -1,6 +1,6 @@
 /*
  * A skin: its preview body and shoe prefabs. Collecting it marks it collected in BinaryPrefs and
- * writes the store.
+ * writes the store; UnCollect drops the mark.
  */
 using UnityEngine;
 
@@ -17,6 +17,10 @@ namespace TalraTia.Tech.Items {
     public override void Collect(int amount) {
       BinaryPrefs.SetInt(Key, 1);
       BinaryPrefs.ForceSave();
+    }
+
+    public void UnCollect() {
+      BinaryPrefs.DeleteKey(Key);
     }
   }
 }
