@@ -1,0 +1,140 @@
+// Issue 10: the skins shop in the host's menu canvas - buying with coins at a rising price, the
+// video unlock, the worn skin on the player's climber across a restart, the shop button's badge.
+using System;
+using System.IO;
+using System.Linq;
+using Host;
+using TalroDor.DrawClimber;
+using TalroDor.Internal;
+using TalraTia.Tech;
+using TalraTia.Tech.Items;
+using TalraTia.Tool.Shop;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class ShopTests : EngineTest
+    {
+        readonly string save = Path.Combine(Path.GetTempPath(), "shop-" + Guid.NewGuid().ToString("N") + ".txt");
+        Assets assets;
+
+        public ShopTests() => BinaryPrefs.FilePath = save;
+
+        public override void Dispose()
+        {
+            base.Dispose();
+            File.Delete(save);
+        }
+
+        GameManager Boot(int level, double coins)
+        {
+            var gm = RaceTests.Boot(level, out assets, a => BinaryPrefs.FilePath = save);
+            CurrencyManager.Instance.MainCurrency.SetValue(coins);
+            return gm;
+        }
+
+        static Button Live(string name) => UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == name && b.isActiveAndEnabled);
+
+        static void Tap(string name)
+        {
+            var button = Live(name);
+            Assert.True(button != null && button.interactable, name + " is not there to tap");
+            button.Press();
+            Engine.Step();
+        }
+
+        static Skin Skin(string name) => Resources.Load<Skin>("Data/" + name);
+
+        static CategoryData Category(string name) => Resources.Load<CategoryData>("Data/" + name);
+
+        static string PageText(string category, string child) =>
+            GameObject.Find("ShopPage" + category).transform.Find(child).GetComponent<TextMeshProUGUI>().text;
+
+        [Fact]
+        public void CoinsBuyTheFirstSkinLeftAtARisingPriceAndAShortPurseChangesNothing()
+        {
+            Boot(2, 120);
+            Tap("ShopButton");
+            Assert.Equal("50", PageText("Climbers", "Price"));
+
+            Tap("ShopBuyWithCoins");
+            Assert.Equal(70, CurrencyManager.Instance.MainCurrency.currentAmount);
+            Assert.True(Skin("Red").IsCollected);
+            Assert.Same(Skin("Red"), Shop.Instance.currentlyUsedSkins[Category("Climbers")]);
+            Assert.Equal("100", PageText("Climbers", "Price"));
+            Assert.Equal("Red (owned), Blue, Gold", PageText("Climbers", "Skins"));
+
+            Tap("ShopBuyWithCoins");
+            Assert.Equal(70, CurrencyManager.Instance.MainCurrency.currentAmount);
+            Assert.False(Skin("Blue").IsCollected);
+            Assert.Same(Skin("Red"), Shop.Instance.currentlyUsedSkins[Category("Climbers")]);
+            Assert.Equal("100", PageText("Climbers", "Price"));
+        }
+
+        [Fact]
+        public void TheVideoUnlocksASpecialSkinWithoutCoinsAndTheTabsFollowThePage()
+        {
+            Boot(2, 0);
+            Tap("ShopButton");
+            Assert.Null(Live("ShopUnlockWithVideo"));
+            Tap("ShopRightArrow");
+            Assert.False(ShopCategoryScrolling.Instance.RightButton.interactable);
+            Assert.Equal(Color.white, ShopCategoryScrolling.Instance.CategoryTexts[1].color);
+
+            Tap("ShopUnlockWithVideo");
+            Engine.Run(3);
+            Assert.True(Skin("Ninja").IsCollected);
+            Assert.False(Skin("Robot").IsCollected);
+            Assert.Same(Skin("Ninja"), Shop.Instance.currentlyUsedSkins[Category("Specials")]);
+            Assert.Equal(0, CurrencyManager.Instance.MainCurrency.currentAmount);
+
+            Tap("ShopClose");
+            Assert.Null(Live("ShopTabClimbers"));
+        }
+
+        [Fact]
+        public void TheWornSkinDressesTheClimberOnTheNextLevelAndAfterARestart()
+        {
+            Boot(2, 50);
+            Tap("ShopButton");
+            Tap("ShopBuyWithCoins");
+            Tap("ShopClose");
+
+            var gm = RaceTests.Boot(3, out assets, a => BinaryPrefs.FilePath = save);
+            Assert.True(Skin("Red").IsCollected);
+            Assert.Equal("Red body(Clone)", ((Transform)gm.player.Get("playerBody")).name);
+            Assert.Equal(Skin("Red").shoe, gm.player.Get("newHandPrefab"));
+
+            Shop.Instance.UnBuyEverySkins(true);
+            Assert.False(Skin("Red").IsCollected);
+            Assert.Empty(Shop.Instance.currentlyUsedSkins);
+        }
+
+        [Fact]
+        public void TheShopButtonShowsFromLevelTwoUntilTheStartWithABadgeWhenCoinsCoverThePrice()
+        {
+            Boot(1, 0);
+            Assert.False(Live("ShopButton").GetComponent<Canvas>().enabled);
+
+            Boot(2, 49);
+            var button = Live("ShopButton").GetComponent<ShopButton>();
+            Assert.True(button.GetComponent<Canvas>().enabled && button.graphicRaycaster.enabled);
+            Assert.False(button.Notification.activeSelf);
+            Assert.Equal("Climbers", button.text.text);
+
+            CurrencyManager.Instance.MainCurrency.SetValue(50);
+            button.gameObject.SetActive(false);
+            button.gameObject.SetActive(true);
+            Assert.True(button.Notification.activeSelf);
+            Tap("ShopButton");
+            Assert.False(button.Notification.activeSelf);
+
+            Tap("ShopClose");
+            RaceTests.DrawStep(GameManager.instance, assets);
+            Assert.False(button.GetComponent<Canvas>().enabled || button.graphicRaycaster.enabled);
+        }
+    }
+}
