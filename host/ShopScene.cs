@@ -1,9 +1,9 @@
 // The skins shop (issue 10), in the menu canvas and kept across loads with it: the catalogue as
-// Resources "Data" (two categories - "Climbers", the GameManager's skinShopCategory, three skins
-// paid in coins at a rising price; "Specials", two skins unlocked by a rewarded video), the Shop,
-// the shop screen (ShopView, its paged scroll rect with a page per category, the category tabs
-// and arrows, the buy, video and close buttons) and the home screen's meta buttons (shop, wheel,
-// free chest) revealed by ButtonMetasVisibilityHandler. The shop button is shown as each level is
+// Resources "Data" (two categories: "Climbers", the GameManager's skinShopCategory, with three
+// skins paid in coins at a rising price and two unlocked by a rewarded video; "Specials", two
+// skins paid in coins), the Shop, the shop screen (ShopView, its paged scroll rect with a page per
+// subcategory, the tabs and arrows, each page's buy or video button, the close button) and the
+// home screen's meta buttons (shop, wheel, free chest) revealed by ButtonMetasVisibilityHandler. The shop button is shown as each level is
 // built (its own checks: level 2 on, game not started) and hidden when the game starts.
 using System.Collections.Generic;
 using TalroDor.Internal;
@@ -19,7 +19,6 @@ namespace Host
 {
     public static class ShopScene
     {
-        public static readonly string[] ClimberSkins = { "Red", "Blue", "Gold" }, SpecialSkins = { "Ninja", "Robot" };
 
         public static void Build(Assets assets, Transform canvas)
         {
@@ -31,8 +30,13 @@ namespace Host
             coinPayment.priceIncrement = 50;
             var videoPayment = Data(ScriptableObject.CreateInstance<PaymentRV>(), "VideoPayment");
             videoPayment.id = "rv";
-            var climbers = Category(assets.Get<CategoryData>("skinShopCategory"), "Climbers", coinPayment, 100, ClimberSkins);
-            var specials = Category(ScriptableObject.CreateInstance<CategoryData>(), "Specials", videoPayment, 200, SpecialSkins);
+            var specialPayment = Data(ScriptableObject.CreateInstance<PaymentCurrency>(), "SpecialsPayment");
+            specialPayment.id = "specials";
+            specialPayment.currency = coins;
+            specialPayment.basePrice = 300;
+            var climbers = Category(assets.Get<CategoryData>("skinShopCategory"), "Climbers",
+                Sub("ClimbersCoins", coinPayment, 100, "Red", "Blue", "Gold"), Sub("ClimbersVideo", videoPayment, 200, "Ninja", "Robot"));
+            var specials = Category(ScriptableObject.CreateInstance<CategoryData>(), "Specials", Sub("SpecialsCoins", specialPayment, 300, "Crown", "Cape"));
             var shopData = Data(ScriptableObject.CreateInstance<ShopData>(), "ShopData");
             shopData.categories = new List<CategoryData> { climbers, specials };
 
@@ -51,30 +55,35 @@ namespace Host
             tabs.CategoryTexts = new List<TextMeshProUGUI>();
             tabs.InactiveTextColor = Color.grey;
             view.scrollRect = view.gameObject.AddComponent<PagedScrollRect>();
-            var categories = shopData.categories;
-            for (int i = 0; i < categories.Count; i++)
-            {
-                int index = i;
-                var tab = Button(view.panel.transform, "ShopTab" + categories[i].name, () => tabs.OnCategoryClicked(index));
-                tabs.CategoryPositions.Add((RectTransform)tab.transform);
-                var label = tab.gameObject.AddComponent<TextMeshProUGUI>();
-                label.text = categories[i].name;
-                tabs.CategoryTexts.Add(label);
-                tab.transform.position = new Vector3(200 * i, 0, 0);
+            foreach (var category in shopData.categories)
+                foreach (SubCategorySkinData sub in category.subCategories)
+                {
+                    int index = view.scrollRect.pages.Count;
+                    var tab = Button(view.panel.transform, "ShopTab" + sub.name, () => tabs.OnCategoryClicked(index));
+                    tabs.CategoryPositions.Add((RectTransform)tab.transform);
+                    var label = tab.gameObject.AddComponent<TextMeshProUGUI>();
+                    label.text = sub.name;
+                    tabs.CategoryTexts.Add(label);
+                    tab.transform.position = new Vector3(200 * index, 0, 0);
 
-                var page = Prefab.Child<ShopPage>(view.panel.transform, "ShopPage" + categories[i].name);
-                page.category = categories[i];
-                page.skinsText = Prefab.Child<TextMeshProUGUI>(page.transform, "Skins");
-                page.priceText = Prefab.Child<TextMeshProUGUI>(page.transform, "Price");
-                page.currencyIcon = Prefab.Child<Image>(page.transform, "CurrencyIcon");
-                view.scrollRect.pages.Add(page);
-            }
+                    var page = Prefab.Child<ShopPage>(view.panel.transform, "ShopPage" + sub.name);
+                    page.category = category;
+                    page.subCategory = sub;
+                    page.skinsText = Prefab.Child<TextMeshProUGUI>(page.transform, "Skins");
+                    page.priceText = Prefab.Child<TextMeshProUGUI>(page.transform, "Price");
+                    page.currencyIcon = Prefab.Child<Image>(page.transform, "CurrencyIcon");
+                    view.scrollRect.pages.Add(page);
+                    if (sub.payment is PaymentRV)
+                    {
+                        var video = page.gameObject.AddComponent<RVOnlyButton>();
+                        video.buttonPicker = Button(page.transform, "ShopVideo" + sub.name, video.ShowRewardedVideo);
+                    }
+                    else
+                        Button(page.transform, "ShopBuy" + sub.name, shop.RequestPurchase);
+                }
             tabs.LeftButton = Button(view.panel.transform, "ShopLeftArrow", tabs.OnLeftArrowClicked);
             tabs.RightButton = Button(view.panel.transform, "ShopRightArrow", tabs.OnRightArrowClicked);
             Button(view.panel.transform, "ShopClose", view.Hide);
-            Button(view.scrollRect.pages[0].transform, "ShopBuyWithCoins", shop.RequestPurchase);
-            var video = view.scrollRect.pages[1].gameObject.AddComponent<RVOnlyButton>();
-            video.buttonPicker = Button(video.transform, "ShopUnlockWithVideo", video.ShowRewardedVideo);
 
             // The home screen's meta buttons, each on its own canvas.
             var metas = Prefab.Child<ButtonMetasVisibilityHandler>(canvas, "MetaButtons");
@@ -98,10 +107,16 @@ namespace Host
             return asset;
         }
 
-        static CategoryData Category(CategoryData category, string name, Payment payment, int firstId, string[] skins)
+        static CategoryData Category(CategoryData category, string name, params SubCategoryData[] subCategories)
         {
             category.name = name;
-            var sub = Data(ScriptableObject.CreateInstance<SubCategorySkinData>(), name + "Skins");
+            category.subCategories = new List<SubCategoryData>(subCategories);
+            return Data(category, name);
+        }
+
+        static SubCategorySkinData Sub(string name, Payment payment, int firstId, params string[] skins)
+        {
+            var sub = Data(ScriptableObject.CreateInstance<SubCategorySkinData>(), name);
             sub.id = firstId;
             sub.payment = payment;
             sub.skins = new List<Skin>();
@@ -113,8 +128,7 @@ namespace Host
                 skin.shoe = Engine.Asset(() => new GameObject(skin.name + " shoe"));
                 sub.skins.Add(skin);
             }
-            category.subCategories = new List<SubCategoryData> { sub };
-            return Data(category, name);
+            return sub;
         }
 
         static Button Button(Transform parent, string name, UnityAction onClick)

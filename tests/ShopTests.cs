@@ -58,41 +58,42 @@ namespace Game.Tests
         {
             Boot(2, 120);
             Tap("ShopButton");
-            Assert.Equal("50", PageText("Climbers", "Price"));
+            Assert.Equal("50", PageText("ClimbersCoins", "Price"));
 
-            Tap("ShopBuyWithCoins");
+            Tap("ShopBuyClimbersCoins");
             Assert.Equal(70, CurrencyManager.Instance.MainCurrency.currentAmount);
             Assert.True(Skin("Red").IsCollected);
             Assert.Same(Skin("Red"), Shop.Instance.currentlyUsedSkins[Category("Climbers")]);
-            Assert.Equal("100", PageText("Climbers", "Price"));
-            Assert.Equal("Red (owned), Blue, Gold", PageText("Climbers", "Skins"));
+            Assert.Equal("100", PageText("ClimbersCoins", "Price"));
+            Assert.Equal("Red (owned), Blue, Gold", PageText("ClimbersCoins", "Skins"));
 
-            Tap("ShopBuyWithCoins");
+            Tap("ShopBuyClimbersCoins");
             Assert.Equal(70, CurrencyManager.Instance.MainCurrency.currentAmount);
             Assert.False(Skin("Blue").IsCollected);
             Assert.Same(Skin("Red"), Shop.Instance.currentlyUsedSkins[Category("Climbers")]);
-            Assert.Equal("100", PageText("Climbers", "Price"));
+            Assert.Equal("100", PageText("ClimbersCoins", "Price"));
         }
 
         [Fact]
-        public void TheVideoUnlocksASpecialSkinWithoutCoinsAndTheTabsFollowThePage()
+        public void TheVideoUnlocksASkinWithoutCoinsAndTheClimberWearsItAtOnce()
         {
-            Boot(2, 0);
+            var gm = Boot(2, 0);
             Tap("ShopButton");
-            Assert.Null(Live("ShopUnlockWithVideo"));
+            Assert.Null(Live("ShopVideoClimbersVideo"));
             Tap("ShopRightArrow");
-            Assert.False(ShopCategoryScrolling.Instance.RightButton.interactable);
+            Assert.True(ShopCategoryScrolling.Instance.LeftButton.interactable);
             Assert.Equal(Color.white, ShopCategoryScrolling.Instance.CategoryTexts[1].color);
 
-            Tap("ShopUnlockWithVideo");
+            Tap("ShopVideoClimbersVideo");
             Engine.Run(3);
             Assert.True(Skin("Ninja").IsCollected);
             Assert.False(Skin("Robot").IsCollected);
-            Assert.Same(Skin("Ninja"), Shop.Instance.currentlyUsedSkins[Category("Specials")]);
+            Assert.Same(Skin("Ninja"), Shop.Instance.currentlyUsedSkins[Category("Climbers")]);
+            Assert.Equal("Ninja body(Clone)", ((Transform)gm.player.Get("playerBody")).name);
             Assert.Equal(0, CurrencyManager.Instance.MainCurrency.currentAmount);
 
             Tap("ShopClose");
-            Assert.Null(Live("ShopTabClimbers"));
+            Assert.Null(Live("ShopRightArrow"));
         }
 
         [Fact]
@@ -100,7 +101,7 @@ namespace Game.Tests
         {
             Boot(2, 50);
             Tap("ShopButton");
-            Tap("ShopBuyWithCoins");
+            Tap("ShopBuyClimbersCoins");
             Tap("ShopClose");
 
             var gm = RaceTests.Boot(3, out assets, a => BinaryPrefs.FilePath = save);

@@ -3,8 +3,8 @@
  * Resources "Data"), the skin worn in each category (saved in BinaryPrefs by category name),
  * the shop screen opened on a category, purchases, a random skin of the catalogue for an
  * opponent, and how many of the chest room's skins are collected.
- * RequestPurchase buys in the category of the shown page: the first subcategory with a skin
- * still to collect takes its payment, then that skin is collected and worn.
+ * RequestPurchase buys in the subcategory of the shown page: when a skin is left to collect and
+ * the subcategory's payment is paid, the skin is collected and worn in the page's category.
  */
 using System.Collections.Generic;
 using System.Linq;
@@ -45,27 +45,21 @@ namespace TalraTia.Tool.Shop {
     }
 
     public void ShowCategory(CategoryData category) {
+      PagedScrollRect scrollRect = ShopView.Instance.scrollRect;
       ShopView.Instance.Show();
-      ShopView.Instance.scrollRect.ChangePage(shopData.categories.IndexOf(category), true);
+      scrollRect.ChangePage(scrollRect.pages.FindIndex(page => page.category == category), true);
     }
 
     public void RequestPurchase() {
       PagedScrollRect scrollRect = ShopView.Instance.scrollRect;
-      CategoryData category = shopData.categories[scrollRect.CurrentPage];
-      foreach (SubCategoryData subCategory in category.subCategories) {
-        Skin skin = GetSkin(subCategory as SubCategorySkinData);
-        if (skin == null) {
-          continue;
-        }
-
-        if (subCategory.payment.Purchase()) {
-          skin.Collect(1);
-          UseSkin(category, skin);
-        }
-
-        scrollRect.ChangePage(scrollRect.CurrentPage, true);
-        return;
+      ShopPage page = scrollRect.pages[scrollRect.CurrentPage];
+      Skin skin = GetSkin(page.subCategory);
+      if (skin != null && page.subCategory.payment.Purchase()) {
+        skin.Collect(1);
+        UseSkin(page.category, skin);
       }
+
+      page.Refresh();
     }
 
     private void UseSkin(CategoryData category, Skin skin) {

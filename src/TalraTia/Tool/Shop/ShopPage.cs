@@ -1,27 +1,22 @@
 /*
- * A page of the shop screen: the skins of its category, each marked when collected, and the
- * price of the next purchase when it is paid in a currency.
+ * A page of the shop screen: a subcategory of a category, its skins each marked when collected,
+ * and the price of its next purchase when it is paid in a currency.
  */
-using System.Collections.Generic;
 using TalraTia.Tech.Items;
 using TMPro;
 
 namespace TalraTia.Tool.Shop {
   public class ShopPage : PaymentPicker {
     public CategoryData category;
+    public SubCategorySkinData subCategory;
     public TextMeshProUGUI skinsText;
 
     public void Refresh() {
-      var skins = new List<string>();
-      foreach (SubCategoryData subCategory in category.subCategories) {
-        if (subCategory.payment is PaymentCurrency paymentCurrency) {
-          Display(paymentCurrency);
-        }
-
-        subCategory.DoOnAllItems(item => skins.Add(item.name + (item is Skin skin && skin.IsCollected ? " (owned)" : "")));
+      if (subCategory.payment is PaymentCurrency paymentCurrency) {
+        Display(paymentCurrency);
       }
 
-      skinsText.text = string.Join(", ", skins);
+      skinsText.text = string.Join(", ", subCategory.skins.ConvertAll(skin => skin.name + (skin.IsCollected ? " (owned)" : "")));
     }
   }
 }

@@ -1,5 +1,5 @@
 /*
- * The shop screen: a page per category in its paged scroll rect. Show and Hide also open and
+ * The shop screen: a page per subcategory in its paged scroll rect. Show and Hide also open and
  * close the screen's panel.
  */
 using System.Runtime.CompilerServices;
