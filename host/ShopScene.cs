@@ -3,8 +3,9 @@
 // skins paid in coins at a rising price and two unlocked by a rewarded video; "Specials", two
 // skins paid in coins), the Shop, the shop screen (ShopView, its paged scroll rect with a page per
 // subcategory, the tabs and arrows, each page's buy or video button, the close button) and the
-// home screen's meta buttons (shop, wheel, free chest) revealed by ButtonMetasVisibilityHandler. The shop button is shown as each level is
-// built (its own checks: level 2 on, game not started) and hidden when the game starts.
+// home screen's meta buttons (shop, wheel, free chest) revealed by ButtonMetasVisibilityHandler.
+// The shop button is shown as each level is built (its own checks: level 2 on, game not started)
+// and hidden when the game starts.
 using System.Collections.Generic;
 using TalroDor.Internal;
 using TalroDor.Internal.SOEvent;
@@ -19,7 +20,6 @@ namespace Host
 {
     public static class ShopScene
     {
-
         public static void Build(Assets assets, Transform canvas)
         {
             var coins = Resources.Load<Currency>("Data/Coins");
