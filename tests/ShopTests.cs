@@ -1,5 +1,6 @@
 // Issue 10: the skins shop in the host's menu canvas - buying with coins at a rising price, the
-// video unlock, the worn skin on the player's climber across a restart, the shop button's badge.
+// video unlock, the worn skin on the player's climber across a restart, the shop button's badge,
+// and the wheel and free-chest buttons asking the RV canvas for their modules.
 using System;
 using System.IO;
 using System.Linq;
@@ -8,6 +9,7 @@ using TalroDor.DrawClimber;
 using TalroDor.Internal;
 using TalraTia.Tech;
 using TalraTia.Tech.Items;
+using TalraTia.Tech.RVModules;
 using TalraTia.Tool.Shop;
 using TMPro;
 using UnityEngine;
@@ -136,6 +138,21 @@ namespace Game.Tests
             Tap("ShopClose");
             RaceTests.DrawStep(GameManager.instance, assets);
             Assert.False(button.GetComponent<Canvas>().enabled || button.graphicRaycaster.enabled);
+        }
+
+        [Fact]
+        public void TheWheelAndFreeChestButtonsAskTheRVCanvasForTheirModules()
+        {
+            Boot(2, 0);
+            var asked = new System.Collections.Generic.List<string>();
+            RVWrapper.OnStartRVModule = (ok, message) => asked.Add(message);
+            try
+            {
+                Tap("ButtonWOF");
+                Tap("FreeChestButton");
+            }
+            finally { RVWrapper.OnStartRVModule = null; }
+            Assert.Equal(new[] { "WheelOfFortune", "FreeChest" }, asked.Select(m => m.Split(' ').Last()));
         }
     }
 }
