@@ -1,6 +1,6 @@
 /*
- * The home-screen button of the wheel of fortune: it shows and hides itself by toggling its Canvas and
- * GraphicRaycaster together, and a click opens the "WheelOfFortune" module of the RV canvas.
+ * The home-screen button of the wheel of fortune: it shows and hides itself by toggling its
+ * Canvas and GraphicRaycaster together, and a click opens the "WheelOfFortune" module of the RV canvas.
  */
 namespace TalraTia.Tool.Shop
 {

@@ -1,6 +1,6 @@
 /*
- * The home-screen button of the free chest: it shows and hides itself by toggling its Canvas and
- * GraphicRaycaster together, and a click opens the "FreeChest" module of the RV canvas.
+ * The home-screen button of the free chest: it shows and hides itself by toggling its
+ * Canvas and GraphicRaycaster together, and a click opens the "FreeChest" module of the RV canvas.
  */
 namespace TalraTia.Tool.Shop
 {
