@@ -108,6 +108,7 @@ namespace Host
             mm.doOnStart.AddListener(m.panelInGame.DOOnStart);
             mm.onScoreUpdated.AddListener(s => m.panelInGame.OnScoreUpdated());
             UpgradeScene.Build(assets, canvas);
+            ShopScene.Build(assets, canvas.transform);
             return m;
         }
 

@@ -1,14 +1,16 @@
 /*
- * A shop sub-category asset (skins or bundles): its id comes from the server record, and
- * DoOnAllItems passes each of its items to a callback.
+ * A shop sub-category asset (skins or bundles): its id and payment come from the server record,
+ * and DoOnAllItems passes each of its items to a callback.
  */
 using System;
+using System.Linq;
 using TalraTia.Tech.Items;
 using UnityEngine;
 
 namespace TalraTia.Tool.Shop {
   public abstract class SubCategoryData : ScriptableObject {
     public int id;
+    public Payment payment;
 
     protected virtual void Reset() {
       id = 0;
@@ -18,6 +20,7 @@ namespace TalraTia.Tool.Shop {
 
     public virtual void Initialize(SubCategoryServer subCategoryServer) {
       id = subCategoryServer.id;
+      payment = Resources.LoadAll<Payment>("Data").FirstOrDefault(x => x.id == subCategoryServer.paymentId);
     }
   }
 }
