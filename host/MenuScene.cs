@@ -97,21 +97,21 @@ namespace Host
             return m;
         }
 
-        static UnityEvent R(params UnityAction[] calls)
+        internal static UnityEvent R(params UnityAction[] calls)
         {
             var e = new UnityEvent();
             foreach (var c in calls) e.AddListener(c);
             return e;
         }
 
-        static UnityEvent<T> R<T>(params UnityAction<T>[] calls)
+        internal static UnityEvent<T> R<T>(params UnityAction<T>[] calls)
         {
             var e = new UnityEvent<T>();
             foreach (var c in calls) e.AddListener(c);
             return e;
         }
 
-        static void On<TListener>(GameObject go, ScriptableObject gameEvent, UnityEventBase response) where TListener : Component
+        internal static void On<TListener>(GameObject go, ScriptableObject gameEvent, UnityEventBase response) where TListener : Component
         {
             var listener = go.AddComponent<TListener>();
             Assets.Set(listener, "soGameEvent", gameEvent);

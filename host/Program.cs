@@ -20,6 +20,7 @@ namespace Host
             {
                 if (args[i] == "--seconds") seconds = float.Parse(args[i + 1], CultureInfo.InvariantCulture);
                 else if (args[i] == "--save") save = args[i + 1];
+                else if (SettingsMenu.Option(args[i], args[i + 1])) { }
                 else { Console.Error.WriteLine("unknown option " + args[i]); return 2; }
             }
 

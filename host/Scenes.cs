@@ -73,7 +73,7 @@ namespace Host
             // QuadaNo on its object, the loading page, and the menu canvas kept across the loads.
             LoadingScene.AddQuadaNo(assets, quadaNo);
             LoadingScene.BuildLoadingPage(assets);
-            MenuScene.Build(assets);
+            SettingsMenu.Build(assets, MenuScene.Build(assets).menuManager.transform);
         }
     }
 }

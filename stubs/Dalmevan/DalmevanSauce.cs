@@ -1,5 +1,5 @@
 // Stand-in for the publisher's SDK entry point (global DalmevanSauce): plain, no ads server, no
-// store. Rewarded videos and interstitials are always available and report through the callback
+// store; GDPR applies when set (no by default). Rewarded videos and interstitials are always available and report through the callback
 // given, one frame later (when the ad would close). Analytics events are printed. The store
 // answers unpaid: a purchase fails, so IsPremium stays false.
 using System;
@@ -64,7 +64,8 @@ public static partial class DalmevanSauce
         DalmevanLog.Log("Analytics", eventName + props);
     }
 
-    public static void RequestGdprApplicability(Action<bool> callback) => callback?.Invoke(false);
+    public static bool gdprApplies; // the user's region under GDPR: no by default
+    public static void RequestGdprApplicability(Action<bool> callback) => callback?.Invoke(gdprApplies);
 
     public static void RegisterPurchaseDelegate(IPurchaseDelegate purchaseDelegate)
     {

@@ -26,6 +26,7 @@ namespace UnityEngine.Events
         {
             foreach (var d in listeners.ToArray())
             {
+                if (d.Target is Object target && target == null) continue; // a destroyed target is skipped, as Unity does
                 try { d.DynamicInvoke(args); }
                 catch (System.Reflection.TargetInvocationException e) { Engine.LogException(e.InnerException); }
             }

@@ -34,10 +34,12 @@ namespace TalroDor.Internal
 
         public static void Init()
         {
+            AuthAndroid();
         }
 
         public static void AuthAndroid()
         {
+            Social.localUser.Authenticate(ProcessAuthentication);
         }
 
 
@@ -53,10 +55,19 @@ namespace TalroDor.Internal
 
         public static void ProcessAuthentication(bool success)
         {
+            LEADERBOARD_INIT_IS_INITIALIZED = success;
         }
 
         public static void ShowLeaderboardUI()
         {
+            if (IsInitialized())
+            {
+                Social.ShowLeaderboardUI();
+            }
+            else
+            {
+                AuthAndroid();
+            }
         }
 
         public static void ShowAchievementsUI()
@@ -73,16 +84,21 @@ namespace TalroDor.Internal
 
         public static bool IsInitialized()
         {
-            return false;
+            return LEADERBOARD_INIT_IS_INITIALIZED && Social.localUser.authenticated;
         }
 
 
         public static void ReportScore(string leaderboardID, int score)
         {
+            if (IsInitialized())
+            {
+                Social.ReportScore(score, leaderboardID, success => Debug.Log("Score " + score + " reported: " + success));
+            }
         }
 
         public static void ReportScore(float score)
         {
+            ReportScore(LEADERBOARDID, (int)score);
         }
         #endregion
     }

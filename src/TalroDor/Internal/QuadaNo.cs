@@ -64,7 +64,7 @@ namespace TalroDor.Internal
         public static bool SOUNDS_ON
         {
             get { return instance.soundIsOn; }
-            set { instance.soundIsOn = value; }
+            set { instance.soundIsOn = value; Sound.SoundManager.isActivate = value; }
         }
 
         private RemoteConfig remoteConfig;

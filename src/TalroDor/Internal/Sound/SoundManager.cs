@@ -15,6 +15,7 @@ namespace TalroDor.Internal.Sound {
 
         [HideInInspector] public float musicFadeSpeed;
         [HideInInspector] public float musicVolume;
+        public AudioClip jumpClip, stepClip, wallClip, finishClip, diamondClip, buttonClip;
 
         private void Awake() {
             instance = this;
@@ -53,30 +54,37 @@ namespace TalroDor.Internal.Sound {
 
 
         public AudioSource GetJumpSFX(Vector3 position) {
-            return null;
+            return PlaySFX(jumpClip);
         }
 
         public AudioSource GetStepSFX(Vector3 position) {
-            return null;
+            return PlaySFX(stepClip);
         }
 
         public AudioSource GetWallSFX(Vector3 position) {
-            return null;
+            return PlaySFX(wallClip);
         }
 
         public AudioSource GetFinishSFX(Vector3 position) {
-            return null;
+            return PlaySFX(finishClip);
         }
 
 
         public AudioSource GetdiamondSFX(Vector3 position) {
-            return null;
+            return PlaySFX(diamondClip);
         }
 
         public AudioSource GetbuttonSFX(Vector3 position) {
-            return null;
+            return PlaySFX(buttonClip);
         }
 
+
+        AudioSource PlaySFX(AudioClip clip) {
+            AudioSource source = GetComponent<AudioSource>();
+            if (source == null) source = gameObject.AddComponent<AudioSource>();
+            source.PlayOneShot(clip);
+            return source;
+        }
 
         public static void PlayDiamondFX() {
             if (!isActivate) return;

@@ -80,6 +80,7 @@ namespace TalroDor.Internal.UI
 
         IEnumerator COInitLeaderboard()
         {
+            LeaderboardManager.Init();
             yield break;
         }
 

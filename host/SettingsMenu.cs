@@ -1,0 +1,124 @@
+// The settings (gear) menu and the platform services of the menu canvas (issue 18): the gear
+// (UI.GridTopLeftSetCanvasOrder) over its grid of entries - sound, vibration, privacy (GDPRHandler
+// shows it when GDPR applies), no ads and restore (NoAdsButtonContainerHandler), leaderboard,
+// Instagram -; the home screen's no-ads offer and the cross-promo tile (PushItem, with the channel
+// SDK's XyxManager); the SoundManager with its button sound. The SO events reach NoAdsManager and
+// the handlers through listeners, as the scene's listener objects do.
+using System.Collections.Generic;
+using TalroDor.Internal;
+using TalroDor.Internal.Settings;
+using TalroDor.Internal.Sound;
+using TalroDor.Internal.SOEvent;
+using TalroDor.Internal.UI;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using UnityEngine.Video;
+using Wb.Extend;
+using static Host.MenuScene;
+using GridTopLeft = TalroDor.Internal.UI.GridTopLeftSetCanvasOrder;
+
+namespace Host
+{
+    public static class SettingsMenu
+    {
+        /// <summary>The start's options for the stand-ins: --gdpr yes (the user's region is under
+        /// GDPR), --promo FILE (the cross-promo SDK's local ad list).</summary>
+        public static bool Option(string name, string value)
+        {
+            if (name == "--gdpr") DalmevanSauce.gdprApplies = value == "yes";
+            else if (name == "--promo") XyxManager.adListFile = value;
+            else return false;
+            return true;
+        }
+
+        static Button Tap(GameObject go, UnityAction onClick)
+        {
+            var button = go.AddComponent<Button>();
+            button.onClick.AddListener(onClick);
+            return button;
+        }
+
+        static T Entry<T>(Assets assets, Transform grid, string name, List<CanvasGroup> groups, List<Canvas> canvases) where T : GridTopLeftElement
+        {
+            var e = assets.Add<T>(new GameObject(name, typeof(RectTransform)));
+            e.transform.SetParent(grid);
+            groups.Add(e.canvasGroup = e.gameObject.AddComponent<CanvasGroup>());
+            canvases.Add(e.canvas = e.gameObject.AddComponent<Canvas>());
+            foreach (var f in new[] { "buttonIsOn", "buttonIsOff", "phone", "vibrateLeft", "vibrateRight" })
+                if (typeof(T).GetField(f) != null) Assets.Set(e, f, Prefab.Child<RectTransform>(e.transform, f).gameObject);
+            return e;
+        }
+
+        /// <summary>Builds the gear menu, the no-ads offer and the cross-promo tile in the menu canvas.</summary>
+        public static void Build(Assets assets, Transform canvas)
+        {
+            var quadaNoSettings = assets.Get<QuadaNoSettings>("");
+            quadaNoSettings.ios_leadrboard_id ??= "levels";
+            var sound = new GameObject("SoundManager").AddComponent<SoundManager>();
+            sound.buttonClip = AudioClip.Create("button", 4410, 1, 44100, false);
+            new GameObject("XyxManager").AddComponent<XyxManager>();
+
+            var gear = assets.Add<GridTopLeft>(new GameObject("GridTopLeft", typeof(RectTransform)));
+            gear.transform.SetParent(canvas);
+            gear.settings = quadaNoSettings;
+            gear.imageEngrenage = Prefab.Child<Image>(gear.transform, "ButtonSettings");
+            Tap(gear.imageEngrenage.gameObject, gear.OnClicked);
+            gear.grid = Prefab.Child<GridLayoutGroup>(gear.transform, "Grid");
+            var grid = gear.grid.transform;
+            var groups = new List<CanvasGroup>();
+            var canvases = new List<Canvas>();
+
+            var sounds = Entry<ButtonSounds>(assets, grid, "ButtonSounds", groups, canvases);
+            Tap(sounds.gameObject, sounds.OnClicked).onClick.AddListener(SoundManager.PlayButtonFX);
+            var vibrate = Entry<ButtonVibrate>(assets, grid, "ButtonVibrate", groups, canvases);
+            vibrate.parent = vibrate.gameObject;
+            Tap(vibrate.gameObject, vibrate.OnClicked);
+            var gdpr = Entry<ButtonGDPR>(assets, grid, "ButtonGDPR", groups, canvases);
+            Tap(gdpr.gameObject, gdpr.OnClicked);
+            var noAds = Entry<ButtonNoAds>(assets, grid, "ButtonNoAds", groups, canvases);
+            Assets.Set(noAds, "button", Tap(noAds.gameObject, noAds.OnClickedNoAdsButton));
+            var restore = Entry<ButtonNoAds>(assets, grid, "ButtonRestoreNoAds", groups, canvases);
+            Assets.Set(restore, "onClickedNoAdsButton", assets.Get<AAGameEvent>("onClickedRestoreButton"));
+            Assets.Set(restore, "button", Tap(restore.gameObject, restore.OnClickedRestoreNoAdsButton));
+            var board = Entry<ButtonLeaderboard>(assets, grid, "ButtonLeaderboard", groups, canvases);
+            Tap(board.gameObject, board.OnClicked);
+            var instagram = Entry<ButtonInstagram>(assets, grid, "ButtonInstagram", groups, canvases);
+            Tap(instagram.gameObject, instagram.OnClicked);
+            gear.noAds = noAds.gameObject;
+            gear.restoreNoAds = restore.gameObject;
+            Assets.Set(gear, "canvaGroups", groups);
+            Assets.Set(gear, "canvases", canvases.ToArray());
+
+            var gdprHandler = grid.gameObject.AddComponent<GDPRHandler>();
+            gdprHandler.buttonGDPR = gdpr.gameObject;
+            var container = assets.Add<NoAdsButtonContainerHandler>(grid.gameObject);
+            Assets.Set(container, "buttonNoAds", noAds);
+            Assets.Set(container, "buttonRestoreNoAds", restore);
+
+            var offer = new GameObject("ButtonNoAdsMainView", typeof(RectTransform));
+            offer.transform.SetParent(canvas);
+            var mainView = offer.AddComponent<NoAdsButtonMainView>();
+            Assets.Set(mainView, "FS_INTERSTITIAL_SHOWN_COUNT", assets.Get<GlobalInt>("FS_INTERSTITIAL_COUNT"));
+            Tap(offer, mainView.PurchaseNoAds);
+
+            var tile = new GameObject("ButtonCrossPromo", typeof(RectTransform));
+            tile.transform.SetParent(canvas);
+            tile.AddComponent<RawImage>();
+            tile.AddComponent<VideoPlayer>();
+            var push = tile.AddComponent<PushItem>();
+            push.bindObj = tile;
+            Tap(tile, push.OnClick);
+
+            var noAdsManager = Object.FindObjectOfType<NoAdsManager>();
+            var go = grid.gameObject;
+            On<AAGameEventListener>(go, assets.Get<AAGameEvent>("onGameManagerStarted"),
+                R(gear.OnGameManagerStarted, container.OnGameManagerStarted, gdprHandler.OnGameManagerHasStarted));
+            On<AAGameEventListenerBool>(go, assets.Get<AAGameEventBool>("gameHasStartedEvent"), R<bool>(gear.OnGameHasStarted, mainView.OnGameStarted));
+            On<AAGameEventListenerBool>(go, assets.Get<AAGameEventBool>("noAdsPurchasedCallBackSuccess"), R<bool>(container.OnNoAdsSuccessCallBack));
+            On<AAGameEventListenerBool>(go, assets.Get<AAGameEventBool>("noAdsIsInitEventBool"), R<bool>(container.NoAdsIsInitEvent));
+            On<AAGameEventListener>(go, assets.Get<AAGameEvent>("onClickedNoAdsButton"), R(noAdsManager.OnClickedNoAdsButton));
+            On<AAGameEventListener>(go, assets.Get<AAGameEvent>("onClickedRestoreButton"), R(noAdsManager.OnClickedRestoreButton));
+        }
+    }
+}
