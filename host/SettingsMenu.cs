@@ -54,7 +54,7 @@ namespace Host
         public static void Build(Assets assets, Transform canvas)
         {
             var quadaNoSettings = assets.Get<QuadaNoSettings>("");
-            quadaNoSettings.ios_leadrboard_id ??= "levels";
+            quadaNoSettings.ios_leadrboard_id = "levels";
             var sound = new GameObject("SoundManager").AddComponent<SoundManager>();
             sound.buttonClip = AudioClip.Create("button", 4410, 1, 44100, false);
             new GameObject("XyxManager").AddComponent<XyxManager>();
@@ -111,7 +111,8 @@ namespace Host
             Tap(tile, push.OnClick);
 
             var noAdsManager = Object.FindObjectOfType<NoAdsManager>();
-            var go = grid.gameObject;
+            noAdsManager.gameObject.AddComponent<DontDestroyMeOnLoad>(); // kept across loads, as the menus it serves
+            var go = gear.gameObject;
             On<AAGameEventListener>(go, assets.Get<AAGameEvent>("onGameManagerStarted"),
                 R(gear.OnGameManagerStarted, container.OnGameManagerStarted, gdprHandler.OnGameManagerHasStarted));
             On<AAGameEventListenerBool>(go, assets.Get<AAGameEventBool>("gameHasStartedEvent"), R<bool>(gear.OnGameHasStarted, mainView.OnGameStarted));
