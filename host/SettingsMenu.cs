@@ -2,8 +2,9 @@
 // (UI.GridTopLeftSetCanvasOrder) over its grid of entries - sound, vibration, privacy (GDPRHandler
 // shows it when GDPR applies), no ads and restore (NoAdsButtonContainerHandler), leaderboard,
 // Instagram -; the home screen's no-ads offer and the cross-promo tile (PushItem, with the channel
-// SDK's XyxManager); the SoundManager with its button sound. The SO events reach NoAdsManager and
-// the handlers through listeners, as the scene's listener objects do.
+// SDK's XyxManager); the SoundManager with its button sound, which the sound button's tap plays
+// (SoundManager.PlayButtonFX, static, so added at run time). The SO events reach NoAdsManager and
+// the handlers through listeners on the gear (always active), as the scene's listener objects do.
 using System.Collections.Generic;
 using TalroDor.Internal;
 using TalroDor.Internal.Settings;

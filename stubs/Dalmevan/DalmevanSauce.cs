@@ -1,5 +1,5 @@
 // Stand-in for the publisher's SDK entry point (global DalmevanSauce): plain, no ads server, no
-// store; GDPR applies when set (no by default). Rewarded videos and interstitials are always available and report through the callback
+// store. Rewarded videos and interstitials are always available and report through the callback
 // given, one frame later (when the ad would close). Analytics events are printed. The store
 // answers unpaid: a purchase fails, so IsPremium stays false.
 using System;

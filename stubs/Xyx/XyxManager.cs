@@ -21,7 +21,7 @@ namespace Wb.Extend
         public static string adListFile;
         public static XyxManager Instance { get; private set; }
         Dictionary<string, List<XYXItem>> lists = new Dictionary<string, List<XYXItem>>();
-        readonly Dictionary<string, List<int>> enabled = new Dictionary<string, List<int>>();
+        readonly Dictionary<string, List<int>> free = new Dictionary<string, List<int>>();
         public readonly List<string> exposures = new List<string>(), clicks = new List<string>();
 
         void Awake()
@@ -34,8 +34,8 @@ namespace Wb.Extend
 
         List<int> Enabled(string key)
         {
-            if (!enabled.TryGetValue(key, out var list))
-                enabled[key] = list = Enumerable.Range(0, lists.TryGetValue(key, out var items) ? items.Count : 0).ToList();
+            if (!free.TryGetValue(key, out var list))
+                free[key] = list = Enumerable.Range(0, lists.TryGetValue(key, out var items) ? items.Count : 0).ToList();
             return list;
         }
 
