@@ -64,7 +64,8 @@ public static partial class DalmevanSauce
         DalmevanLog.Log("Analytics", eventName + props);
     }
 
-    public static void RequestGdprApplicability(Action<bool> callback) => callback?.Invoke(false);
+    public static bool gdprApplies; // the user's region under GDPR: no by default
+    public static void RequestGdprApplicability(Action<bool> callback) => callback?.Invoke(gdprApplies);
 
     public static void RegisterPurchaseDelegate(IPurchaseDelegate purchaseDelegate)
     {
