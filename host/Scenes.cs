@@ -74,6 +74,7 @@ namespace Host
             LoadingScene.AddQuadaNo(assets, quadaNo);
             LoadingScene.BuildLoadingPage(assets);
             MenuScene.Build(assets);
+            HubScene.Build(assets);
         }
     }
 }

@@ -14,7 +14,7 @@ public static partial class AARandom
     /// <summary>
     /// Shuffles the list in place (Fisher-Yates).
     /// </summary>
-    public static void Shuffle<T>(IList<T> list)
+    public static void Shuffle<T>(this IList<T> list)
     {
         for (int i = list.Count - 1; i > 0; i--)
         {

@@ -43,7 +43,7 @@ namespace UnityEngine.UI
         /// <summary>Stand-in only: a tap on the button.</summary>
         public void Press()
         {
-            if (isActiveAndEnabled && interactable) onClick.Invoke();
+            if (isActiveAndEnabled && IsInteractable()) onClick.Invoke();
         }
     }
 }

@@ -9,6 +9,7 @@
 using System;
 using System.Collections.Generic;
 using TalroDor.Internal;
+using DG.Tweening;
 using TalroDor.Internal.Localization;
 using TMPro;
 using UnityEngine;

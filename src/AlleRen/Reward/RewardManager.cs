@@ -288,10 +288,10 @@ namespace AlleRen.Reward
 
         public static void OpenDailyChallengeManager()
         {
-            if (instance.dailyRewardsInterface)
+            if (instance.dailyChallengeManager)
             {
-                instance.dailyChallengeManager.CLOSE();
-                ActivateButtons();
+                instance.dailyChallengeManager.SHOW(() => ActivateButtons());
+                DisableButtons();
             }
         }
         public static void CloseDailyChallengeManager()
@@ -467,23 +467,45 @@ namespace AlleRen.Reward
             return _diamond.GetComponent<Coin>();
         }
 
+        readonly List<Diamond> diamondPool = new List<Diamond>();
+        readonly List<Coin> coinPool = new List<Coin>();
+
+        static T Place<T>(T c, Vector3? pos, Quaternion? rot, Transform container) where T : Component
+        {
+            if (container) c.transform.SetParent(container, false);
+            c.transform.SetPositionAndRotation(pos ?? Vector3.zero, rot ?? Quaternion.identity);
+            c.gameObject.SetActive(true);
+            return c;
+        }
+
         public static Diamond SpawnDiamond(Vector3? pos = null, Quaternion? rot = null, Transform container = null)
         {
-            return null;
+            Diamond d = instance.diamondPool.Find(p => !p.gameObject.activeSelf);
+            if (d == null) instance.diamondPool.Add(d = Instantiate(instance.diamondUIPrefab, instance.diamondsContainer).GetComponent<Diamond>());
+            return Place(d, pos, rot, container);
         }
 
         public static Coin SpawnCoin(Vector3? pos = null, Quaternion? rot = null, Transform container = null)
         {
-            return null;
+            Coin c = instance.coinPool.Find(p => !p.gameObject.activeSelf);
+            if (c == null) instance.coinPool.Add(c = instance.AddCoinInPool());
+            return Place(c, pos, rot, container);
         }
 
         public static void DespawnDiamond(Diamond diamond)
         {
+            diamond.gameObject.SetActive(false);
         }
 
         public static void DespawnCoin(Coin coin)
         {
+            coin.gameObject.SetActive(false);
         }
+        void Awake()
+        {
+            DOAwake();
+        }
+
         // Start is called before the first frame update
         IEnumerator Start()
         {
