@@ -1,8 +1,8 @@
 /*
  * Offers free diamonds through a button whose reward grows by 50 with each use, with the use count
  * kept in PlayerPrefs. While the button is enabled, a coroutine makes it visible and clickable on
- * every frame. A click hides the button, raises the count and asks RewardManager to show the
- * diamonds. The coroutine then restarts, which shows the button again.
+ * every frame. A click hides the button, asks RewardManager to show the offered diamonds, then
+ * raises the count. The coroutine then restarts, which shows the button again.
  */
 using System.Collections;
 using TalroDor;
@@ -70,10 +70,9 @@ public class ButtonGetFreeCoins : MonoBehaviour
         Debug.Log("2020--------ButtonGetFreeCoins-OnComplete");
         if (success)
         {
+            RewardManager.ShowDiamonds(true,canvasGroup.transform.position, diamondToOffer, false, OnCompleted);
             PlayerPrefs.SetInt("RV SHOWN", PlayerPrefs.GetInt("RV SHOWN", 0) + 1);
             UpdateDiamondToOffer();
-            
-            RewardManager.ShowDiamonds(true,canvasGroup.transform.position, diamondToOffer, false, OnCompleted);
             
         }
 
