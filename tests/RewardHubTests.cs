@@ -73,6 +73,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheGiftOpensTheDailyRewardWhoseClaimPaysTheDayOnceAndCountsItsTally()
+        {
+            var hub = Boot();
+            var gift = Named<ButtonGift>("GiftButton");
+            Engine.Run(1);
+            Assert.True(gift.exclamationIcon.activeSelf);
+            Tap("GiftButton");
+            Assert.False(CanTap("GiftButton"));                         // the left buttons hide
+            Tap("DailyRewardClaimButton", 2f);
+            Assert.Equal((50, 50), (hub.diamondCount, PlayerPrefs.GetInt("MY_REWARD_KEY")));
+            Assert.False(CanTap("DailyRewardClaimButton"));             // tomorrow's
+            Tap("DailyRewardCloseButton");
+            Assert.Matches(@"^\d\d:\d\d:\d\d$", gift.textNotReady.text);
+            Assert.True(CanTap("GiftButton") && !gift.exclamationIcon.activeSelf);
+            Assert.Empty(Engine.exceptions);
+        }
+
+        [Fact]
         public void TheRouletteTakesTheSharedPriceThenUnlocksAndWearsOneLockedSkinAndIsRefusedWhenShort()
         {
             var hub = Boot();
