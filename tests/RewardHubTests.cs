@@ -112,6 +112,7 @@ namespace Game.Tests
             Assert.True(owned[1].isInUse && owned[1].isSelected);
             Assert.False(skins[0].isInUse);
             Assert.Equal("600", price.text);
+            Assert.Equal(1, Named<DailyMissions>("Missions1").dailyChallenge2.myEventCount);   // unlock-skins mission
             Assert.Empty(Engine.exceptions);
         }
 
