@@ -75,6 +75,7 @@ namespace Host
             LoadingScene.BuildLoadingPage(assets);
             SettingsMenu.Build(assets, MenuScene.Build(assets).menuManager.transform);
             DailyRewardScene.Build(assets);
+            HubScene.Build(assets);
         }
     }
 }

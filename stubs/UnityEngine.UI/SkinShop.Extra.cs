@@ -31,7 +31,6 @@ namespace UnityEngine
         }
     }
 
-    public class RectOffset { public int left; }
 }
 
 namespace UnityEngine.UI
