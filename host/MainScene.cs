@@ -425,7 +425,7 @@ namespace Host
             Assets.Set(pool, "splinePrefab", spline);
             Assets.Set(pool, "meshBenderPrefab", bender);
             Assets.Set(pool, "meshColliderPrefab", collider);
-            Assets.Set(pool, "keyCollectablePrefab", Piece("Key", Vector3.one));
+            Assets.Set(pool, "keyCollectablePrefab", RVScene.Key());
             Assets.Set(pool, "textInGamePrefab", Engine.Asset(() =>
             {
                 var text = new GameObject("TextInGame", typeof(RectTransform));
@@ -482,6 +482,7 @@ namespace Host
             foreach (var cp in level.GetComponentsInChildren<CheckPoint>()) Pass(cp.gameObject, before, now, contact, "OnTriggerEnter");
             foreach (var pe in level.GetComponentsInChildren<PortionEnd>()) Pass(pe.gameObject, before, now, contact, "OnTriggerExit");
             foreach (var line in level.GetComponentsInChildren<FinishingLine>()) Pass(line.gameObject, before, now, contact, "OnTriggerEnter");
+            foreach (var key in level.GetComponentsInChildren<KeyObject3DInGame>()) Pass(key.gameObject, before, now, contact, "OnTriggerEnter");
             if (racer.GetIsPlayer())
                 foreach (var c in FindObjectsOfType<Coin3D>())
                     if (Mathf.Abs(c.gameObject.transform.position.z - t.position.z) < 2f) Pass(c.gameObject, before, now, contact, "OnTriggerEnter");

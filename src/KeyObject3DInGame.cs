@@ -2,7 +2,7 @@
  * A level pickup that shows either a key or one of the letters b, o, n, u and s. The first trigger
  * contact records a reward and plays a fly-out tween, then hides the object. ShowLetter turns
  * keyRenderer off, and OnTriggerEnter uses that disabled renderer to tell the two cases apart. A
- * letter saves bonus flags, while a visible key adds one to ChestRoomManager's key total.
+ * letter saves bonus flags, while a visible key counts as the level's key for the chest room.
  */
 using System;
 using TalroDor;
@@ -86,7 +86,7 @@ public class KeyObject3DInGame : MonoBehaviour
         }
         else
         {
-            ChestRoomManager.instance.totalKetToUse++;
+            TalraTia.Tech.ChestRoom.ChestRoomKeysManager.Instance.ComputeKeyCollected(TalroDor.Internal.Settings.CurrentLevel.instance.currentLevel - 1);
         }
         TalroDor.Internal.HapticHelper.Success();
 

@@ -185,6 +185,7 @@ namespace UnityEngine
         public static void Step()
         {
             Time.Advance(frameTime);
+            RunPosted();
             RunStarts();
             Time.fixedAccumulator += Time.deltaTime;
             while (Time.fixedAccumulator >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0f)
@@ -258,7 +259,7 @@ namespace UnityEngine
         {
             foreach (var o in allObjects.ToList()) o.destroyed = true;
             allObjects.Clear(); behaviours.Clear(); destroyQueue.Clear(); invokes.Clear(); coroutines.Clear(); pendingSync.Clear();
-            exceptions.Clear(); updaters = null; lateUpdaters = null;
+            exceptions.Clear(); updaters = null; lateUpdaters = null; RunPosted(true);
             resetting?.Invoke(); resetting = null;
             loadingDepth = 0; assetDepth = 0;
             Time.Reset();

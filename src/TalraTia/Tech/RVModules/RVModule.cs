@@ -26,9 +26,9 @@ namespace TalraTia.Tech.RVModules
         protected ItemManager itemManager;
         /// <summary>
         /// Derived from the full type name, so every instance of one subclass shares the same
-        /// counters.
+        /// counters; computed here, since string.GetHashCode changes from run to run.
         /// </summary>
-        int hashCode => GetType().FullName.GetHashCode();
+        int hashCode => GetType().FullName.Aggregate(0, (h, c) => unchecked(h * 31 + c));
         /// <summary>
         /// Keys are formed as hashCode + key, which joins the int to the string; for example, 12345
         /// gives "12345ShowCount".

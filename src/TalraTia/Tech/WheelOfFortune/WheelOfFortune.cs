@@ -11,6 +11,13 @@ namespace TalraTia.Tech.WheelOfFortune
     public class WheelOfFortune : RVModule
     {
         #region RVModule Callbacks
+        public override void OnShow()
+        {
+            // Ready makes the visual build the slices that the spin lands on.
+            base.OnShow();
+            State = RVModuleState.Ready;
+        }
+
         public override void Complete()
 
         {
