@@ -35,15 +35,17 @@ namespace Host
             skin.name = "Skin Helmet";
             skin.id = SkinId;
             Resources.Register("Data/" + skin.name, skin);
+            // Packs 101-108 hold coins, 110 the skin.
             var packs = new List<Candidate>();
-            foreach (var (id, item, amount) in new[] { (101, 1, 50), (102, 1, 100), (103, 1, 200), (104, SkinId, 1) })
+            int[] coins = { 25, 50, 75, 100, 150, 200, 300, 500 };
+            for (int i = 0; i <= coins.Length; i++)
             {
                 var pack = ScriptableObject.CreateInstance<Reward>();
-                pack.id = id;
-                pack.name = pack.packName = item == SkinId ? "Helmet" : amount + " coins";
-                pack.contents.Add(new PackContent(item, amount));
+                pack.id = i < coins.Length ? 101 + i : 110;
+                pack.name = pack.packName = i < coins.Length ? coins[i] + " coins" : "Helmet";
+                pack.contents.Add(i < coins.Length ? new PackContent(1, coins[i]) : new PackContent(SkinId, 1));
                 Resources.Register("Data/" + pack.name, pack);
-                packs.Add(new Candidate(id, 25));
+                packs.Add(new Candidate(pack.id, 10));
             }
 
             var wrapper = Make<RVWrapper>(m.menuManager.gameObject, "RVWrapper");
@@ -54,7 +56,7 @@ namespace Host
             wrapper.CoinDestination = Make<RectTransform>(wrapper.canvas, "CoinDestination");
 
             // The wheel: its slices, cursor and lamps; the spin button shows while it is Ready.
-            var wheel = Module<WheelOfFortune>(assets, wrapper, "WheelOfFortune", packs, packs[3]);
+            var wheel = Module<WheelOfFortune>(assets, wrapper, "WheelOfFortune", packs.GetRange(0, 5), packs[8]);
             var visual = Make<WheelOfFortuneVisual>(wheel.gameObject, "Visual");
             Assets.Set(visual, "module", wheel);
             var look = assets.Get<WheelOfFortuneVisualData>("WheelOfFortuneVisual");
@@ -80,7 +82,7 @@ namespace Host
             Hub(wheel, ("ButtonRV", new[] { RV(wheel), Handler<ButtonStandard>(wheel, "WheelOfFortuneNoThanks", wrapper.Hide) }));
 
             // The free chest: its animator's "OpenIt" clip ends with the chest's callback.
-            var free = Module<FreeChestModule>(assets, wrapper, "FreeChest", packs, packs[2]);
+            var free = Module<FreeChestModule>(assets, wrapper, "FreeChest", packs.GetRange(0, 4), packs[7]);
             var chest = Make<Animator>(free.gameObject, "Chest");
             Assets.Set(free, "animator", chest);
             Assets.Set(free, "animationCallback", chest.gameObject.AddComponent<ChestCallback>());
@@ -89,7 +91,7 @@ namespace Host
             Hub(free, ("ButtonRV", new[] { RV(free), Handler<ButtonStandard>(free, "FreeChestNoThanks", free.TurnDownRV) }));
 
             // The chest room: nine chests, three keys, the best reward; its clips reveal the content.
-            var room = Module<ChestRoom>(assets, wrapper, "ChestRoom", packs, packs[3]);
+            var room = Module<ChestRoom>(assets, wrapper, "ChestRoom", packs.GetRange(0, 8), packs[8]);
             room.keyArea = Make<KeyArea>(room.gameObject, "Keys");
             room.keyArea.keyPrefab = Engine.Asset(() =>
             {
@@ -125,7 +127,7 @@ namespace Host
             assets.Wire(module);
             var data = assets.Get<RewardPickerData>(name + "Picker");
             data.bestRewardCandidate = best;
-            data.rewardCandidates = packs.FindAll(p => p.id != best.id);
+            data.rewardCandidates = packs;
             Assets.Set(module, "data", data);
             Assets.Set(module, "animationSource", wrapper.CoinParent);
             Assets.Set(module, "animationDestination", wrapper.CoinDestination);
