@@ -25,6 +25,7 @@ namespace Game.Tests
         RVWrapper Wrapper => RVWrapper.Instance;
 
         public RVModuleTests() => Fresh();
+        public override void Dispose() { System.IO.File.Delete(BinaryPrefs.FilePath); base.Dispose(); }
 
         // A fresh save, and no chest room of an earlier test left on the chest room's static events.
         internal static void Fresh()
@@ -159,6 +160,7 @@ namespace Game.Tests
     public class LevelKeyTests : EngineTest
     {
         public LevelKeyTests() => RVModuleTests.Fresh();
+        public override void Dispose() { System.IO.File.Delete(BinaryPrefs.FilePath); base.Dispose(); }
 
         [Fact]
         public void TheRacerTakesTheLevelKeyAndEnoughKeysOpenTheChestRoomAfterTheReward()
