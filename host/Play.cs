@@ -35,6 +35,7 @@ namespace Host
                 for (int round = 0; round < 2; round++)
                 {
                     var gm = Level(assets);
+                    if (round == 0) RVScene.Session(Log, (what, until, s) => Wait(what, until, s));
                     TapStart(assets, gm);
                     Wait("the draw step", () => Text(gm) == "DRAW!", 5);
                     Log("draw step: \"DRAW!\"" + (gm.drawingManager.IsTutoShowing() ? ", the hand shows the stroke" : ""));

@@ -3,6 +3,7 @@
 // ChestRoom), their state listeners, visuals and buttons; the reward-picker data (coin packs and
 // a skin) as Resources "Data" assets; the level key prefab that the pool manager spawns. Animation
 // clips don't play here: AnimationClips fires the events a clip holds once its trigger is set.
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using TalraTia.Tech.Buttons;
@@ -18,6 +19,7 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using FreeChestModule = TalraTia.Tech.FreeChest.FreeChest;
 using ChestCallback = TalraTia.Tech.FreeChest.ChestCallback;
+using Object = UnityEngine.Object;
 
 namespace Host
 {
@@ -176,6 +178,7 @@ namespace Host
             var listener = module.gameObject.AddComponent<RVModuleListener>();
             Assets.Set(listener, "module", module);
             listener.displayPairs = new[] { new DisplayPair { root = root, state = state } };
+            root.SetActive(false);
         }
 
         static GameObject Hidder(string name)
@@ -186,6 +189,31 @@ namespace Host
             h.image = Make<Image>(h.gameObject, "image");
             h.gameObject.AddComponent<AnimationClips>().clips["Open"] = (0.5f, "OnOpened");
             return h.gameObject;
+        }
+
+        /// <summary>The session's visit to the modules, opened as the home screen's buttons open them:
+        /// the wheel spun and its video watched, the free chest opened and its video turned down.</summary>
+        public static void Session(Action<string> log, Action<string, Func<bool>, float> wait)
+        {
+            double Coins() => CurrencyManager.Instance.MainCurrency.currentAmount;
+            Button Find(string name) => Array.Find(Object.FindObjectsOfType<Button>(), b => b.name == name && b.isActiveAndEnabled);
+            void Tap(string name, float seconds)
+            {
+                wait(name, () => Find(name) != null, seconds);
+                log($"tap {name} (main currency {Coins()})");
+                Find(name).Press();
+            }
+            var wrapper = RVWrapper.Instance;
+            foreach (var (module, open, decline) in new[] { ("WheelOfFortune", "WheelOfFortuneSpin", "WheelOfFortuneRV"), ("FreeChest", "FreeChestOpen", "FreeChestNoThanks") })
+            {
+                log($"show {module}");
+                wrapper.Show(module);
+                Tap(open, 2);
+                wait("the reward", () => Find(module + "RV") != null || Find(module + "Claim") != null, 15);
+                Tap(Find(module + "Claim") != null ? module + "Claim" : decline, 1);
+                wait(module + " closed", () => !wrapper.canvas.activeSelf, 10);
+                log($"{module} closed: main currency {Coins()}");
+            }
         }
 
         /// <summary>The key a level spawns: its model, its letters (hidden) and its trigger.</summary>

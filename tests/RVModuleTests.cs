@@ -163,7 +163,7 @@ namespace Game.Tests
         public override void Dispose() { System.IO.File.Delete(BinaryPrefs.FilePath); base.Dispose(); }
 
         [Fact]
-        public void TheRacerTakesTheLevelKeyAndEnoughKeysOpenTheChestRoomAfterTheReward()
+        public void TheRacerTakesTheLevelKeyAndEnoughKeysOpenTheChestRoomAtTheNextLevelButton()
         {
             var gm = RaceTests.Boot(3, out var assets, a => PlayerPrefs.SetInt(ChestRoomKeysManager.TOTAL_COLLECTED_KEY, 2));
             var key = Object.FindObjectOfType<KeyObject3DInGame>();
@@ -173,10 +173,10 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => ChestRoomKeysManager.Instance.CurrentKeys == 3, 3000));
             Assert.Equal(2, PlayerPrefs.GetInt(ChestRoomKeysManager.LAST_COLLECTED_KEY_LEVEL));
             Assert.True(Engine.RunUntil(() => gm.player.hasEnteredFinishingLine, 6000));
-            var reward = Object.FindObjectOfType<UIPanelSuccess>().uiCollectRewardContainer;
-            Assert.True(Engine.RunUntil(() => reward.claimRvBtn.gameObject.activeInHierarchy, 1000));
-            reward.OnClickedClaimX5();
-            Assert.True(Engine.RunUntil(() => RVWrapper.Instance.canvas.activeSelf, 1000));
+            var next = Object.FindObjectOfType<UIPanelSuccess>().buttonNextLevel;
+            Assert.True(Engine.RunUntil(() => next.gameObject.activeInHierarchy, 1000));
+            next.OnClicked();
+            Assert.True(RVWrapper.Instance.canvas.activeSelf);
             Assert.Equal("ChestRoom", RVWrapper.Instance.rvModuleAuthorized.name);
             Assert.Equal(0, ChestRoomKeysManager.Instance.CurrentKeys);
             Assert.Empty(Engine.exceptions);
