@@ -393,6 +393,7 @@ namespace Host
             On(crownGo, assets.Get<AAGameEventBool>("gameHasStartedEvent"), crown.OnGameStarted);
 
             listeners.AddComponent<Racing>();
+            assets.Add<TalraTia.Tech.ChestRoom.ChestRoomKeysManager>(new GameObject("ChestRoomKeysManager"));
             gmGo.SetActive(true);
         }
 
