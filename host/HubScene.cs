@@ -228,7 +228,7 @@ namespace Host
             room.chestRoomElementsList = new List<ChestRoomElement>();
             for (int i = 1; i <= 6; i++)
             {
-                var chest = Prefab.Child<ChestRoomElement>(room.toActivateDesactivate.transform, "Chest" + i);
+                var chest = Prefab.Child<ChestRoomElement>(room.toActivateDesactivate.transform, "HubChest" + i);
                 chest.manager = room;
                 Leaves(chest, chest.transform);
                 Tap(chest.gameObject, chest.name, chest.OnClicked);

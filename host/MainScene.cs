@@ -398,6 +398,7 @@ namespace Host
             QuestsScene.Build(assets);
             listeners.AddComponent<Racing>();
             SkinShopScene.Build(assets);
+            assets.Add<TalraTia.Tech.ChestRoom.ChestRoomKeysManager>(new GameObject("ChestRoomKeysManager"));
             gmGo.SetActive(true);
         }
 
@@ -430,7 +431,7 @@ namespace Host
             Assets.Set(pool, "splinePrefab", spline);
             Assets.Set(pool, "meshBenderPrefab", bender);
             Assets.Set(pool, "meshColliderPrefab", collider);
-            Assets.Set(pool, "keyCollectablePrefab", Piece("Key", Vector3.one));
+            Assets.Set(pool, "keyCollectablePrefab", RVScene.Key());
             Assets.Set(pool, "textInGamePrefab", Engine.Asset(() =>
             {
                 var text = new GameObject("TextInGame", typeof(RectTransform));
@@ -487,6 +488,7 @@ namespace Host
             foreach (var cp in level.GetComponentsInChildren<CheckPoint>()) Pass(cp.gameObject, before, now, contact, "OnTriggerEnter");
             foreach (var pe in level.GetComponentsInChildren<PortionEnd>()) Pass(pe.gameObject, before, now, contact, "OnTriggerExit");
             foreach (var line in level.GetComponentsInChildren<FinishingLine>()) Pass(line.gameObject, before, now, contact, "OnTriggerEnter");
+            foreach (var key in level.GetComponentsInChildren<KeyObject3DInGame>()) Pass(key.gameObject, before, now, contact, "OnTriggerEnter");
             if (racer.GetIsPlayer())
                 foreach (var c in FindObjectsOfType<Coin3D>())
                     if (Mathf.Abs(c.gameObject.transform.position.z - t.position.z) < 2f) Pass(c.gameObject, before, now, contact, "OnTriggerEnter");

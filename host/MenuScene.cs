@@ -109,6 +109,7 @@ namespace Host
             mm.onScoreUpdated.AddListener(s => m.panelInGame.OnScoreUpdated());
             UpgradeScene.Build(assets, canvas);
             ShopScene.Build(assets, canvas.transform);
+            RVScene.Build(assets, m);
             return m;
         }
 

@@ -53,7 +53,7 @@ namespace Host
                 if (!keys.HasEnoughKey()) { Log($"chest room: {keys.CurrentKeys}/{keys.KeysNeededToOpen} keys, not enough"); return; }
                 entry.OpenView(() => Log($"chest room closed, {keys.CurrentKeys} key(s) left"));
                 int n = 0;
-                foreach (var chest in ui.GetComponentsInChildren<ChestUI>(true)) chest.name = "Chest" + ++n;
+                foreach (var chest in ui.GetComponentsInChildren<ChestUI>(true)) chest.name = "PPChest" + ++n;
                 Log($"chest room entry opened with {keys.CurrentKeys} keys");
             });
         }

@@ -174,14 +174,14 @@ namespace Game.Tests
             Assert.Equal(2, room.totalKetToUse);
 
             Tap("ChestRoomButton");
-            Tap("Chest1", 2f);
-            Tap("Chest1", 2f);                                          // already open: no key spent
+            Tap("HubChest1", 2f);
+            Tap("HubChest1", 2f);                                          // already open: no key spent
             int paid = room.chestRoomElementsList[0].coins;
             Assert.Equal((1, paid), (room.totalKetToUse, hub.diamondCount));
             Assert.False(CanTap("ChestRoomCloseButton"));
-            Tap("Chest2", 2f);
+            Tap("HubChest2", 2f);
             Assert.Equal((0, paid + room.chestRoomElementsList[1].coins), (room.totalKetToUse, hub.diamondCount));
-            Tap("Chest3", 1f);                                          // no key left
+            Tap("HubChest3", 1f);                                          // no key left
             Assert.False(room.chestRoomElementsList[2].isClicked);
             Tap("ChestRoomRVButton", 1f);
             Assert.Equal(3, room.totalKetToUse);
