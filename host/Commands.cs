@@ -7,7 +7,7 @@
 //   draw [X,Y ...]     the session's stroke, or one through those points of the drawing area (0..1)
 //   race               the engine's part until the level ends: won or lost
 //   wait SECONDS       runs the frame loop
-//   state              scene, level, main currency, keys, worn skin, active panels
+//   state              scene, level, main currency, keys, worn skin, the panels shown
 //   quit               stops (as the end of input does)
 using System;
 using System.Globalization;
@@ -139,6 +139,10 @@ namespace Host
             Engine.RunSeconds(0.5f);
         }
 
+        // Active, and not hidden by its own canvas group or canvas.
+        static bool Shown(Transform t) => t.gameObject.activeSelf && !t.GetComponents<CanvasGroup>().Any(g => g.enabled && g.alpha <= 0f)
+                                          && !t.GetComponents<Canvas>().Any(c => !c.enabled);
+
         static void State()
         {
             var scene = SceneManager.GetActiveScene();
@@ -149,7 +153,7 @@ namespace Host
             Say("  worn skin: " + (worn == "" ? "none" : worn));
             foreach (var root in Object.FindObjectsOfType<Transform>().Where(t => t.parent == null && (t is RectTransform || t.GetComponent<Canvas>())).OrderBy(t => t.name))
             {
-                var panels = Enumerable.Range(0, root.childCount).Select(root.GetChild).Where(c => c.gameObject.activeSelf).Select(c => c.name).ToArray();
+                var panels = Enumerable.Range(0, root.childCount).Select(root.GetChild).Where(Shown).Select(c => c.name).ToArray();
                 if (panels.Length > 0) Say($"  {root.name}: {string.Join(", ", panels)}");
             }
         }

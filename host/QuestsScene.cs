@@ -1,7 +1,7 @@
 // The quests in the main scene (issue 12): the QuestsManager with its config (three quests of
 // different types and the global quest) and the listeners relaying the game's SO events to it, the
-// quests screen (QuestsView, its quest element prefab with claim and skip buttons) and the quests
-// button on its own canvas. The quests AB test is validated, as the AB-test asset holds it.
+// quests screen (QuestsView, its quest element prefab with claim and skip buttons); the quests
+// button on its own canvas sits among the menu's meta buttons (ShopScene). The quests AB test is validated, as the AB-test asset holds it.
 using System.Collections.Generic;
 using TalraTia.Tech.Items;
 using TalroDor.DrawClimber;
@@ -103,9 +103,14 @@ namespace Host
             Button(view.transform, "CloseQuests", view.Close);
             Button(view.GlobalQuestClaimDock.transform, "ClaimGlobalQuest", view.ClaimGlobalReward);
 
-            // The button on its own canvas: hidden once the game starts, shown with its badge again
-            // when the next level's GameManager starts.
+        }
+
+        /// <summary>The quests button on its own canvas, among the home screen's meta buttons (kept
+        /// across loads); DalmevanTuneButtonsVisibility shows and hides it.</summary>
+        public static QuestsButton Button(Assets assets, Transform parent)
+        {
             var bgo = new GameObject("QuestsButton", typeof(RectTransform));
+            bgo.transform.SetParent(parent);
             bgo.AddComponent<Canvas>();
             bgo.AddComponent<GraphicRaycaster>();
             var button = bgo.AddComponent<QuestsButton>();
@@ -114,8 +119,7 @@ namespace Host
             Assets.Set(button, "gameHasStarted", assets.Get<GlobalBool>("gameIsStarted"));
             button.Notification = Prefab.Child<RectTransform>(bgo.transform, "Notification").gameObject;
             bgo.AddComponent<Button>().onClick.AddListener(button.DisplayQuests);
-            MainScene.On(bgo, assets.Get<AAGameEvent>("onGameManagerStarted"), button.ShowButton);
-            MainScene.On(bgo, assets.Get<AAGameEventBool>("gameHasStartedEvent"), _ => button.HideButton());
+            return button;
         }
     }
 }

@@ -7,7 +7,9 @@
 // The shop button is shown as each level is built (its own checks: level 2 on, game not started)
 // and hidden when the game starts.
 using System.Collections.Generic;
+using TalroDor.DrawClimber;
 using TalroDor.Internal;
+using TalroDor.Internal.Settings;
 using TalroDor.Internal.SOEvent;
 using TalraTia.Tech.Items;
 using TalraTia.Tool.Shop;
@@ -96,8 +98,16 @@ namespace Host
             metas.shopButton.GetComponent<Button>().onClick.AddListener(metas.shopButton.DisplayShop);
             metas.buttonWOF = MetaButton<ButtonWOF>(metas.transform, "ButtonWOF", b => b.ShowWheelOfFortune());
             metas.freeChestButton = MetaButton<FreeChestButton>(metas.transform, "FreeChestButton", b => b.ShowFreeChest());
-            MainScene.On(metas.gameObject, assets.Get<AAGameEvent>("onGameManagerStarted"), metas.shopButton.ShowButton);
-            MainScene.On(metas.gameObject, assets.Get<AAGameEventBool>("gameHasStartedEvent"), b => metas.shopButton.HideButton());
+            // The meta buttons shown by level and AB test when a level's GameManager starts, hidden
+            // when the game starts.
+            var visibility = metas.gameObject.AddComponent<DalmevanTuneButtonsVisibility>();
+            Assets.Set(visibility, "_currentLevel", assets.Get<CurrentLevel>(""));
+            Assets.Set(visibility, "_shopButton", metas.shopButton);
+            Assets.Set(visibility, "_buttonWOF", metas.buttonWOF);
+            Assets.Set(visibility, "_freeChestButton", metas.freeChestButton);
+            Assets.Set(visibility, "_questsButton", QuestsScene.Button(assets, metas.transform));
+            MainScene.On(metas.gameObject, assets.Get<AAGameEvent>("onGameManagerStarted"), visibility.OnGameManagerStarted);
+            MainScene.On(metas.gameObject, assets.Get<AAGameEventBool>("gameHasStartedEvent"), visibility.OnGameStarted);
         }
 
         static T Data<T>(T asset, string name) where T : Object

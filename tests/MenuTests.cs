@@ -183,7 +183,8 @@ namespace Game.Tests
             assets.Get<GlobalBool>("useButtonToStart").value = true;
             SceneManager.Register(0, "Loading", () =>
             {
-                assets.Add<ABTestHandler>(new GameObject("ABTestHandler"));
+                // The AB tests are ready before the menu loads, as after the boot scene.
+                ABTestHandler.instance = assets.Add<ABTestHandler>(new GameObject("ABTestHandler"));
                 QuadaNoTests.QuadaNoObject(assets);
                 menus = MenuScene.Build(assets);
             });

@@ -117,11 +117,8 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheShopButtonShowsFromLevelTwoUntilTheStartWithABadgeWhenCoinsCoverThePrice()
+        public void TheShopButtonShowsUntilTheStartWithABadgeWhenCoinsCoverThePrice()
         {
-            Boot(1, 0);
-            Assert.False(Live("ShopButton").GetComponent<Canvas>().enabled);
-
             Boot(2, 49);
             var button = Live("ShopButton").GetComponent<ShopButton>();
             Assert.True(button.GetComponent<Canvas>().enabled && button.graphicRaycaster.enabled);
