@@ -5,6 +5,7 @@
 // call them, as inspector-wired buttons would; the chest room's opens only when the key bank's
 // HasEnoughKey says so. Cloned slots and chests get distinct names for `tap`.
 using System;
+using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
@@ -46,6 +47,8 @@ namespace Host
                 foreach (var grid in shop.Grids)
                     foreach (var slot in grid.SkinSlots) slot.name = "Slot_" + slot.skin.id;
                 Log("skin shop opened, current skin " + InventoryManager.instance.GetCurrentSkin().id);
+                // What each slot draws: its icon, or its locked icon for a skin not owned.
+                foreach (var grid in shop.Grids) Log($"  {grid.name}: {string.Join(", ", grid.SkinSlots.Select(s => s.icon.overrideSprite.name))}");
             });
             Btn(canvas, "OpenChestRoom", () =>
             {
@@ -53,7 +56,14 @@ namespace Host
                 if (!keys.HasEnoughKey()) { Log($"chest room: {keys.CurrentKeys}/{keys.KeysNeededToOpen} keys, not enough"); return; }
                 entry.OpenView(() => Log($"chest room closed, {keys.CurrentKeys} key(s) left"));
                 int n = 0;
-                foreach (var chest in ui.GetComponentsInChildren<ChestUI>(true)) chest.name = "PPChest" + ++n;
+                foreach (var chest in ui.GetComponentsInChildren<ChestUI>(true))
+                    if (chest.name != "PPChest" + ++n)
+                    {
+                        // What an opened chest shows: its prize's icon and amount.
+                        var (img, amount) = ((Image)Assets.Field(typeof(ChestUI), "_RewardImage").GetValue(chest), (Text)Assets.Field(typeof(ChestUI), "_amountText").GetValue(chest));
+                        chest.GetComponent<Button>().onClick.AddListener(() => { if (img.gameObject.activeSelf) Log($"{chest.name} shows {img.sprite.name} {amount.text}"); });
+                        chest.name = "PPChest" + n;
+                    }
                 Log($"chest room entry opened with {keys.CurrentKeys} keys");
             });
         }
