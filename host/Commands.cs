@@ -3,7 +3,7 @@
 // happened. The host only plays the user's part (taps, strokes, waiting) and the engine's; the game
 // decides the rest. An unknown command or name prints one error line and the host goes on.
 //   buttons            the active, interactable buttons (object name, in its parent)
-//   tap NAME           a finger's tap on that button
+//   tap NAME           a finger's tap on that button (waiting up to 10 s for it to show)
 //   draw [X,Y ...]     the session's stroke, or one through those points of the drawing area (0..1)
 //   race               the engine's part until the level ends: won or lost
 //   wait SECONDS       runs the frame loop
@@ -67,7 +67,9 @@ namespace Host
                         Say($"  {b.name} (in {(b.transform.parent ? b.transform.parent.name : "-")})");
                     break;
                 case "tap" when words.Length == 2:
-                    var button = Active().FirstOrDefault(b => b.name == words[1]);
+                    // A finger waits for the button to show, up to ten seconds.
+                    Button button = null;
+                    Engine.RunUntil(() => (button = Active().FirstOrDefault(b => b.name == words[1])) != null, Mathf.CeilToInt(10f / Engine.frameTime));
                     if (button == null) { Say($"error: no active button named {words[1]}"); break; }
                     button.Press();
                     Engine.RunSeconds(0.5f);
@@ -117,7 +119,11 @@ namespace Host
         {
             var gm = GameManager.instance;
             if (gm == null) { Say("error: no level"); return; }
-            if (!gm.raceIsStarted) Play.Wait("the draw step", () => Play.Text(gm) == "DRAW!", 5);
+            if (!gm.raceIsStarted && Play.Text(gm) != "DRAW!")
+            {
+                Play.Wait("the draw step", () => Play.Text(gm) == "DRAW!", 10);
+                Engine.RunSeconds(0.5f);
+            }
             if (area.Length == 0) { Play.Stroke(); return; }
             // The drawing area is the drawing plane's box as its camera sees it.
             var ex = gm.lineDrawingExtrusion;
