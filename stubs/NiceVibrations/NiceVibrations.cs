@@ -1,4 +1,4 @@
-// Stand-in for Nice Vibrations: no vibrator here; each haptic is only counted by type.
+// Stand-in for Nice Vibrations: no vibrator here; each haptic is counted by type and printed.
 using System.Collections.Generic;
 
 namespace MoreMountains.NiceVibrations
@@ -13,6 +13,7 @@ namespace MoreMountains.NiceVibrations
         {
             played.TryGetValue(type, out int n);
             played[type] = n + 1;
+            UnityEngine.Debug.Log("[haptic] " + type);
         }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for Unity's audio (AudioClip, AudioSource, AudioListener): no sound card; a source
-// keeps its settings and records the clips it played.
+// keeps its settings and records the clips it played (a one-shot also printed).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -19,7 +19,7 @@ namespace UnityEngine
         public readonly List<AudioClip> played = new List<AudioClip>();
         public void Play() { isPlaying = true; played.Add(clip); }
         public void Stop() => isPlaying = false;
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) => played.Add(clip);
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { played.Add(clip); Debug.Log("[audio] " + clip?.name); }
     }
 
     public static partial class AudioListener
