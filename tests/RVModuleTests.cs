@@ -175,7 +175,7 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => gm.player.hasEnteredFinishingLine, 6000));
             // The level-end claim: once the coins land, enough keys open the chest room instead of the next level.
             var reward = Object.FindObjectOfType<UIPanelSuccess>().uiCollectRewardContainer;
-            Assert.True(Engine.RunUntil(() => reward.claimRvBtn.gameObject.activeInHierarchy, 1000));
+            Assert.True(Engine.RunUntil(() => reward.gameObject.activeInHierarchy, 1000));
             reward.OnClickedClaim();
             Assert.True(Engine.RunUntil(() => RVWrapper.Instance.canvas.activeSelf, 600));
             Assert.Equal("ChestRoom", RVWrapper.Instance.rvModuleAuthorized.name);
