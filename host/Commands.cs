@@ -117,7 +117,8 @@ namespace Host
         {
             var gm = GameManager.instance;
             if (gm == null) { Say("error: no level"); return; }
-            if (!gm.raceIsStarted) Play.Wait("the draw step", () => Play.Text(gm) == "DRAW!", 5);
+            // The drawing plane grows in for a quarter second after "DRAW!", as the session waits.
+            if (!gm.raceIsStarted) { Play.Wait("the draw step", () => Play.Text(gm) == "DRAW!", 5); Engine.RunSeconds(0.5f); }
             if (area.Length == 0) { Play.Stroke(); return; }
             // The drawing area is the drawing plane's box as its camera sees it.
             var ex = gm.lineDrawingExtrusion;

@@ -118,8 +118,21 @@ namespace Host
             Assets.Set(button, "graphicRaycaster", bgo.GetComponent<GraphicRaycaster>());
             Assets.Set(button, "gameHasStarted", assets.Get<GlobalBool>("gameIsStarted"));
             button.Notification = Prefab.Child<RectTransform>(bgo.transform, "Notification").gameObject;
-            bgo.AddComponent<Button>().onClick.AddListener(button.DisplayQuests);
+            var tap = bgo.AddComponent<Button>();
+            tap.onClick.AddListener(button.DisplayQuests);
+            tap.onClick.AddListener(Name);
             return button;
+        }
+
+        // The quest elements are copies of one prefab: their buttons are named by place (ClaimQuest1, SkipQuest1...).
+        static void Name()
+        {
+            int n = 0;
+            foreach (var e in QuestsView.Instance.GetComponentsInChildren<QuestUIElement>(true))
+            {
+                e.ClaimDock.GetComponentInChildren<Button>(true).name = "ClaimQuest" + ++n;
+                e.DefaultDock.GetComponentInChildren<Button>(true).name = "SkipQuest" + n;
+            }
         }
     }
 }

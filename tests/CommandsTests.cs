@@ -76,6 +76,16 @@ namespace Game.Tests
             Assert.Contains("[host] race won", output);
         }
 
+        // Level 2 draws just after the opponent search (its plane still growing); the quests' copies are told apart.
+        [Fact]
+        public void AtLevelTwoAStrokeRightAfterTheStartRacesAndEachQuestButtonHasItsOwnName()
+        {
+            Start(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "level1.commands")));
+            string second = Start("tap QuestsButton\nbuttons\ntap CloseQuests\ntap buttonStart\ndraw\nrace\n");
+            foreach (var n in new[] { 1, 2, 3 }) Assert.Contains($"[host]   ClaimQuest{n} (in ClaimDock)", second);
+            Assert.Matches(@"\[host\] race (won|lost): level now", second);
+        }
+
         [Fact]
         public void ACurrentPhoneIsNoOldDevice()
         {

@@ -63,14 +63,14 @@ namespace Game.Tests
             Assert.True(QuestsView.Instance.m_Group.blocksRaycasts);
 
             double before = Coins;
-            Tap("ClaimQuest");
+            Tap("ClaimQuest1");
             Assert.Equal(before + 20, Coins);
             Assert.Equal((QuestType.WinXTime, 0f, 1), (Types()[0], Progress()[0], QuestsManager.Instance.CurrentSave.GlobalQuestProgress));
             QuestsManager.Instance.Claim(0);
             Engine.RunSeconds(2);
             Assert.Equal(before + 20, Coins);
 
-            Tap("SkipQuest");
+            Tap("SkipQuest1");
             Assert.Equal(before + 20 + 50, Coins);
             Assert.Equal(2, QuestsManager.Instance.CurrentSave.GlobalQuestProgress);
             Assert.Empty(Engine.exceptions);
