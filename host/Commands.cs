@@ -151,6 +151,7 @@ namespace Host
             var shop = Object.FindObjectOfType<TalraTia.Tool.Shop.Shop>();
             var worn = shop == null ? "" : string.Join(", ", shop.currentlyUsedSkins.Where(p => p.Value != null).Select(p => $"{p.Key.name}: {p.Value.name}"));
             Say("  worn skin: " + (worn == "" ? "none" : worn));
+            if (HubScene.State() is string hub) Say("  " + hub);
             foreach (var root in Object.FindObjectsOfType<Transform>().Where(t => t.parent == null && (t is RectTransform || t.GetComponent<Canvas>())).OrderBy(t => t.name))
             {
                 var panels = Enumerable.Range(0, root.childCount).Select(root.GetChild).Where(Shown).Select(c => c.name).ToArray();

@@ -7,6 +7,7 @@
 // level end to the hub. Every button is a Button named for what it does.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using AlleRen.Reward;
 using TalroDor.Internal.SOEvent;
@@ -209,6 +210,7 @@ namespace Host
                 item.infoItem = Prefab.Child<UIInfoItem>(item.transform, "info");
                 item.infoItem.shopItem = item;
                 item.infoItem.itemPrice = Prefab.Child<ItemPrice>(item.infoItem.transform, "price");
+                item.infoItem.button = item.gameObject.AddComponent<Button>();   // the item's own button
                 Leaves(item.infoItem.itemPrice, item.infoItem.itemPrice.transform);
                 Leaves(item.infoItem, item.infoItem.transform);
                 Leaves(item, item.transform);
@@ -268,6 +270,9 @@ namespace Host
         }
 
         static void Set(Object target, string field, object value) => Assets.Set(target, field, value);
+
+        // What the hub shows for the `state` command: its diamond counter, key corner and worn skin.
+        public static string State() => RewardManager.instance == null ? null : $"hub: diamonds {RewardManager.instance.textDiamond.text}; keys {RewardManager.instance.chessRoomGridKeyTopLeftCorner.keyCount}; skin {Resources.FindObjectsOfTypeAll<PlayerSkin>().FirstOrDefault(s => s.isInUse)?.name ?? "none"}";
 
         // Fills the empty serialized fields of UI types (images, texts, canvas groups, rect
         // transforms, plain objects) with children under `under`, as the prefab holds them.
