@@ -364,6 +364,7 @@ namespace Host
             gm.canvasBackgroundHideOpponent = assets.Add<CanvasBackground>(hide);
             gm.canvasBackgroundHideOpponent.gradientEffect = Child(hide, "Gradient").AddComponent<Gamestrap.GradientEffect>();
             gm.canvasBackgroundHideOpponent.canvasGroup = hide.AddComponent<CanvasGroup>();
+            TestAppScene.CreativeTest(gm);
 
             var newItems = assets.Add<PanelNewItemUnlockedControllerSO>(new GameObject("PanelNewItemUnlockedController"));
             newItems.myGameObject = Child(newItems.gameObject, "container");

@@ -26,7 +26,9 @@ namespace Host
 
             SceneManager.Register(0, "Boot", Boot);
             SceneManager.Register(1, "Loading", Loading);
-            SceneManager.Register(2, "WorldMap", () => { });
+            SceneManager.Register(2, "Init", () => assets.Add<FacebookInit>(new GameObject("FacebookInit")));
+            WorldMapScene.Register(assets);
+            TestAppScene.Register(assets);
             MainScene.Register(assets);
             return assets;
         }
@@ -38,9 +40,8 @@ namespace Host
             var so = assets.Add<SO>(new GameObject("SO"));
             Assets.Set(so, "_LevelManagerInterface", assets.Get<LevelManager>("LevelManager"));
             Assets.Set(so, "_IColorManager", assets.Get<ColorManager>("ColorManager"));
-            assets.Add<ABTestHandler>(new GameObject("ABTestHandler"));
+            Assets.Set(assets.Add<ABTestHandler>(new GameObject("ABTEST HANDLER")), "_useWorldMap", assets.Get<GlobalBool>("useWorldMap"));
             assets.Add<OldDeviceDetection>(new GameObject("OldDeviceDetection"));
-            assets.Add<FacebookInit>(new GameObject("FacebookInit"));
         }
 
         static void Loading()
@@ -76,6 +77,7 @@ namespace Host
             SettingsMenu.Build(assets, MenuScene.Build(assets).menuManager.transform);
             DailyRewardScene.Build(assets);
             HubScene.Build(assets);
+            TestAppScene.Build(assets);
         }
     }
 }

@@ -13,3 +13,4 @@ namespace TalroDor.Internal.Settings.Engine { }
 namespace TalroDor.Internal.Settings.Game { }
 namespace TalroDor.Internal.Money { }
 namespace TalroDor.Internal.Audio { }
+namespace TalroDor.Internal.Events { }

@@ -42,7 +42,7 @@ namespace Game.Tests
             SceneManager.LoadScene(0);
             Assert.True(Engine.RunUntil(() => ABTestHandler.isInit, 10));
             Assert.Equal("B", assets.Get<GlobalString>("COHORT").value);
-            Assert.Equal("ABTestHandler B", ABTestHandler.instance.name);
+            Assert.Equal("ABTEST HANDLER B", ABTestHandler.instance.name);
             Assert.False(running.value);
             Assert.True(validated.value);
             Assert.Same(ab, SOSingleton<AAABTests>.instance);

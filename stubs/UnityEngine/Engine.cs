@@ -263,7 +263,7 @@ namespace UnityEngine
             PlayerPrefs.Save();
         }
 
-        /// <summary>Forgets every object, scene, saved value and clock: a fresh start, for tests.</summary>
+        /// <summary>Forgets every object, scene, saved value, clock and random state: a fresh start, for tests.</summary>
         public static void Reset()
         {
             foreach (var o in allObjects.ToList()) o.destroyed = true;
@@ -274,6 +274,7 @@ namespace UnityEngine
             Time.Reset();
             PlayerPrefs.UseFile(null);
             AndroidJavaObject.sdkInt = 29;
+            Random.InitState(0);
             Resources.registry.Clear();
             SceneManagement.SceneManager.Reset();
         }

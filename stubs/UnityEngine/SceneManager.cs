@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.SceneManagement: scenes are builders registered by build index (the
 // host registers them, as the build settings list them). A load runs at the end of the frame:
 // the objects of the scene left behind are destroyed, except DontDestroyOnLoad ones, the builder
-// makes the new scene's objects, they wake, then sceneLoaded and activeSceneChanged are raised.
+// makes the new scene's objects, they wake, then sceneLoaded and activeSceneChanged are raised (an
+// exception in a handler is logged).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -91,12 +92,18 @@ namespace UnityEngine.SceneManagement
         {
             Scene old = active;
             foreach (var go in old.GetRootGameObjects().Where(g => !g.dontDestroyOnLoad)) Engine.DestroyNow(go);
-            sceneUnloaded?.Invoke(old);
+            Raise(() => sceneUnloaded?.Invoke(old));
             active = new Scene { handle = nextHandle++, buildIndex = index, name = scenes[index].name, isLoaded = true };
             Time.levelLoadTime = Time.time;
             Engine.Build(scenes[index].build);
-            sceneLoaded?.Invoke(active, LoadSceneMode.Single);
-            activeSceneChanged?.Invoke(old, active);
+            Raise(() => sceneLoaded?.Invoke(active, LoadSceneMode.Single));
+            Raise(() => activeSceneChanged?.Invoke(old, active));
+        }
+
+        // As the engine does, an exception in a handler is logged and the load goes on.
+        static void Raise(Action raise)
+        {
+            try { raise(); } catch (Exception e) { Engine.LogException(e); }
         }
 
         internal static void Reset()

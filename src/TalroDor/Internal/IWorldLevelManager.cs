@@ -40,6 +40,7 @@ namespace TalroDor.Internal {
             if (Application.isPlaying) {
 
                 FadeManager.instance.DOFadeOut(null);
+                currentLevel.Set(Settings.CurrentLevel.instance.currentLevel);
 
                 DOStart();
                 currentTheme.DOUpdate();
