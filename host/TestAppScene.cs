@@ -64,6 +64,8 @@ namespace Host
         public static void Build(Assets assets)
         {
             var menu = Object.FindObjectOfType<TalroDor.Internal.MenuManager>().transform;
+            string cohort = assets.Get<GlobalString>("COHORT").value;
+            if (!string.IsNullOrEmpty(cohort)) System.Console.WriteLine($"[host] frame {Time.frameCount}: AB-test cohort {cohort}");
             var app = Prefab.Child<ButtonTestAppUADalmevan>(menu, "TestAppButton");
             Prefab.Tap(app, app.OnClickedButtonTestAppDalmevan);
 
