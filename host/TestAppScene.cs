@@ -3,7 +3,8 @@
 // TestAppNextLevel, TestAppApplyLevel, TestAppUnlockSkins, TestAppLockSkins, TestAppAdd1Hour,
 // TestAppNoAds, TestAppAllABTests, TestAppHideUI, TestAppReset, TestAppExit); the hidden AB-test
 // button (ABTestButton, no alpha) and its validate button (ABTestValidate); the aspect-ratio
-// trigger (AspectRatioTrigger: a press selects it, and a selection held 5 s reloads scene 0).
+// trigger (AspectRatioTrigger: a press selects it, and a selection held 5 s reloads scene 0; the
+// start button's tap stops it).
 // The AB-test reload instantiates Resources "CANVAS UI LOADING PAGE". The running AB tests that the
 // cohort switch cycles and the test app turns on are three of the 130 group.
 using System.Linq;
@@ -85,6 +86,7 @@ namespace Host
             var trigger = Prefab.Child<AspectRatioUtilityTrigger>(menu, "AspectRatioTrigger");
             Prefab.Tap(trigger, () => { });
             trigger.gameObject.AddComponent<Selected>().onSelect.AddListener(trigger.OnSelectStart);
+            Object.FindObjectOfType<UIButtonStart>(true).GetComponent<Button>().onClick.AddListener(trigger.OnClickedStart);
         }
 
         /// <summary>The creative test's references in the main scene, as the scene holds them.</summary>
