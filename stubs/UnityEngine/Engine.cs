@@ -274,6 +274,7 @@ namespace UnityEngine
             Time.Reset();
             PlayerPrefs.UseFile(null);
             AndroidJavaObject.sdkInt = 29;
+            HedgehogTeam.EasyTouch.EasyTouch.Clear();
             Random.InitState(0);
             Resources.registry.Clear();
             SceneManagement.SceneManager.Reset();
