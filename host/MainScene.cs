@@ -73,6 +73,7 @@ namespace Host
             var list = new LEVELS();
             list.levels.Add(Level("Level 1", start, middle, finish));
             list.levels.Add(Level("Level 2", start, middle, middle, finish));
+            Props.Register(assets, list, start, finish, playerPrefab, opponentPrefab);
             levels.dicLevels["LEVEL MANAGER v1"] = list;
             QuestsScene.Register(assets);
             SceneManager.Register(3, "Main", Build);
@@ -106,7 +107,7 @@ namespace Host
 
         // ---- prefabs -------------------------------------------------------------------------
 
-        static GameObject Child(GameObject parent, string name, Vector3 local = default)
+        internal static GameObject Child(GameObject parent, string name, Vector3 local = default)
         {
             var go = new GameObject(name);
             go.transform.SetParent(parent.transform, false);
@@ -114,7 +115,7 @@ namespace Host
             return go;
         }
 
-        static Mesh Box(Vector3 size)
+        internal static Mesh Box(Vector3 size)
         {
             var m = new Mesh { vertices = new[] { -size / 2, size / 2 } };
             m.RecalculateBounds();
@@ -192,7 +193,7 @@ namespace Host
             return flag;
         }
 
-        static LevelPortion Portion(string name, bool checkPoint, bool coins, bool finish) => Engine.Asset(() =>
+        internal static LevelPortion Portion(string name, bool checkPoint, bool coins, bool finish) => Engine.Asset(() =>
         {
             var go = new GameObject(name);
             var portion = assets.Add<LevelPortion>(go);
@@ -245,7 +246,7 @@ namespace Host
             return c;
         });
 
-        static Level Level(string name, params LevelPortion[] portions) => Engine.Asset(() =>
+        internal static Level Level(string name, params LevelPortion[] portions) => Engine.Asset(() =>
         {
             var go = new GameObject(name);
             var level = assets.Add<Level>(go);
@@ -397,6 +398,7 @@ namespace Host
 
             QuestsScene.Build(assets);
             listeners.AddComponent<Racing>();
+            listeners.AddComponent<PropContacts>();
             SkinShopScene.Build(assets);
             assets.Add<TalraTia.Tech.ChestRoom.ChestRoomKeysManager>(new GameObject("ChestRoomKeysManager"));
             gmGo.SetActive(true);

@@ -24,6 +24,7 @@ namespace Host
                 else if (args[i] == "--commands") commands = args[i + 1];
                 else if (args[i] == "--hours-away") UpgradeScene.hoursAway = int.Parse(args[i + 1], CultureInfo.InvariantCulture);
                 else if (SettingsMenu.Option(args[i], args[i + 1])) { }
+                else if (Props.Option(args[i], args[i + 1])) { }
                 else { Console.Error.WriteLine("unknown option " + args[i]); return 2; }
             }
 
