@@ -117,6 +117,7 @@ namespace Host
             e.platform = Shape(e.gameObject, "Platform", Vector3.zero, new Vector3(3, 0.2f, 3)).transform;
             e.endPos = Child(e.gameObject, "EndPos", new Vector3(0, 4, 0)).transform;
             e.elevatorSpeed = 4f;
+            Shape(e.gameObject, "Gear", new Vector3(2, 0.5f, 1.6f), new Vector3(1, 1, 0.2f)).AddComponent<CFX_AutoRotate>().rotation = new Vector3(0, 0, 90);
             Shape(go, "Upper floor", new Vector3(15, 3.5f, 0), new Vector3(10, 1, 4)).AddComponent<BoxCollider>().size = new Vector3(10, 1, 4);
             ((Transform)Assets.Field(typeof(LevelPortion), "endPosition").GetValue(go.GetComponent<LevelPortion>())).localPosition = new Vector3(PortionLength, 4, 0);
         });
@@ -165,8 +166,26 @@ namespace Host
 
         // ---- the skins -------------------------------------------------------------------------
 
-        /// <summary>The climbers' robot skin gets the robot's body and feet; a helicopter skin joins it.</summary>
-        public static void Skins(Assets a, CategoryData climbers)
+        /// <summary>The menu's visual scripts, where its prefab carries them (the start button's and
+        /// the x5 claim's pulses, the confetti), and the skins.</summary>
+        public static void Menu(Assets a, CategoryData climbers, Transform canvas)
+        {
+            var all = canvas.GetComponentsInChildren<Transform>(true);
+            GameObject Named(string name) => all.First(t => t.name == name).gameObject;
+            Named("buttonStart").AddComponent<TalroDor.Internal.AnimButton>();
+            Named("claimRvBtn").AddComponent<ButtonAnimationScale>();
+            var confetti = Named("uiConfettis");
+            confetti.AddComponent<TalroDor.Internal.Confettis>();
+            var c = confetti.AddComponent<TalroDor.Internal.ConfettiGameOver>();
+            c.imagesLeft = Enumerable.Range(0, 3).Select(i => Prefab.Child<UnityEngine.UI.Image>(confetti.transform, "left " + i)).ToList();
+            c.imagesRight = Enumerable.Range(0, 3).Select(i => Prefab.Child<UnityEngine.UI.Image>(confetti.transform, "right " + i)).ToList();
+            c.leftTarget = Prefab.Child<RectTransform>(confetti.transform, "leftTarget");
+            c.rightTarget = Prefab.Child<RectTransform>(confetti.transform, "rightTarget");
+            Skins(a, climbers);
+        }
+
+        // The climbers' robot skin gets the robot's body and feet; a helicopter skin joins it.
+        static void Skins(Assets a, CategoryData climbers)
         {
             var sub = climbers.subCategories.Cast<SubCategorySkinData>().First(s => s.skins.Any(k => k.name == "Robot"));
             var robot = sub.skins.First(k => k.name == "Robot");

@@ -39,7 +39,7 @@ namespace Host
             var specials = Category(ScriptableObject.CreateInstance<CategoryData>(), "Specials", Sub("SpecialsCoins", specialPayment, 300, "Crown", "Cape"));
             var shopData = Data(ScriptableObject.CreateInstance<ShopData>(), "ShopData");
             shopData.categories = new List<CategoryData> { climbers, specials };
-            Props.Skins(assets, climbers);
+            Props.Menu(assets, climbers, canvas);
 
             var shop = new GameObject("Shop").AddComponent<Shop>();
             shop.transform.SetParent(canvas);
