@@ -241,6 +241,7 @@ namespace Host
     public class PropContacts : MonoBehaviour
     {
         readonly Dictionary<PlayerBase, float> lastX = new Dictionary<PlayerBase, float>();
+        readonly HashSet<PlayerBase> pushed = new HashSet<PlayerBase>();
 
         void FixedUpdate()
         {
@@ -267,8 +268,11 @@ namespace Host
             var t = racer.transform;
             var ab = ABTestHandler.instance;
             var body = racer.GetComponent<Rigidbody>();
-            if ((ab.SkinsGameplay_ROBOT || ab.SkinsGameplay_HELICO) && !body.isKinematic && racer.GetComponentInChildren<Robot>() != null)
-                t.position += Vector3.right * (Mathf.Max(0f, body.velocity.x) * Time.fixedDeltaTime);
+            if ((ab.SkinsGameplay_ROBOT || ab.SkinsGameplay_HELICO) && !body.isKinematic && racer.GetComponentInChildren<Robot>() != null && body.velocity.x > 0f)
+            {
+                if (pushed.Add(racer)) System.Console.WriteLine($"[host] frame {Time.frameCount}: {racer.name} pushed by its robot feet (velocity x {body.velocity.x:0.0})");
+                t.position += Vector3.right * (body.velocity.x * Time.fixedDeltaTime);
+            }
             float now = t.position.x;
             if (!lastX.TryGetValue(racer, out float before)) before = now;
             lastX[racer] = now;
