@@ -167,13 +167,15 @@ namespace Host
         // ---- the skins -------------------------------------------------------------------------
 
         /// <summary>The menu's visual scripts, where its prefab carries them (the start button's and
-        /// the x5 claim's pulses, the confetti), and the skins.</summary>
+        /// the x5 claim's pulses, the no-thanks text, the confetti), and the skins.</summary>
         public static void Menu(Assets a, CategoryData climbers, Transform canvas)
         {
             var all = canvas.GetComponentsInChildren<Transform>(true);
             GameObject Named(string name) => all.First(t => t.name == name).gameObject;
             Named("buttonStart").AddComponent<TalroDor.Internal.AnimButton>();
             Named("claimRvBtn").AddComponent<ButtonAnimationScale>();
+            var noThanks = Named("noThanksBtn");
+            noThanks.AddComponent<ButtonNoThanksVisibility>().TextMeshPro = Prefab.Child<TMPro.TextMeshProUGUI>(noThanks.transform, "Text");
             var confetti = Named("uiConfettis");
             confetti.AddComponent<TalroDor.Internal.Confettis>();
             var c = confetti.AddComponent<TalroDor.Internal.ConfettiGameOver>();
