@@ -79,20 +79,21 @@ namespace Game.Tests
         [Fact]
         public void TheTestAppSetsTheLevelAndTheMainSceneReloadsAtIt()
         {
-            var gm = RaceTests.Boot(1, out _);
+            var gm = RaceTests.Boot(1, out var assets);
+            int count = assets.Get<LevelManager>("LevelManager").dicLevels["LEVEL MANAGER v1"].levels.Count, past = count + 1;
             Tap("TestAppButton");
-            for (int i = 0; i < 4; i++) Tap("TestAppNextLevel");
+            for (int i = 0; i < past; i++) Tap("TestAppNextLevel");
             Tap("TestAppPrevLevel");
             Tap("TestAppNextLevel");
             Tap("TestAppApplyLevel");
-            Assert.Equal(5, CurrentLevel.instance.currentLevel);
+            Assert.Equal(past + 1, CurrentLevel.instance.currentLevel);
             var over = Object.FindObjectOfType<UIPanelGameOver>();
             Assert.True(Engine.RunUntil(() => over.buttonNextLevel.gameObject.activeInHierarchy, 600));
             over.buttonNextLevel.OnClicked();
             Assert.True(Engine.RunUntil(() => GameManager.instance != gm && GameManager.instance?.level != null, 600));
-            // Past the two levels' end the list starts again (no restart level set): level 1's prefab.
-            Assert.Equal(5, GameManager.instance.currentLevel);
-            Assert.Equal("Level 1(Clone)", GameManager.instance.level.name);
+            // Past the list's end the list starts again (no restart level set): level 2's prefab.
+            Assert.Equal(past + 1, GameManager.instance.currentLevel);
+            Assert.Equal("Level 2(Clone)", GameManager.instance.level.name);
             Assert.Empty(Engine.exceptions);
         }
 
