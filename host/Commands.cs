@@ -90,18 +90,26 @@ namespace Host
             }
         }
 
-        // Those a finger reaches: active, interactable, under no canvas group that lets rays through.
+        // Those a finger reaches: active, interactable, under no canvas group that lets rays through,
+        // no canvas turned off and, on its nearest canvas, no raycaster turned off.
         static Button[] Active() => Object.FindObjectsOfType<Button>()
             .Where(b => b.isActiveAndEnabled && b.IsInteractable() && Reached(b.transform)).OrderBy(b => b.name).ToArray();
 
         static bool Reached(Transform t)
         {
+            bool groups = true, raycaster = true;
             for (; t != null; t = t.parent)
-                foreach (var g in t.GetComponents<CanvasGroup>())
+            {
+                if (t.GetComponents<Canvas>().Any(c => !c.enabled)) return false;
+                var r = t.GetComponent<GraphicRaycaster>();
+                if (raycaster && r != null && !r.enabled) return false;
+                raycaster &= !t.GetComponent<Canvas>();
+                foreach (var g in groups ? t.GetComponents<CanvasGroup>() : new CanvasGroup[0])
                 {
                     if (g.enabled && !g.blocksRaycasts) return false;
-                    if (g.ignoreParentGroups) return true;
+                    groups &= !g.ignoreParentGroups;
                 }
+            }
             return true;
         }
 
@@ -117,7 +125,8 @@ namespace Host
         {
             var gm = GameManager.instance;
             if (gm == null) { Say("error: no level"); return; }
-            if (!gm.raceIsStarted) Play.Wait("the draw step", () => Play.Text(gm) == "DRAW!", 5);
+            // As the session does, the finger comes half a second after "DRAW!" shows.
+            if (!gm.raceIsStarted && Play.Text(gm) != "DRAW!") { Play.Wait("the draw step", () => Play.Text(gm) == "DRAW!", 5); Engine.RunSeconds(0.5f); }
             if (area.Length == 0) { Play.Stroke(); return; }
             // The drawing area is the drawing plane's box as its camera sees it.
             var ex = gm.lineDrawingExtrusion;

@@ -482,7 +482,8 @@ namespace Host
             float now = t.position.x;
             lastX[racer] = now;
             if (now <= before) return;
-            var contact = racer.GetComponentInChildren<Collider>();
+            // The body's Player collider (a skin's body model replaces the first one), else the first.
+            var contact = System.Array.Find(racer.GetComponentsInChildren<Collider>(), c => c.CompareTag("Player")) ?? racer.GetComponentInChildren<Collider>();
             var level = racer.GetComponentInParent<Level>();
             if (level == null) return;
             foreach (var cp in level.GetComponentsInChildren<CheckPoint>()) Pass(cp.gameObject, before, now, contact, "OnTriggerEnter");

@@ -90,6 +90,7 @@ namespace Host
             // The home screen's meta buttons, each on its own canvas.
             var metas = Prefab.Child<ButtonMetasVisibilityHandler>(canvas, "MetaButtons");
             assets.Get<GlobalBool>("ShopABTest").value = true;
+            assets.Get<GlobalBool>("_ABT_103_TestingMeta").value = true; // the wheel and free chest shown from level 2
             metas.shopButton = MetaButton<ShopButton>(metas.transform, "ShopButton", null);
             metas.shopButton.category = climbers;
             metas.shopButton.text = metas.shopButton.gameObject.AddComponent<TextMeshProUGUI>();
@@ -134,7 +135,8 @@ namespace Host
             {
                 var skin = Data(ScriptableObject.CreateInstance<Skin>(), skins[i]);
                 skin.id = firstId + 1 + i;
-                skin.previewPrefab = Engine.Asset(() => new GameObject(skin.name + " body"));
+                // The climber's body model, which takes the body's place with its Player collider.
+                skin.previewPrefab = Engine.Asset(() => { var body = new GameObject(skin.name + " body", typeof(BoxCollider)); body.tag = "Player"; return body; });
                 skin.shoe = Engine.Asset(() => new GameObject(skin.name + " shoe"));
                 sub.skins.Add(skin);
             }
