@@ -53,6 +53,9 @@ namespace Host
                         double before = CurrencyManager.Instance.MainCurrency.currentAmount;
                         Log($"success panel: {RewardManager.GetCoinsEarned()} coin(s) earned; claim x5 (rewarded video)");
                         reward.OnClickedClaimX5();
+                        var rv = TalraTia.Tech.RVModules.RVWrapper.Instance;
+                        Wait("the next level", () => GameManager.instance != gm && GameManager.instance != null || rv.canvas.activeSelf && rv.rvModuleAuthorized.name == "ChestRoom", 15);
+                        if (GameManager.instance == gm) RVScene.Room(Log, Wait);
                         Wait("the next level", () => GameManager.instance != gm && GameManager.instance != null, 15);
                         Log($"reward claimed: main currency {before} -> {CurrencyManager.Instance.MainCurrency.currentAmount}");
                     }

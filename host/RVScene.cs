@@ -216,6 +216,19 @@ namespace Host
             }
         }
 
+        /// <summary>The chest room that a level end opens once the keys are there: a chest a tap (a
+        /// skin claimed, the video's keys taken when offered) until the continue button leaves it.</summary>
+        public static void Room(Action<string> log, Action<string, Func<bool>, float> wait)
+        {
+            Button Find(string name) => Array.Find(Object.FindObjectsOfType<Button>(), b => b.name == name && b.isActiveAndEnabled);
+            log("chest room opened");
+            for (int i = 0; Find("ChestRoomContinue") == null && i < 40; i++, Engine.RunSeconds(1.5f))
+                (Find("ChestRoomClaim") ?? Find("ChestRoomRV") ?? Array.Find(Object.FindObjectsOfType<Chest>(), c => !c.isOpen)?.GetComponent<Button>())?.Press();
+            wait("the chest room's continue button", () => Find("ChestRoomContinue") != null, 1);
+            log($"chest room: continue (main currency {CurrencyManager.Instance.MainCurrency.currentAmount})");
+            Find("ChestRoomContinue").Press();
+        }
+
         /// <summary>The key a level spawns: its model, its letters (hidden) and its trigger.</summary>
         public static GameObject Key() => Engine.Asset(() =>
         {
