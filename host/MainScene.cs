@@ -74,6 +74,7 @@ namespace Host
             list.levels.Add(Level("Level 1", start, middle, finish));
             list.levels.Add(Level("Level 2", start, middle, middle, finish));
             levels.dicLevels["LEVEL MANAGER v1"] = list;
+            LevelObjects.Register(assets, list, start, middle);
             SceneManager.Register(3, "Main", Build);
         }
 
@@ -105,7 +106,7 @@ namespace Host
 
         // ---- prefabs -------------------------------------------------------------------------
 
-        static GameObject Child(GameObject parent, string name, Vector3 local = default)
+        internal static GameObject Child(GameObject parent, string name, Vector3 local = default)
         {
             var go = new GameObject(name);
             go.transform.SetParent(parent.transform, false);
@@ -113,7 +114,7 @@ namespace Host
             return go;
         }
 
-        static Mesh Box(Vector3 size)
+        internal static Mesh Box(Vector3 size)
         {
             var m = new Mesh { vertices = new[] { -size / 2, size / 2 } };
             m.RecalculateBounds();
@@ -181,7 +182,7 @@ namespace Host
             return shape;
         });
 
-        static Flag Flag(GameObject parent, Vector3 local)
+        internal static Flag Flag(GameObject parent, Vector3 local)
         {
             var go = Child(parent, "Flag", local);
             var flag = assets.Add<Flag>(go);
@@ -190,7 +191,7 @@ namespace Host
             return flag;
         }
 
-        static LevelPortion Portion(string name, bool checkPoint, bool coins, bool finish) => Engine.Asset(() =>
+        internal static LevelPortion Portion(string name, bool checkPoint, bool coins, bool finish) => Engine.Asset(() =>
         {
             var go = new GameObject(name);
             var portion = assets.Add<LevelPortion>(go);
@@ -198,7 +199,7 @@ namespace Host
             Assets.Set(portion, "endPosition", Child(go, "end", new Vector3(PortionLength, 0, 0)).transform);
             var ground = Child(go, "ground", new Vector3(PortionLength / 2, -0.5f, 0));
             ground.AddComponent<MeshFilter>().sharedMesh = Box(new Vector3(PortionLength, 1, 4));
-            ground.AddComponent<MeshRenderer>();
+            ground.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
             var end = Child(go, "PortionEnd", new Vector3(PortionLength, 0, 0));
             var pe = assets.Add<PortionEnd>(end);
             Assets.Set(pe, "collider", end.AddComponent<BoxCollider>());
@@ -233,7 +234,7 @@ namespace Host
         });
 
         static Coin3D coin;
-        static Coin3D Coin() => coin ??= Engine.Asset(() =>
+        internal static Coin3D Coin() => coin ??= Engine.Asset(() =>
         {
             var go = new GameObject("Coin3D");
             go.AddComponent<BoxCollider>().isTrigger = true;
@@ -243,7 +244,7 @@ namespace Host
             return c;
         });
 
-        static Level Level(string name, params LevelPortion[] portions) => Engine.Asset(() =>
+        internal static Level Level(string name, params LevelPortion[] portions) => Engine.Asset(() =>
         {
             var go = new GameObject(name);
             var level = assets.Add<Level>(go);
@@ -254,7 +255,7 @@ namespace Host
 
         // ---- listeners -----------------------------------------------------------------------
 
-        static UnityEventBase Response(Component listener) => (UnityEventBase)Assets.Field(listener.GetType(), "response").GetValue(listener);
+        internal static UnityEventBase Response(Component listener) => (UnityEventBase)Assets.Field(listener.GetType(), "response").GetValue(listener);
 
         public static void On(GameObject go, AAGameEvent ev, UnityAction action)
         {
@@ -363,7 +364,7 @@ namespace Host
             gm.canvasBackgroundHideOpponent.canvasGroup = hide.AddComponent<CanvasGroup>();
 
             var newItems = assets.Add<PanelNewItemUnlockedControllerSO>(new GameObject("PanelNewItemUnlockedController"));
-            newItems.myGameObject = Child(newItems.gameObject, "container");
+            LevelObjects.NewItems(newItems);
 
             // The listeners of the scene: the SO events to their targets.
             var listeners = new GameObject("Listeners");
@@ -433,6 +434,7 @@ namespace Host
                 t.text = text.AddComponent<TextMeshPro>();
                 return t;
             }));
+            LevelObjects.Pool(pool, collider);
             assets.Wire(pool);
         }
     }
@@ -473,6 +475,7 @@ namespace Host
                 float reach = Mathf.Clamp(Reach(arm), 0.5f, 3f);
                 t.position += Vector3.right * (Mathf.Abs(degrees) * Mathf.Deg2Rad * reach);
             }
+            LevelObjects.Move(racer, body);
             float now = t.position.x;
             lastX[racer] = now;
             if (now <= before) return;
@@ -482,12 +485,13 @@ namespace Host
             foreach (var cp in level.GetComponentsInChildren<CheckPoint>()) Pass(cp.gameObject, before, now, contact, "OnTriggerEnter");
             foreach (var pe in level.GetComponentsInChildren<PortionEnd>()) Pass(pe.gameObject, before, now, contact, "OnTriggerExit");
             foreach (var line in level.GetComponentsInChildren<FinishingLine>()) Pass(line.gameObject, before, now, contact, "OnTriggerEnter");
+            LevelObjects.Contacts(racer, level, before, now, contact);
             if (racer.GetIsPlayer())
                 foreach (var c in FindObjectsOfType<Coin3D>())
                     if (Mathf.Abs(c.gameObject.transform.position.z - t.position.z) < 2f) Pass(c.gameObject, before, now, contact, "OnTriggerEnter");
         }
 
-        static float Reach(Arm arm)
+        internal static float Reach(Arm arm)
         {
             float r = 0f;
             foreach (var mr in arm.GetComponentsInChildren<MeshRenderer>())
@@ -495,7 +499,7 @@ namespace Host
             return r;
         }
 
-        static void Pass(GameObject trigger, float before, float now, Collider contact, string message)
+        internal static void Pass(GameObject trigger, float before, float now, Collider contact, string message)
         {
             float x = trigger.transform.position.x;
             if (before < x && x <= now)

@@ -94,6 +94,7 @@ namespace Host
             mm.forceProgressionEvent.AddListener(p => m.panelInGame.ForceProgression(p));
             mm.doOnStart.AddListener(m.panelInGame.DOOnStart);
             mm.onScoreUpdated.AddListener(s => m.panelInGame.OnScoreUpdated());
+            LevelObjects.Panels(assets, canvas, m);
             return m;
         }
 

@@ -8,9 +8,12 @@ namespace DG.Tweening
     {
         public static TweenerCore<Vector3> DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false) =>
             Vector(target, () => target.position, v => target.position = v, endValue, duration);
-        public static TweenerCore<Vector3> DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false) =>
-            Vector(target, () => target.localPosition, v => target.localPosition = v,
-                new Vector3(target.localPosition.x, endValue, target.localPosition.z), duration);
+        public static TweenerCore<Vector3> DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        {
+            var t = Vector(target, () => target.localPosition, v => target.localPosition = v, new Vector3(target.localPosition.x, endValue, target.localPosition.z), duration);
+            t.add = (a, b) => new Vector3(a.x, a.y + b.y, a.z); // relative: the y axis only
+            return t;
+        }
         public static TweenerCore<Vector3> DOScale(this Transform target, Vector3 endValue, float duration) =>
             Vector(target, () => target.localScale, v => target.localScale = v, endValue, duration);
         public static TweenerCore<Vector3> DOScale(this Transform target, float endValue, float duration) =>

@@ -1,0 +1,392 @@
+// The level objects from level 3 on, as the level prefabs held them: portions with a booster, a
+// spike, a treadmill, water, a collapsing ground, a coin button and a slow-motion sign, each with
+// its Item; a bonus level every fifth level; a finish portion whose EndGameSelector picks the
+// chest, ski-jump or podium finale by the AB flags (`--ab NAME` forces one on). Also the engine's
+// part for them in the race (contacts, velocities, falls, the ski-jump's flight), the FX prefabs
+// of the pool, and the new-item and level-feature preview panels of the menu canvas.
+using System.Collections.Generic;
+using System.Linq;
+using TalroDor.DrawClimber;
+using TalroDor.Internal;
+using TalroDor.Internal.Settings;
+using TalroDor.Internal.Spline;
+using TalroDor.Internal.SOEvent;
+using TalroDor.Internal.UI;
+using TalroDor.Internal.UI.Preview3D;
+using TalroDor.SymmetryDrawing;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static class LevelObjects
+    {
+        /// <summary>AB flags (GlobalBool names) the host forces on, e.g. _ABT_120_ENDGAME_ALL.</summary>
+        public static readonly List<string> forcedFlags = new List<string>();
+        /// <summary>Legs reaching less than this stay low enough to touch a spike.</summary>
+        public const float SpikeHeight = 1.2f;
+        public const int BonusFrequency = 5;
+        static Assets assets;
+        static GameObject G(GameObject p, string n, float x, float y = 0) => MainScene.Child(p, n, new Vector3(x, y, 0));
+
+        public static void Register(Assets a, LEVELS list, LevelPortion start, LevelPortion middle)
+        {
+            assets = a;
+            foreach (var f in forcedFlags) assets.Get<GlobalBool>(f).value = true;
+            var finish = Finish();
+            list.levels.Add(Level("Level 3", start, Portion("Booster", ITEM_TYPE.BOOSTER, Booster), Portion("Spikes", ITEM_TYPE.SPIKES, Spike), finish));
+            list.levels.Add(Level("Level 4", start, Portion("Treadmill", ITEM_TYPE.TREADMILL, Treadmill), Portion("Water", ITEM_TYPE.WATER, Water), finish));
+            list.levels.Add(Level("Level 5", start, Portion("Collapse", ITEM_TYPE.GROUND_COLLAPSE, Collapse), Portion("CoinButton", ITEM_TYPE.COIN_BUTTON, CoinButton), finish));
+            list.levels.Add(Level("Level 6", start, Portion("SlowMotionSign", null, Sign), middle, finish));
+            var bonus = Level("Bonus level", start, middle, finish);
+            bonus.isBonusLevel = true;
+            list.levelBonus.Add(bonus);
+            assets.Get<GlobalInt>("levelBonusFrequency").value = BonusFrequency;
+        }
+
+        static Level Level(string name, params LevelPortion[] portions) => Engine.Asset(() =>
+        {
+            var level = MainScene.Level(name, portions);
+            level.allItems = level.getListAllItems();
+            return level;
+        });
+
+        static LevelPortion Portion(string name, ITEM_TYPE? item, System.Func<GameObject, GameObject> make) => Engine.Asset(() =>
+        {
+            var p = MainScene.Portion(name, true, false, false);
+            var feature = ScriptableObject.CreateInstance<GlobalString>();
+            feature.value = name;
+            p.PORTION_FEATURE = feature;
+            var go = make(p.gameObject);
+            if (item != null)
+            {
+                var i = go.AddComponent<Item>();
+                i.itemType = item.Value;
+                i.gameObjectToShowInUI = Visual(name + " preview", Vector3.one);
+                p.getLevelPortionItems().Add(i);
+            }
+            return p;
+        });
+
+        static GameObject Visual(string name, Vector3 size, GameObject parent = null, float x = 0, float y = 0)
+        {
+            var go = parent == null ? new GameObject(name) : G(parent, name, x, y);
+            go.AddComponent<MeshFilter>().sharedMesh = MainScene.Box(size);
+            go.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null) { color = Color.white };
+            return go;
+        }
+
+        static BoxCollider Trigger(GameObject go, Vector3 size)
+        {
+            var c = go.AddComponent<BoxCollider>();
+            c.size = size;
+            c.isTrigger = true;
+            return c;
+        }
+
+        // ---- the objects ------------------------------------------------------------------------
+
+        static GameObject Booster(GameObject p)
+        {
+            var go = Visual("Booster", new Vector3(2, 0.2f, 3), p, 8);
+            Trigger(go, new Vector3(2, 1, 3));
+            var b = go.AddComponent<BoosterScript>();
+            b.objectToHide = G(go, "arrows", 0);
+            return go;
+        }
+
+        static GameObject Spike(GameObject p)
+        {
+            var go = Visual("Spikes", new Vector3(1, 0.8f, 3), p, 12, 0.4f);
+            Trigger(go, new Vector3(1, 0.8f, 3));
+            go.AddComponent<SpikeScript>();
+            return go;
+        }
+
+        static GameObject Treadmill(GameObject p)
+        {
+            var go = G(p, "Treadmill", 0);
+            var t = go.AddComponent<TalroDor.DrawClimber.Treadmill>();
+            var curve = G(go, "curve", 0).AddComponent<BezierCurve>();
+            foreach (var x in new[] { 4f, 16f })
+            {
+                var node = G(curve.gameObject, "node", x);
+                G(node, "control start", 2).AddComponent<BezierControlNode>();
+                G(node, "control end", -2).AddComponent<BezierControlNode>();
+                node.AddComponent<BezierNode>();
+            }
+            t.bezierCurve = curve;
+            t.meshPrefab = new List<GameObject> { Engine.Asset(() => Visual("Treadmill part", new Vector3(1, 0.2f, 3))) };
+            t.doAnimation = true;
+            t.AnimationSpeed = 1f;
+            t.velocityRatio = 1f;
+            t.velocityDuration = 0.5f;
+            t.scaleTimeRatio = 0.2f;
+            MainScene.On(go, assets.Get<AAGameEvent>("soUpdateEvent"), t.DoUpdate);
+            return go;
+        }
+
+        static GameObject Water(GameObject p)
+        {
+            var go = Visual("Water", new Vector3(10, 0.1f, 3), p, 10, -0.2f);
+            go.transform.localScale = new Vector3(1, 10, 1);
+            Trigger(go, new Vector3(10, 0.3f, 3));
+            var w = go.AddComponent<TalroDor.DrawClimber.Water>();
+            w.waterFlow = new Vector3(3, 0, 0);
+            w.verticalPressure = 0.5f;
+            w.waterCollider = Trigger(G(p, "Water volume", 10, 1), new Vector3(10, 8, 6));
+            MainScene.On(go, assets.Get<AAGameEvent>("soUpdateEvent"), w.DoUpdate);
+            return go;
+        }
+
+        static GameObject Collapse(GameObject p)
+        {
+            var go = Visual("Collapsing ground", new Vector3(8, 0.5f, 3), p, 10, -0.25f);
+            Trigger(go, new Vector3(8, 1, 3));
+            var body = go.AddComponent<Rigidbody>();
+            body.isKinematic = true;
+            go.AddComponent<GroundCollapse>().rigidBody = body;
+            return go;
+        }
+
+        static GameObject CoinButton(GameObject p)
+        {
+            var go = Visual("Coin button", new Vector3(1, 0.3f, 2), p, 10, 0.15f);
+            go.AddComponent<BoxCollider>();
+            go.AddComponent<CoinButtonScript>();
+            return go;
+        }
+
+        static GameObject Sign(GameObject p)
+        {
+            var go = Visual("Slow-motion sign", new Vector3(0.2f, 3, 1), p, 6, 1.5f);
+            var s = go.AddComponent<PanneauInGame>();
+            s.collider = Trigger(go, new Vector3(0.2f, 3, 3));
+            s.toDisableWhenStopSlowDown = new MonoBehaviour[0];
+            MainScene.On(go, assets.Get<AAGameEvent>("stopDrawingEvent"), s.OnStopDrawing);
+            return go;
+        }
+
+        // The finish portion with its finales: the selector shows the wall or one finale.
+        static LevelPortion Finish() => Engine.Asset(() =>
+        {
+            var p = MainScene.Portion("Finish finales", false, false, true);
+            var go = p.gameObject;
+            var sel = go.AddComponent<EndGameSelector>();
+            sel.DefaultWall = Visual("Wall", new Vector3(1, 6, 3), go, 19, 3);
+            sel.DefaultArrivalLine = Visual("Arrival line", new Vector3(0.2f, 0.05f, 3), go, 16);
+            var win = assets.Get<AAGameEvent>("onWinAnimationDone");
+            var line = assets.Get<AAGameEventBool>("enteringFinishLine");
+
+            var chestZone = G(go, "EndGameChest", 14);
+            Trigger(chestZone, new Vector3(1, 4, 3));
+            var chest = chestZone.AddComponent<EndGameChest>();
+            chest.Chest = Visual("Chest", Vector3.one, chestZone, 5, 0.5f).transform;
+            chest.ChestCollider = chest.Chest.gameObject.AddComponent<BoxCollider>();
+            chest.GoldPile = G(chestZone, "Gold pile", 5).transform;
+            chest.Anim = chest.Chest.gameObject.AddComponent<Animator>();
+            chest.Particles = G(chestZone, "Particles", 5);
+            chest.Particles.SetActive(false);
+            chest.MainCamPos = G(chestZone, "Camera position", 0, 4).transform;
+            chest.onWinAnimationDone = win;
+            MainScene.On(chestZone, line, chest.OnPlayerReachEndLine);
+            sel.ChestEndGame = chestZone;
+
+            var jumpZone = G(go, "EndGameJump", 14);
+            Trigger(jumpZone, new Vector3(1, 4, 3));
+            var jump = jumpZone.AddComponent<EndGameJump>();
+            jump.MinJumpPower = 200;
+            jump.MaxJumpPower = 400;
+            jump.Clouds = G(jumpZone, "Clouds", 0);
+            jump.BoostFX = G(jumpZone, "Boost FX", 0);
+            jump.Arrivals = new List<EndGameJump.ArrivalDatas>();
+            for (int i = 0; i < 4; i++)
+            {
+                var block = Visual("Arrival " + (i + 1), new Vector3(3.9f, 0.5f, 3), jumpZone, 8 + 4 * i);
+                Trigger(block, new Vector3(3.9f, 1, 3));
+                var arrival = block.AddComponent<EndGameJumpArrival>();
+                arrival.CoinText = G(block, "coins", 0, 1).AddComponent<TextMeshPro>();
+                arrival.BlocRenderer = block.GetComponent<MeshRenderer>();
+                arrival.ReachedFX = new List<GameObject> { G(block, "FX", 0) };
+                arrival.ReachedFX[0].SetActive(false);
+                jump.Arrivals.Add(new EndGameJump.ArrivalDatas { Arrival = arrival, Coins = 10 * (i + 1), InactiveColor = Color.gray, ActiveColor = Color.yellow });
+            }
+            var takeOff = G(jumpZone, "Ramp end", 4);
+            Trigger(takeOff, new Vector3(0.5f, 4, 3));
+            takeOff.AddComponent<EndGameJumpStart>().EndGameJump = jump;
+            jump.onWinAnimationDone = win;
+            var update = jumpZone.AddComponent<AAGameEventListenerBool>();
+            Assets.Set(update, "soGameEvent", assets.Get<UpdateBoolEvent>("OnUpdate"));
+            ((UnityEvent<bool>)MainScene.Response(update)).AddListener(jump.ONUpdate);
+            sel.JumpEndGame = jumpZone;
+
+            var podiumZone = G(go, "EndGamePodium", 15);
+            Trigger(podiumZone, new Vector3(1, 4, 3));
+            var podium = podiumZone.AddComponent<EndGamePodium>();
+            podium.Trophy = Visual("Trophy", Vector3.one, podiumZone, 4, 1).AddComponent<Animator>();
+            podium.FinalPos = G(podiumZone, "Final position", 4, 2).transform;
+            podium.Stair1Pos = G(podiumZone, "Stair 1", 2).transform;
+            podium.Stair2Pos = G(podiumZone, "Stair 2", 3).transform;
+            podium.MainCamPos = G(podiumZone, "Camera position", 0, 4).transform;
+            podium.FirstElements = new List<GameObject> { G(podiumZone, "First", 4) };
+            podium.SecondElements = new List<GameObject> { G(podiumZone, "Second", 4) };
+            podium.OnTouchFX = new List<GameObject> { G(podiumZone, "Confetti", 4) };
+            podium.onWinAnimationDone = win;
+            MainScene.On(podiumZone, line, podium.OnPlayerReachEndLine);
+            sel.PodiumEndGame = podiumZone;
+            return p;
+        });
+
+        // ---- the scene's parts --------------------------------------------------------------------
+
+        /// <summary>The pool's FX prefabs; the legs' colliders on the legs' layer (9).</summary>
+        public static void Pool(AAPoolManager pool, SplineMeshColliderContainer legs)
+        {
+            foreach (var f in new[] { "boostFXPrefab", "coinCollectedFXPrefab", "deathFXPrefab" })
+                Assets.Set(pool, f, Engine.Asset(() => assets.Add<TimedFXPoolObject>(new GameObject(f.Replace("Prefab", "")))));
+            legs.gameObject.layer = 9;
+        }
+
+        /// <summary>The main scene's new-item controller, wired to the menu canvas's panel.</summary>
+        public static void NewItems(PanelNewItemUnlockedControllerSO controller)
+        {
+            var panel = Resources.FindObjectsOfTypeAll<PanelNewItemUnlocked>().FirstOrDefault();
+            if (panel == null) { controller.myGameObject = MainScene.Child(controller.gameObject, "container"); return; }
+            controller.panelNewItemUnlocked = panel;
+            controller.myGameObject = (GameObject)Assets.Field(typeof(PanelNewItemUnlocked), "container").GetValue(panel);
+            panel.gameObject.SetActive(true);
+        }
+
+        static Button Button(Transform parent, string name, UnityAction click)
+        {
+            var b = Prefab.Child<Button>(parent, name);
+            b.onClick.AddListener(click);
+            return b;
+        }
+
+        /// <summary>The new-item panel (woken by the first main scene, which holds its controller),
+        /// the level-feature preview panel on its open events, and the bonus level's banner.</summary>
+        public static void Panels(Assets a, GameObject canvas, MenuScene.Menus m)
+        {
+            UIPanelInGame inGame = m.panelInGame;
+            var items = Prefab.Child<RectTransform>(canvas.transform, "PanelNewItemUnlocked").gameObject;
+            items.SetActive(false);
+            var panel = items.AddComponent<PanelNewItemUnlocked>();
+            var container = Prefab.Child<RectTransform>(items.transform, "container").gameObject;
+            Assets.Set(panel, "container", container);
+            Assets.Set(panel, "containerGO", container);
+            Assets.Set(panel, "text", Prefab.Child<Text>(container.transform, "text"));
+            Assets.Set(panel, "radialImages", new List<Image> { Prefab.Child<Image>(container.transform, "radial") });
+            Assets.Set(panel, "objectToShowParent", Prefab.Child<RectTransform>(container.transform, "object"));
+            Button(container.transform, "NewItemClose", panel.Close);
+
+            var preview = Prefab.Child<RectTransform>(canvas.transform, "LevelFeaturePreviewPanel").gameObject;
+            var p = preview.AddComponent<UILevelFeaturePreviewPanel>();
+            foreach (var f in new[] { "nextFeature", "laterFeature" })
+            {
+                var e = Prefab.Child<UIFeatureElement>(preview.transform, f);
+                Assets.Set(e, "title", Prefab.Child<TextMeshProUGUI>(e.transform, "title"));
+                Assets.Set(p, f, Prefab.Fill(a, e, 2));
+            }
+            Prefab.Fill(a, p, 1);
+            Button(p.transform, "FeaturePreviewClose", p.DOCLOSELevelFeaturePreviewPanel);
+            On(preview, a.Get<AAGameEventGameObject>("DOOPENLevelFeaturePreviewPanel"), p.DOOPENLevelFeaturePreviewPanel);
+            On(preview, a.Get<AAGameEventGameObject>("DOOPENLevelFeaturePreviewPanelLATER"), p.DOOPENLevelFeaturePreviewPanelLATER);
+
+            inGame.uiBandeau.gameObject.AddComponent<CanvasGroup>();
+            m.menuManager.uiBonusLevelAnimEvent.AddListener(inGame.DOUIBonusLevelAnim);
+            if (assets != null) Assets.Set(m.rewardManager, "coin3DPrefab", MainScene.Coin());
+        }
+
+        static void On(GameObject go, AAGameEventGameObject ev, UnityAction<GameObject> action)
+        {
+            var l = go.AddComponent<AAGameEventListenerGameObject>();
+            Assets.Set(l, "soGameEvent", ev);
+            ((UnityEvent<GameObject>)MainScene.Response(l)).AddListener(action);
+        }
+
+        // ---- the engine's part in the race --------------------------------------------------------
+
+        static readonly Dictionary<PlayerBase, float> flying = new Dictionary<PlayerBase, float>();
+
+        /// <summary>Each fixed step: the falling grounds fall; a racer moves by the velocity the game
+        /// set this frame (the ground's friction takes it back), or flies off the ski-jump's ramp.</summary>
+        public static void Move(PlayerBase racer, Rigidbody body)
+        {
+            float dt = Time.fixedDeltaTime;
+            var level = racer.GetComponentInParent<Level>();
+            if (level != null)
+                foreach (var g in level.GetComponentsInChildren<GroundCollapse>())
+                    if (!g.rigidBody.isKinematic)
+                    {
+                        g.rigidBody.velocity += Vector3.down * 9.81f * dt;
+                        g.transform.position += g.rigidBody.velocity * dt;
+                    }
+            if (body.isKinematic) return;
+            var t = racer.transform;
+            if (flying.TryGetValue(racer, out float ground))
+            {
+                body.velocity += Vector3.down * 9.81f * dt;
+                t.position += new Vector3(body.velocity.x, body.velocity.y, 0) * dt;
+                if (t.position.y > ground) return;
+                t.position = new Vector3(t.position.x, ground, t.position.z);
+                body.velocity = Vector3.zero;
+                flying.Remove(racer);
+                var block = level.GetComponentsInChildren<EndGameJumpArrival>().FirstOrDefault(j => Mathf.Abs(j.transform.position.x - t.position.x) <= 2f);
+                if (block != null) Engine.SendMessage(block.gameObject, "OnTriggerEnter", racer.GetComponentInChildren<Collider>());
+                return;
+            }
+            t.position += Vector3.right * body.velocity.x * dt;
+            body.velocity = new Vector3(0, body.velocity.y, 0);
+        }
+
+        static bool Cross(GameObject target, float x, float before, float now, string message, object arg)
+        {
+            if (!(before < x && x <= now) || !target.activeInHierarchy) return false;
+            System.Console.WriteLine($"[host] frame {Time.frameCount}: {message} {racerName} with {target.name} at x={x:0}");
+            Engine.SendMessage(target, message, arg);
+            return true;
+        }
+
+        static string racerName;
+
+        /// <summary>The contacts the level objects wait for, as the racer passes them.</summary>
+        public static void Contacts(PlayerBase racer, Level level, float before, float now, Collider contact)
+        {
+            racerName = racer.name;
+            var hit = new Collision { collider = contact };
+            var arm = racer.GetComponentInChildren<Arm>();
+            Collider legs = racer.GetComponentsInChildren<Collider>().FirstOrDefault(c => c.gameObject.layer == 9) ?? contact;
+            float X(Component c) => c.transform.position.x;
+            foreach (var b in level.GetComponentsInChildren<BoosterScript>()) Cross(b.gameObject, X(b), before, now, "OnTriggerEnter", contact);
+            if (arm == null || Racing.Reach(arm) < SpikeHeight)
+                foreach (var s in level.GetComponentsInChildren<SpikeScript>()) Cross(s.gameObject, X(s), before, now, "OnTriggerEnter", contact);
+            foreach (var s in level.GetComponentsInChildren<PanneauInGame>()) if (s.collider.enabled) Cross(s.gameObject, X(s), before, now, "OnTriggerEnter", contact);
+            foreach (var c in level.GetComponentsInChildren<CoinButtonScript>()) Cross(c.gameObject, X(c), before, now, "OnCollisionEnter", hit);
+            foreach (var w in level.GetComponentsInChildren<Water>())
+            {
+                var bounds = w.waterCollider.bounds;
+                Cross(w.gameObject, bounds.min.x, before, now, "OnTriggerEnter", contact);
+                Cross(w.gameObject, bounds.max.x, before, now, "OnTriggerExit", contact);
+            }
+            foreach (var g in level.GetComponentsInChildren<GroundCollapse>()) Cross(g.gameObject, g.GetComponent<Collider>().bounds.max.x, before, now, "OnTriggerExit", legs);
+            foreach (var part in Object.FindObjectsOfType<TreadmillPart>())
+                if (Mathf.Abs(part.transform.position.z - racer.transform.position.z) < 2f) Cross(part.gameObject, X(part), before, now, "OnCollisionEnter", hit);
+            foreach (var c in level.GetComponentsInChildren<EndGameChest>())
+            {
+                Cross(c.gameObject, X(c), before, now, "OnTriggerEnter", contact);
+                if (c.ChestCollider.enabled) Cross(c.gameObject, X(c.Chest), before, now, "OnCollisionEnter", hit);
+            }
+            foreach (var p in level.GetComponentsInChildren<EndGamePodium>())
+            {
+                Cross(p.gameObject, X(p), before, now, "OnTriggerEnter", contact);
+                Cross(p.gameObject, X(p.Trophy), before, now, "OnCollisionEnter", hit);
+            }
+            foreach (var j in level.GetComponentsInChildren<EndGameJump>()) Cross(j.gameObject, X(j), before, now, "OnTriggerEnter", contact);
+            foreach (var j in level.GetComponentsInChildren<EndGameJumpStart>())
+                if (Cross(j.gameObject, X(j), before, now, "OnTriggerEnter", contact) && racer.GetComponent<Rigidbody>().velocity.y > 0) flying[racer] = racer.transform.position.y;
+        }
+    }
+}
