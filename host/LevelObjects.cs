@@ -27,7 +27,7 @@ namespace Host
         public static readonly List<string> forcedFlags = new List<string>();
         /// <summary>Legs reaching less than this stay low enough to touch a spike.</summary>
         public const float SpikeHeight = 1.2f;
-        public const int BonusFrequency = 5;
+        public const int BonusFrequency = 5, LegsLayer = 9;
         static Assets assets;
         static GameObject G(GameObject p, string n, float x, float y = 0) => MainScene.Child(p, n, new Vector3(x, y, 0));
 
@@ -93,6 +93,7 @@ namespace Host
             var go = Visual("Booster", new Vector3(2, 0.2f, 3), p, 8);
             Trigger(go, new Vector3(2, 1, 3));
             var b = go.AddComponent<BoosterScript>();
+            b.BoostPower = 8;
             b.objectToHide = G(go, "arrows", 0);
             return go;
         }
@@ -197,8 +198,8 @@ namespace Host
             var jumpZone = G(go, "EndGameJump", 14);
             Trigger(jumpZone, new Vector3(1, 4, 3));
             var jump = jumpZone.AddComponent<EndGameJump>();
-            jump.MinJumpPower = 200;
-            jump.MaxJumpPower = 400;
+            jump.MinJumpPower = 500;
+            jump.MaxJumpPower = 1000;
             jump.Clouds = G(jumpZone, "Clouds", 0);
             jump.BoostFX = G(jumpZone, "Boost FX", 0);
             jump.Arrivals = new List<EndGameJump.ArrivalDatas>();
@@ -241,12 +242,12 @@ namespace Host
 
         // ---- the scene's parts --------------------------------------------------------------------
 
-        /// <summary>The pool's FX prefabs; the legs' colliders on the legs' layer (9).</summary>
-        public static void Pool(AAPoolManager pool, SplineMeshColliderContainer legs)
+        /// <summary>The pool's FX prefabs; the legs' splines put their colliders on the legs' layer.</summary>
+        public static void Pool(AAPoolManager pool)
         {
+            ((Spline)Assets.Field(typeof(AAPoolManager), "splinePrefab").GetValue(pool)).GetComponent<MeshAlongSplineV2>().layerForColliders = 1 << LegsLayer;
             foreach (var f in new[] { "boostFXPrefab", "coinCollectedFXPrefab", "deathFXPrefab" })
                 Assets.Set(pool, f, Engine.Asset(() => assets.Add<TimedFXPoolObject>(new GameObject(f.Replace("Prefab", "")))));
-            legs.gameObject.layer = 9;
         }
 
         /// <summary>The main scene's new-item controller, wired to the menu canvas's panel.</summary>
@@ -335,6 +336,7 @@ namespace Host
                 body.velocity = Vector3.zero;
                 flying.Remove(racer);
                 var block = level.GetComponentsInChildren<EndGameJumpArrival>().FirstOrDefault(j => Mathf.Abs(j.transform.position.x - t.position.x) <= 2f);
+                System.Console.WriteLine($"[host] frame {Time.frameCount}: {racer.name} lands at x={t.position.x:0}" + (block != null ? " on " + block.name : ""));
                 if (block != null) Engine.SendMessage(block.gameObject, "OnTriggerEnter", racer.GetComponentInChildren<Collider>());
                 return;
             }
@@ -358,7 +360,7 @@ namespace Host
             racerName = racer.name;
             var hit = new Collision { collider = contact };
             var arm = racer.GetComponentInChildren<Arm>();
-            Collider legs = racer.GetComponentsInChildren<Collider>().FirstOrDefault(c => c.gameObject.layer == 9) ?? contact;
+            Collider legs = racer.GetComponentsInChildren<Collider>().FirstOrDefault(c => c.gameObject.layer == LegsLayer) ?? contact;
             float X(Component c) => c.transform.position.x;
             foreach (var b in level.GetComponentsInChildren<BoosterScript>()) Cross(b.gameObject, X(b), before, now, "OnTriggerEnter", contact);
             if (arm == null || Racing.Reach(arm) < SpikeHeight)

@@ -173,6 +173,7 @@ namespace Host
             shape.meshAlongSpline = s.AddComponent<MeshAlongSplineV2>();
             shape.meshAlongSpline.meshPrefab = new List<GameObject> { leg };
             shape.meshAlongSpline.spline = shape.spline;
+            shape.meshAlongSpline.layerForColliders = 1 << LevelObjects.LegsLayer;
             shape.spline.AddNode(new SplineNode(Vector3.zero, Vector3.zero));
             shape.spline.AddNode(new SplineNode(new Vector3(length * 0.6f, length * 0.4f, 0), Vector3.zero));
             shape.spline.AddNode(new SplineNode(new Vector3(length, 0, 0), Vector3.zero));
@@ -434,7 +435,7 @@ namespace Host
                 t.text = text.AddComponent<TextMeshPro>();
                 return t;
             }));
-            LevelObjects.Pool(pool, collider);
+            LevelObjects.Pool(pool);
             assets.Wire(pool);
         }
     }

@@ -31,6 +31,124 @@ namespace Game.Tests
             return gm;
         }
 
+        static T One<T>(GameManager gm) where T : Component => gm.level.GetComponentsInChildren<T>(true).Single();
+
+        [Fact]
+        public void TheBoosterMakesTheRacersSpeedJump()
+        {
+            var gm = Race(3, RaceTests.Curve);
+            var booster = One<BoosterScript>(gm);
+            var xs = new List<float>();
+            Assert.True(Engine.RunUntil(() => { xs.Add(gm.player.transform.position.x); return !booster.gameObject.activeSelf; }, 3000));
+            float before = xs[xs.Count - 1] - xs[xs.Count - 21];
+            float x = gm.player.transform.position.x;
+            Engine.Run(20);
+            Assert.True(gm.player.transform.position.x - x > 1.3f * before, $"{before} then {gm.player.transform.position.x - x}");
+            Assert.Empty(Engine.exceptions);
+        }
+
+        [Fact]
+        public void ASpikeKillsALowRacerWhoComesBackAtTheLastCheckpoint()
+        {
+            var gm = Race(3, Poor);
+            var spike = One<SpikeScript>(gm);
+            var checkPoint = spike.GetComponentInParent<LevelPortion>().checkPoint;
+            Assert.True(Engine.RunUntil(() => gm.player.transform.position.x > checkPoint.transform.position.x, 6000));
+            Assert.True(Engine.RunUntil(() => gm.player.GetComponentInChildren<Arm>() == null, 3000));
+            Assert.Equal(checkPoint.transform.position.x, gm.player.transform.position.x, 2);
+            Assert.True(gm.player.GetComponent<Rigidbody>().isKinematic);
+            Assert.Empty(Engine.exceptions);
+        }
+
+        [Fact]
+        public void TheCollapsingGroundFallsUnderTheRacerAndComesBack()
+        {
+            var gm = Race(6, RaceTests.Curve);
+            var ground = One<GroundCollapse>(gm);
+            Vector3 at = ground.transform.position;
+            Assert.True(Engine.RunUntil(() => !ground.rigidBody.isKinematic, 3000));
+            Engine.Run(30);
+            Assert.True(ground.transform.position.y < at.y - 1f);
+            Assert.True(Engine.RunUntil(() => ground.rigidBody.isKinematic, 600));
+            Assert.True(Engine.RunUntil(() => ground.transform.localScale == Vector3.one, 120));
+            Assert.Equal(at, ground.transform.position);
+            Assert.Empty(Engine.exceptions);
+        }
+
+        [Fact]
+        public void TheCoinButtonPushedByThePlayerGivesACoin()
+        {
+            var gm = Race(6, RaceTests.Curve);
+            var button = One<CoinButtonScript>(gm);
+            float y = button.transform.position.y;
+            int coins = RewardManager.instance.coinsEarned;
+            Assert.True(Engine.RunUntil(() => gm.player.transform.position.x > button.transform.position.x, 3000));
+            Engine.Run(40);
+            Assert.Equal(coins + 1, RewardManager.instance.coinsEarned);
+            Assert.Equal(y - 1f, button.transform.position.y, 3);
+            Assert.Empty(Engine.exceptions);
+        }
+
+        [Fact]
+        public void TheSlowMotionSignHalvesTimeUntilTheNextStrokeEnds()
+        {
+            var gm = Race(7, RaceTests.Curve);
+            var sign = One<PanneauInGame>(gm);
+            Assert.True(Engine.RunUntil(() => !sign.collider.enabled, 3000));
+            Assert.Equal(0.5f, Time.timeScale);
+            Engine.Run(30);
+            Assert.Equal(0.5f, Time.timeScale);
+            RaceTests.Stroke(RaceTests.Curve);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.False(sign.enabled);
+            Assert.Empty(Engine.exceptions);
+        }
+
+        [Fact]
+        public void ANewItemTypeShowsItsPanelOnceAndNeverAgain()
+        {
+            RaceTests.Boot(3, out assets);
+            var panel = Object.FindObjectOfType<PanelNewItemUnlocked>();
+            var container = (GameObject)panel.Get("containerGO");
+            var text = (UnityEngine.UI.Text)panel.Get("text");
+            var seen = new List<string>();
+            for (int load = 0; load < 3; load++)
+            {
+                if (load > 0)
+                {
+                    var gm = GameManager.instance;
+                    SceneManager.LoadScene(3);
+                    Assert.True(Engine.RunUntil(() => GameManager.instance != gm && GameManager.instance.level != null, 300));
+                    Engine.Run(3);
+                }
+                if (container.activeSelf) seen.Add(text.text);
+                container.GetComponentsInChildren<UnityEngine.UI.Button>(true).Single(b => b.name == "NewItemClose").Press();
+                Assert.False(container.activeSelf);
+            }
+            Assert.Equal(new[] { "BOOSTER UNLOCKED!", "SPIKES UNLOCKED!" }, seen);
+            Assert.Empty(Engine.exceptions);
+        }
+
+        [Theory]
+        [InlineData("_ABT_120_ENDGAME_CHEST")]
+        [InlineData("_ABT_120_ENDGAME_JUMP")]
+        [InlineData("_ABT_120_ENDGAME_PODIUM")]
+        public void EachFinalePlaysAfterTheLineAndRaisesTheWin(string flag)
+        {
+            // The bonus level (no opponent): the player is first over the line.
+            var gm = Race(5, RaceTests.Curve, a => a.Get<GlobalBool>(flag).value = true);
+            int wins = 0;
+            Engine.Build(() => MainScene.On(new GameObject("spy"), assets.Get<AAGameEvent>("onWinAnimationDone"), () => wins++));
+            Assert.True(Engine.RunUntil(() => gm.player.hasEnteredFinishingLine, 3000));
+            Assert.True(gm.player.finishedFirst);
+            Assert.Equal(0, wins);
+            int coins = RewardManager.instance.coinsEarned;
+            Assert.True(Engine.RunUntil(() => wins > 0, 900));
+            // The ski-jump's landing block adds its coins.
+            Assert.Equal(flag.EndsWith("JUMP"), RewardManager.instance.coinsEarned > coins);
+            Assert.Empty(Engine.exceptions);
+        }
+
         [Fact]
         public void APoorStrokeLetsTheOpponentFinishFirstAndTheRetryKeepsTheLevel()
         {
