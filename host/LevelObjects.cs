@@ -31,10 +31,11 @@ namespace Host
         static Assets assets;
         static GameObject G(GameObject p, string n, float x, float y = 0) => MainScene.Child(p, n, new Vector3(x, y, 0));
 
-        public static void Register(Assets a, LEVELS list, LevelPortion start, LevelPortion middle)
+        public static void Register(Assets a, LEVELS list, LevelPortion start, LevelPortion middle, GameObject opponent)
         {
             assets = a;
             foreach (var f in forcedFlags) assets.Get<GlobalBool>(f).value = true;
+            Engine.Asset(() => Smiley(opponent));
             var finish = Finish();
             list.levels.Add(Level("Level 3", start, Portion("Booster", ITEM_TYPE.BOOSTER, Booster), Portion("Spikes", ITEM_TYPE.SPIKES, Spike), finish));
             list.levels.Add(Level("Level 4", start, Portion("Treadmill", ITEM_TYPE.TREADMILL, Treadmill), Portion("Water", ITEM_TYPE.WATER, Water), finish));
@@ -44,6 +45,25 @@ namespace Host
             bonus.isBonusLevel = true;
             list.levelBonus.Add(bonus);
             assets.Get<GlobalInt>("levelBonusFrequency").value = BonusFrequency;
+        }
+
+        // The smiley over the opponent (AB SmileyOpponent): the race's start, the crown's rank
+        // changes and the line.
+        static SmileyManager Smiley(GameObject opponent)
+        {
+            var go = G(opponent, "Smiley", 0, 2);
+            var s = go.AddComponent<SmileyManager>();
+            s.AnimatedTr = G(go, "animated", 0).transform;
+            s.SpriteRenderer = s.AnimatedTr.gameObject.AddComponent<SpriteRenderer>();
+            s.Config = ScriptableObject.CreateInstance<SmileyConfig>();
+            List<Sprite> Sprites(string n) => new List<Sprite> { new Sprite { name = n } };
+            s.Config.GameStartedSmileys = Sprites("go");
+            s.Config.PlayerGetFirstSmileys = Sprites("sad");
+            s.Config.OpponentGetFirstSmileys = Sprites("happy");
+            MainScene.On(go, assets.Get<AAGameEvent>("raceIsStartedEvent"), s.OnGameStarted);
+            MainScene.On(go, assets.Get<AAGameEventInt>("OnPlayerRankingInRaceChanged"), s.OnRankChanged);
+            MainScene.On(go, assets.Get<AAGameEventBool>("enteringFinishLine"), s.OnFinished);
+            return s;
         }
 
         static Level Level(string name, params LevelPortion[] portions) => Engine.Asset(() =>
@@ -122,7 +142,7 @@ namespace Host
             t.meshPrefab = new List<GameObject> { Engine.Asset(() => Visual("Treadmill part", new Vector3(1, 0.2f, 3))) };
             t.doAnimation = true;
             t.AnimationSpeed = 1f;
-            t.velocityRatio = 1f;
+            t.velocityRatio = 3f;
             t.velocityDuration = 0.5f;
             t.scaleTimeRatio = 0.2f;
             MainScene.On(go, assets.Get<AAGameEvent>("soUpdateEvent"), t.DoUpdate);
@@ -135,7 +155,7 @@ namespace Host
             go.transform.localScale = new Vector3(1, 10, 1);
             Trigger(go, new Vector3(10, 0.3f, 3));
             var w = go.AddComponent<TalroDor.DrawClimber.Water>();
-            w.waterFlow = new Vector3(3, 0, 0);
+            w.waterFlow = new Vector3(8, 0, 0);
             w.verticalPressure = 0.5f;
             w.waterCollider = Trigger(G(p, "Water volume", 10, 1), new Vector3(10, 8, 6));
             MainScene.On(go, assets.Get<AAGameEvent>("soUpdateEvent"), w.DoUpdate);

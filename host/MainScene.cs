@@ -74,7 +74,7 @@ namespace Host
             list.levels.Add(Level("Level 1", start, middle, finish));
             list.levels.Add(Level("Level 2", start, middle, middle, finish));
             levels.dicLevels["LEVEL MANAGER v1"] = list;
-            LevelObjects.Register(assets, list, start, middle);
+            LevelObjects.Register(assets, list, start, middle, opponentPrefab);
             SceneManager.Register(3, "Main", Build);
         }
 

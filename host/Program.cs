@@ -1,7 +1,7 @@
 // The start: plays Unity's part. Lists the scenes (Scenes.cs), names the save file, plays the
 // session of Play.cs from scene 0 while the game's log goes to the console, then runs the frame
 // loop for the given time.
-// Usage: dotnet run --project host [-- [--seconds N] [--save PATH]]
+// Usage: dotnet run --project host [-- [--seconds N] [--save PATH] [--ab FLAG]...]
 using System;
 using System.Globalization;
 using System.IO;
@@ -20,6 +20,7 @@ namespace Host
             {
                 if (args[i] == "--seconds") seconds = float.Parse(args[i + 1], CultureInfo.InvariantCulture);
                 else if (args[i] == "--save") save = args[i + 1];
+                else if (args[i] == "--ab") LevelObjects.forcedFlags.Add(args[i + 1]);
                 else { Console.Error.WriteLine("unknown option " + args[i]); return 2; }
             }
 
