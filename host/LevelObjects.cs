@@ -66,14 +66,14 @@ namespace Host
             return s;
         }
 
-        static Level Level(string name, params LevelPortion[] portions) => Engine.Asset(() =>
+        internal static Level Level(string name, params LevelPortion[] portions) => Engine.Asset(() =>
         {
             var level = MainScene.Level(name, portions);
             level.allItems = level.getListAllItems();
             return level;
         });
 
-        static LevelPortion Portion(string name, ITEM_TYPE? item, System.Func<GameObject, GameObject> make) => Engine.Asset(() =>
+        internal static LevelPortion Portion(string name, ITEM_TYPE? item, System.Func<GameObject, GameObject> make) => Engine.Asset(() =>
         {
             var p = MainScene.Portion(name, true, false, false);
             var feature = ScriptableObject.CreateInstance<GlobalString>();
@@ -90,7 +90,7 @@ namespace Host
             return p;
         });
 
-        static GameObject Visual(string name, Vector3 size, GameObject parent = null, float x = 0, float y = 0)
+        internal static GameObject Visual(string name, Vector3 size, GameObject parent = null, float x = 0, float y = 0)
         {
             var go = parent == null ? new GameObject(name) : G(parent, name, x, y);
             go.AddComponent<MeshFilter>().sharedMesh = MainScene.Box(size);
@@ -98,7 +98,7 @@ namespace Host
             return go;
         }
 
-        static BoxCollider Trigger(GameObject go, Vector3 size)
+        internal static BoxCollider Trigger(GameObject go, Vector3 size)
         {
             var c = go.AddComponent<BoxCollider>();
             c.size = size;

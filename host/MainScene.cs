@@ -75,6 +75,7 @@ namespace Host
             list.levels.Add(Level("Level 2", start, middle, middle, finish));
             levels.dicLevels["LEVEL MANAGER v1"] = list;
             LevelObjects.Register(assets, list, start, middle, opponentPrefab);
+            QuestsScene.Register(assets);
             SceneManager.Register(3, "Main", Build);
         }
 
@@ -151,6 +152,7 @@ namespace Host
                 foreach (var f in new[] { "particleSpeedUpgrade", "particleOfflineEarningsUpgrade", "particleArmsUpgrade" })
                     Assets.Set(p, f, Child(go, f).AddComponent<ParticleSystem>());
                 Assets.Set(p, "particleInkUpgrade", Child(go, "particleInkUpgrade"));
+                UpgradeScene.PlayerPrefab(assets, p);
             }
             // The listeners the prefab carries, calling its own racer.
             On(go, assets.Get<AAGameEvent>("soUpdateEvent"), racer.DoUpdate);
@@ -304,6 +306,7 @@ namespace Host
             camGo.tag = "MainCamera";
             camGo.AddComponent<Camera>();
             var lookAt = camGo.AddComponent<PathologicalGames.SmoothLookAtConstraint>();
+            UpgradeScene.CameraParent(assets, camParent, camGo.GetComponent<Camera>());
 
             // The drawing plane 6x6 in front of its own camera, on layer 8.
             var drawing = new GameObject("Drawing");
@@ -394,7 +397,9 @@ namespace Host
             On(crownGo, assets.Get<AAGameEventIntBoolInt>("levelCompletedEvent"), crown.LevelCompleted);
             On(crownGo, assets.Get<AAGameEventBool>("gameHasStartedEvent"), crown.OnGameStarted);
 
+            QuestsScene.Build(assets);
             listeners.AddComponent<Racing>();
+            SkinShopScene.Build(assets);
             gmGo.SetActive(true);
         }
 
