@@ -141,7 +141,7 @@ namespace Host
             t.bezierCurve = curve;
             t.meshPrefab = new List<GameObject> { Engine.Asset(() => Visual("Treadmill part", new Vector3(1, 0.2f, 3))) };
             t.doAnimation = true;
-            t.AnimationSpeed = 1f;
+            t.AnimationSpeed = 3f;
             t.velocityRatio = 3f;
             t.velocityDuration = 0.5f;
             t.scaleTimeRatio = 0.2f;
@@ -331,9 +331,12 @@ namespace Host
         // ---- the engine's part in the race --------------------------------------------------------
 
         static readonly Dictionary<PlayerBase, float> flying = new Dictionary<PlayerBase, float>();
+        static readonly Dictionary<PlayerBase, Vector2> rolled = new Dictionary<PlayerBase, Vector2>();
+        static readonly Dictionary<TreadmillPart, (Vector3 before, Vector3 now, int frame)> belt = new Dictionary<TreadmillPart, (Vector3, Vector3, int)>();
 
-        /// <summary>Each fixed step: the falling grounds fall; a racer moves by the velocity the game
-        /// set this frame (the ground's friction takes it back), or flies off the ski-jump's ramp.</summary>
+        /// <summary>Each fixed step: the falling grounds fall; the racer's body reports its rolling
+        /// speed as its x velocity and moves on by what the game changed in it during the frame (never
+        /// backwards), or flies off the ski-jump's ramp.</summary>
         public static void Move(PlayerBase racer, Rigidbody body)
         {
             float dt = Time.fixedDeltaTime;
@@ -360,8 +363,22 @@ namespace Host
                 if (block != null) Engine.SendMessage(block.gameObject, "OnTriggerEnter", racer.GetComponentInChildren<Collider>());
                 return;
             }
-            t.position += Vector3.right * body.velocity.x * dt;
-            body.velocity = new Vector3(0, body.velocity.y, 0);
+            // x: where the body was after the last step; y: the speed it reported then (the
+            // rolling, at most the game's velocity limit).
+            var last = rolled.TryGetValue(racer, out var l) ? l : new Vector2(t.position.x, 0);
+            float roll = Mathf.Clamp(t.position.x - last.x, 0f, 1f) / dt;
+            t.position += Vector3.right * Mathf.Max(-roll, body.velocity.x - last.y) * dt;
+            // A treadmill's part under the racer carries it along (friction).
+            foreach (var part in Object.FindObjectsOfType<TreadmillPart>())
+            {
+                var p = part.transform.position;
+                if (!belt.TryGetValue(part, out var b) || b.frame != Time.frameCount) belt[part] = b = (b.now, p, Time.frameCount);
+                float dx = b.now.x - b.before.x;
+                if (Mathf.Abs(p.z - t.position.z) < 2f && Mathf.Abs(p.x - t.position.x) < 0.6f && Mathf.Abs(dx) < 0.5f) t.position += Vector3.right * dx;
+            }
+            float speed = Mathf.Min(roll, assets.Get<GlobalVector3>("velocityLimits").value.z);
+            body.velocity = new Vector3(speed, body.velocity.y, 0);
+            rolled[racer] = new Vector2(t.position.x, speed);
         }
 
         static bool Cross(GameObject target, float x, float before, float now, string message, object arg)
@@ -373,6 +390,7 @@ namespace Host
         }
 
         static string racerName;
+        static readonly HashSet<(PlayerBase, TreadmillPart)> touching = new HashSet<(PlayerBase, TreadmillPart)>();
 
         /// <summary>The contacts the level objects wait for, as the racer passes them.</summary>
         public static void Contacts(PlayerBase racer, Level level, float before, float now, Collider contact)
@@ -394,8 +412,14 @@ namespace Host
                 Cross(w.gameObject, bounds.max.x, before, now, "OnTriggerExit", contact);
             }
             foreach (var g in level.GetComponentsInChildren<GroundCollapse>()) Cross(g.gameObject, g.GetComponent<Collider>().bounds.max.x, before, now, "OnTriggerExit", legs);
+            // A treadmill's part touches the racer while it is under it (the parts move too).
             foreach (var part in Object.FindObjectsOfType<TreadmillPart>())
-                if (Mathf.Abs(part.transform.position.z - racer.transform.position.z) < 2f) Cross(part.gameObject, X(part), before, now, "OnCollisionEnter", hit);
+            {
+                var d = part.transform.position - racer.transform.position;
+                bool under = Mathf.Abs(d.z) < 2f && Mathf.Abs(d.x) < 0.6f;
+                if (under && touching.Add((racer, part))) Engine.SendMessage(part.gameObject, "OnCollisionEnter", hit);
+                else if (!under) touching.Remove((racer, part));
+            }
             foreach (var c in level.GetComponentsInChildren<EndGameChest>())
             {
                 Cross(c.gameObject, X(c), before, now, "OnTriggerEnter", contact);
