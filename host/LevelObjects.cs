@@ -312,7 +312,7 @@ namespace Host
                 Assets.Set(p, f, Prefab.Fill(a, e, 2));
             }
             Prefab.Fill(a, p, 1);
-            Button(p.transform, "FeaturePreviewClose", p.DOCLOSELevelFeaturePreviewPanel);
+            Button(((CanvasGroup)Assets.Field(typeof(UIPanelContainer), "canvasGroup").GetValue(p)).transform, "FeaturePreviewClose", p.DOCLOSELevelFeaturePreviewPanel);
             On(preview, a.Get<AAGameEventGameObject>("DOOPENLevelFeaturePreviewPanel"), p.DOOPENLevelFeaturePreviewPanel);
             On(preview, a.Get<AAGameEventGameObject>("DOOPENLevelFeaturePreviewPanelLATER"), p.DOOPENLevelFeaturePreviewPanelLATER);
 
