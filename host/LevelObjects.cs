@@ -341,13 +341,13 @@ namespace Host
         {
             float dt = Time.fixedDeltaTime;
             var level = racer.GetComponentInParent<Level>();
-            if (level != null)
-                foreach (var g in level.GetComponentsInChildren<GroundCollapse>())
-                    if (!g.rigidBody.isKinematic)
-                    {
-                        g.rigidBody.velocity += Vector3.down * 9.81f * dt;
-                        g.transform.position += g.rigidBody.velocity * dt;
-                    }
+            if (level == null) return;
+            foreach (var g in level.GetComponentsInChildren<GroundCollapse>())
+                if (!g.rigidBody.isKinematic)
+                {
+                    g.rigidBody.velocity += Vector3.down * 9.81f * dt;
+                    g.transform.position += g.rigidBody.velocity * dt;
+                }
             if (body.isKinematic) return;
             var t = racer.transform;
             if (flying.TryGetValue(racer, out float ground))
@@ -369,7 +369,7 @@ namespace Host
             float roll = Mathf.Clamp(t.position.x - last.x, 0f, 1f) / dt;
             t.position += Vector3.right * Mathf.Max(-roll, body.velocity.x - last.y) * dt;
             // A treadmill's part under the racer carries it along (friction).
-            foreach (var part in Object.FindObjectsOfType<TreadmillPart>())
+            foreach (var part in Parts(level))
             {
                 var p = part.transform.position;
                 if (!belt.TryGetValue(part, out var b) || b.frame != Time.frameCount) belt[part] = b = (b.now, p, Time.frameCount);
@@ -380,6 +380,9 @@ namespace Host
             body.velocity = new Vector3(speed, body.velocity.y, 0);
             rolled[racer] = new Vector2(t.position.x, speed);
         }
+
+        static TreadmillPart[] Parts(Level level) =>
+            level.GetComponentInChildren<TalroDor.DrawClimber.Treadmill>() != null ? Object.FindObjectsOfType<TreadmillPart>() : new TreadmillPart[0];
 
         static bool Cross(GameObject target, float x, float before, float now, string message, object arg)
         {
@@ -413,7 +416,7 @@ namespace Host
             }
             foreach (var g in level.GetComponentsInChildren<GroundCollapse>()) Cross(g.gameObject, g.GetComponent<Collider>().bounds.max.x, before, now, "OnTriggerExit", legs);
             // A treadmill's part touches the racer while it is under it (the parts move too).
-            foreach (var part in Object.FindObjectsOfType<TreadmillPart>())
+            foreach (var part in Parts(level))
             {
                 var d = part.transform.position - racer.transform.position;
                 bool under = Mathf.Abs(d.z) < 2f && Mathf.Abs(d.x) < 0.6f;
