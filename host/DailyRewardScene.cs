@@ -78,8 +78,7 @@ namespace Host
             foreach (var b in new ButtonHandler[] { popup.buttonClaim, popup.buttonRV })
                 b.button = b.GetComponent<Button>();
             popup.buttonClaim.button.onClick.AddListener(controller.Collect);
-            popup.buttonRV.button.onClick.AddListener(popup.buttonRV.ShowRewardedVideo);
-            popup.buttonRV.onRVCompleted.AddListener(controller.OnRVCompleted);
+            popup.buttonRV.onRewardedVideoCompleted.AddListener(controller.OnRVCompleted);
             return controller;
         }
     }

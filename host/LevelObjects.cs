@@ -37,10 +37,10 @@ namespace Host
             foreach (var f in forcedFlags) assets.Get<GlobalBool>(f).value = true;
             Engine.Asset(() => Smiley(opponent));
             var finish = Finish();
-            list.levels.Add(Level("Level 3", start, Portion("Booster", ITEM_TYPE.BOOSTER, Booster), Portion("Spikes", ITEM_TYPE.SPIKES, Spike), finish));
-            list.levels.Add(Level("Level 4", start, Portion("Treadmill", ITEM_TYPE.TREADMILL, Treadmill), Portion("Water", ITEM_TYPE.WATER, Water), finish));
-            list.levels.Add(Level("Level 5", start, Portion("Collapse", ITEM_TYPE.GROUND_COLLAPSE, Collapse), Portion("CoinButton", ITEM_TYPE.COIN_BUTTON, CoinButton), finish));
-            list.levels.Add(Level("Level 6", start, Portion("SlowMotionSign", null, Sign), middle, finish));
+            list.levels.Add(Level("Level 3", start, Portion("Collapse and coin button", (ITEM_TYPE.GROUND_COLLAPSE, Collapse), (ITEM_TYPE.COIN_BUTTON, CoinButton)), finish));
+            list.levels.Add(Level("Level 4", start, Portion("Treadmill", (ITEM_TYPE.TREADMILL, Treadmill)), Portion("Water", (ITEM_TYPE.WATER, Water)), finish));
+            list.levels.Add(Level("Level 6", start, Portion("Booster and spikes", (ITEM_TYPE.BOOSTER, Booster), (ITEM_TYPE.SPIKES, Spike)), finish));
+            list.levels.Add(Level("Level 7", start, Portion("SlowMotionSign", (null, Sign)), middle, finish));
             var bonus = Level("Bonus level", start, middle, finish);
             bonus.isBonusLevel = true;
             list.levelBonus.Add(bonus);
@@ -73,18 +73,17 @@ namespace Host
             return level;
         });
 
-        internal static LevelPortion Portion(string name, ITEM_TYPE? item, System.Func<GameObject, GameObject> make) => Engine.Asset(() =>
+        /// <summary>A portion with a checkpoint and these objects, each with its Item (when typed).</summary>
+        internal static LevelPortion Portion(string name, params (ITEM_TYPE? item, System.Func<GameObject, GameObject> make)[] objects) => Engine.Asset(() =>
         {
             var p = MainScene.Portion(name, true, false, false);
-            var feature = ScriptableObject.CreateInstance<GlobalString>();
-            feature.value = name;
-            p.PORTION_FEATURE = feature;
-            var go = make(p.gameObject);
-            if (item != null)
+            foreach (var (item, make) in objects)
             {
+                var go = make(p.gameObject);
+                if (item == null) continue;
                 var i = go.AddComponent<Item>();
                 i.itemType = item.Value;
-                i.gameObjectToShowInUI = Visual(name + " preview", Vector3.one);
+                i.gameObjectToShowInUI = Visual(go.name + " preview", Vector3.one);
                 p.getLevelPortionItems().Add(i);
             }
             return p;
@@ -174,7 +173,7 @@ namespace Host
 
         static GameObject CoinButton(GameObject p)
         {
-            var go = Visual("Coin button", new Vector3(1, 0.3f, 2), p, 10, 0.15f);
+            var go = Visual("Coin button", new Vector3(1, 0.3f, 2), p, 16, 0.15f);
             go.AddComponent<BoxCollider>();
             go.AddComponent<CoinButtonScript>();
             return go;

@@ -110,6 +110,7 @@ namespace Host
             LevelObjects.Panels(assets, canvas, m);
             UpgradeScene.Build(assets, canvas);
             ShopScene.Build(assets, canvas.transform);
+            RVScene.Build(assets, m);
             return m;
         }
 

@@ -36,7 +36,7 @@ namespace Game.Tests
         [Fact]
         public void TheBoosterMakesTheRacersSpeedJump()
         {
-            var gm = Race(3, RaceTests.Curve);
+            var gm = Race(6, RaceTests.Curve);
             var booster = One<BoosterScript>(gm);
             var xs = new List<float>();
             Assert.True(Engine.RunUntil(() => { xs.Add(gm.player.transform.position.x); return !booster.gameObject.activeSelf; }, 3000));
@@ -50,7 +50,7 @@ namespace Game.Tests
         [Fact]
         public void ASpikeKillsALowRacerWhoComesBackAtTheLastCheckpoint()
         {
-            var gm = Race(3, Poor);
+            var gm = Race(6, Poor);
             var spike = One<SpikeScript>(gm);
             var checkPoint = spike.GetComponentInParent<LevelPortion>().checkPoint;
             Assert.True(Engine.RunUntil(() => gm.player.transform.position.x > checkPoint.transform.position.x, 6000));
@@ -67,7 +67,7 @@ namespace Game.Tests
         [Fact]
         public void TheCollapsingGroundFallsUnderTheRacerAndComesBack()
         {
-            var gm = Race(6, RaceTests.Curve);
+            var gm = Race(3, RaceTests.Curve);
             var ground = One<GroundCollapse>(gm);
             Vector3 at = ground.transform.position;
             Assert.True(Engine.RunUntil(() => !ground.rigidBody.isKinematic, 3000));
@@ -82,7 +82,7 @@ namespace Game.Tests
         [Fact]
         public void TheCoinButtonPushedByThePlayerGivesACoin()
         {
-            var gm = Race(6, RaceTests.Curve);
+            var gm = Race(3, RaceTests.Curve);
             var button = One<CoinButtonScript>(gm);
             float y = button.transform.position.y;
             int coins = RewardManager.instance.coinsEarned;
@@ -129,7 +129,7 @@ namespace Game.Tests
                 container.GetComponentsInChildren<UnityEngine.UI.Button>(true).Single(b => b.name == "NewItemClose").Press();
                 Assert.False(container.activeSelf);
             }
-            Assert.Equal(new[] { "BOOSTER UNLOCKED!", "SPIKES UNLOCKED!" }, seen);
+            Assert.Equal(new[] { "GROUND COLLAPSE UNLOCKED!", "COIN BUTTON UNLOCKED!" }, seen);
             Assert.Empty(Engine.exceptions);
         }
 
