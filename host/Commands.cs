@@ -119,11 +119,8 @@ namespace Host
         {
             var gm = GameManager.instance;
             if (gm == null) { Say("error: no level"); return; }
-            if (!gm.raceIsStarted && Play.Text(gm) != "DRAW!")
-            {
-                Play.Wait("the draw step", () => Play.Text(gm) == "DRAW!", 10);
-                Engine.RunSeconds(0.5f);
-            }
+            // The drawing plane grows in for a quarter second after "DRAW!", as the session waits.
+            if (!gm.raceIsStarted) { Play.Wait("the draw step", () => Play.Text(gm) == "DRAW!", 10); Engine.RunSeconds(0.5f); }
             if (area.Length == 0) { Play.Stroke(); return; }
             // The drawing area is the drawing plane's box as its camera sees it.
             var ex = gm.lineDrawingExtrusion;
@@ -157,6 +154,7 @@ namespace Host
             var shop = Object.FindObjectOfType<TalraTia.Tool.Shop.Shop>();
             var worn = shop == null ? "" : string.Join(", ", shop.currentlyUsedSkins.Where(p => p.Value != null).Select(p => $"{p.Key.name}: {p.Value.name}"));
             Say("  worn skin: " + (worn == "" ? "none" : worn));
+            if (HubScene.State() is string hub) Say("  " + hub);
             foreach (var root in Object.FindObjectsOfType<Transform>().Where(t => t.parent == null && (t is RectTransform || t.GetComponent<Canvas>())).OrderBy(t => t.name))
             {
                 var panels = Enumerable.Range(0, root.childCount).Select(root.GetChild).Where(Shown).Select(c => c.name).ToArray();

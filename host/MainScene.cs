@@ -366,6 +366,7 @@ namespace Host
             gm.canvasBackgroundHideOpponent = assets.Add<CanvasBackground>(hide);
             gm.canvasBackgroundHideOpponent.gradientEffect = Child(hide, "Gradient").AddComponent<Gamestrap.GradientEffect>();
             gm.canvasBackgroundHideOpponent.canvasGroup = hide.AddComponent<CanvasGroup>();
+            TestAppScene.CreativeTest(gm);
 
             var newItems = assets.Add<PanelNewItemUnlockedControllerSO>(new GameObject("PanelNewItemUnlockedController"));
             LevelObjects.NewItems(newItems);

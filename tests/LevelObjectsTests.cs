@@ -19,6 +19,9 @@ namespace Game.Tests
     {
         Assets assets;
 
+        // The drawing of the last level listens to EasyTouch's static events: let it go.
+        public override void Dispose() { HedgehogTeam.EasyTouch.EasyTouch.Clear(); base.Dispose(); }
+
         // A short flat stroke: legs too short to climb or to clear a spike.
         internal static readonly (float, float)[] Poor = { (520, 1000), (560, 1002), (600, 1000) };
 

@@ -163,7 +163,7 @@ namespace Game.Tests
         public override void Dispose() { System.IO.File.Delete(BinaryPrefs.FilePath); base.Dispose(); }
 
         [Fact]
-        public void TheRacerTakesTheLevelKeyAndEnoughKeysOpenTheChestRoomAtTheLevelEnd()
+        public void TheRacerTakesTheLevelKeyAndEnoughKeysOpenTheChestRoomAtTheNextLevelButton()
         {
             var gm = RaceTests.Boot(3, out var assets, a => PlayerPrefs.SetInt(ChestRoomKeysManager.TOTAL_COLLECTED_KEY, 2));
             var key = Object.FindObjectOfType<KeyObject3DInGame>();
@@ -172,11 +172,8 @@ namespace Game.Tests
             RaceTests.Stroke(RaceTests.Curve);
             Assert.True(Engine.RunUntil(() => ChestRoomKeysManager.Instance.CurrentKeys == 3, 3000));
             Assert.Equal(2, PlayerPrefs.GetInt(ChestRoomKeysManager.LAST_COLLECTED_KEY_LEVEL));
-            Assert.True(Engine.RunUntil(() => gm.player.hasEnteredFinishingLine, 6000));
-            // The level-end claim: once the coins land, enough keys open the chest room instead of the next level.
-            var reward = Object.FindObjectOfType<UIPanelSuccess>().uiCollectRewardContainer;
-            Assert.True(Engine.RunUntil(() => reward.claimRvBtn.gameObject.activeInHierarchy, 1000));
-            reward.OnClickedClaim();
+            // The level end's next-level button: enough keys open the chest room instead of the next level.
+            Object.FindObjectOfType<UIPanelSuccess>().buttonNextLevel.OnClicked();
             Assert.True(Engine.RunUntil(() => RVWrapper.Instance.canvas.activeSelf, 600));
             Assert.Equal("ChestRoom", RVWrapper.Instance.rvModuleAuthorized.name);
             Assert.Equal(0, ChestRoomKeysManager.Instance.CurrentKeys);

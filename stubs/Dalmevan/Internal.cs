@@ -15,9 +15,10 @@ namespace Dalmevan.Sauce.Internal
 
     public static partial class DalmevanPremium
     {
+        // Unpaid: no purchase or switch turns premium on here (a test alone may set this field).
         static bool premium;
         public static bool IsPremium() => premium;
-        public static void EnablePremium() => premium = true;
+        public static void EnablePremium() => DalmevanLog.Log("Premium", "premium asked: the stand-in store answers unpaid");
     }
 
     public partial class DalmevanSettings : ScriptableObject
