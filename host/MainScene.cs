@@ -73,8 +73,9 @@ namespace Host
             var list = new LEVELS();
             list.levels.Add(Level("Level 1", start, middle, finish));
             list.levels.Add(Level("Level 2", start, middle, middle, finish));
-            Props.Register(assets, list, start, finish, playerPrefab, opponentPrefab);
             levels.dicLevels["LEVEL MANAGER v1"] = list;
+            LevelObjects.Register(assets, list, start, middle, opponentPrefab);
+            Props.Register(assets, list, start, finish, playerPrefab, opponentPrefab);
             QuestsScene.Register(assets);
             SceneManager.Register(3, "Main", Build);
         }
@@ -175,6 +176,7 @@ namespace Host
             shape.meshAlongSpline = s.AddComponent<MeshAlongSplineV2>();
             shape.meshAlongSpline.meshPrefab = new List<GameObject> { leg };
             shape.meshAlongSpline.spline = shape.spline;
+            shape.meshAlongSpline.layerForColliders = 1 << LevelObjects.LegsLayer;
             shape.spline.AddNode(new SplineNode(Vector3.zero, Vector3.zero));
             shape.spline.AddNode(new SplineNode(new Vector3(length * 0.6f, length * 0.4f, 0), Vector3.zero));
             shape.spline.AddNode(new SplineNode(new Vector3(length, 0, 0), Vector3.zero));
@@ -184,7 +186,7 @@ namespace Host
             return shape;
         });
 
-        static Flag Flag(GameObject parent, Vector3 local)
+        internal static Flag Flag(GameObject parent, Vector3 local)
         {
             var go = Child(parent, "Flag", local);
             var flag = assets.Add<Flag>(go);
@@ -201,7 +203,7 @@ namespace Host
             Assets.Set(portion, "endPosition", Child(go, "end", new Vector3(PortionLength, 0, 0)).transform);
             var ground = Child(go, "ground", new Vector3(PortionLength / 2, -0.5f, 0));
             ground.AddComponent<MeshFilter>().sharedMesh = Box(new Vector3(PortionLength, 1, 4));
-            ground.AddComponent<MeshRenderer>();
+            ground.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
             var end = Child(go, "PortionEnd", new Vector3(PortionLength, 0, 0));
             var pe = assets.Add<PortionEnd>(end);
             Assets.Set(pe, "collider", end.AddComponent<BoxCollider>());
@@ -236,7 +238,7 @@ namespace Host
         });
 
         static Coin3D coin;
-        static Coin3D Coin() => coin ??= Engine.Asset(() =>
+        internal static Coin3D Coin() => coin ??= Engine.Asset(() =>
         {
             var go = new GameObject("Coin3D");
             go.AddComponent<BoxCollider>().isTrigger = true;
@@ -257,7 +259,7 @@ namespace Host
 
         // ---- listeners -----------------------------------------------------------------------
 
-        static UnityEventBase Response(Component listener) => (UnityEventBase)Assets.Field(listener.GetType(), "response").GetValue(listener);
+        internal static UnityEventBase Response(Component listener) => (UnityEventBase)Assets.Field(listener.GetType(), "response").GetValue(listener);
 
         public static void On(GameObject go, AAGameEvent ev, UnityAction action)
         {
@@ -368,7 +370,7 @@ namespace Host
             TestAppScene.CreativeTest(gm);
 
             var newItems = assets.Add<PanelNewItemUnlockedControllerSO>(new GameObject("PanelNewItemUnlockedController"));
-            newItems.myGameObject = Child(newItems.gameObject, "container");
+            LevelObjects.NewItems(newItems);
 
             // The listeners of the scene: the SO events to their targets.
             var listeners = new GameObject("Listeners");
@@ -442,6 +444,7 @@ namespace Host
                 t.text = text.AddComponent<TextMeshPro>();
                 return t;
             }));
+            LevelObjects.Pool(pool);
             assets.Wire(pool);
         }
     }
@@ -482,6 +485,7 @@ namespace Host
                 float reach = Mathf.Clamp(Reach(arm), 0.5f, 3f);
                 t.position += Vector3.right * (Mathf.Abs(degrees) * Mathf.Deg2Rad * reach);
             }
+            LevelObjects.Move(racer, body);
             float now = t.position.x;
             lastX[racer] = now;
             if (now <= before) return;
@@ -493,12 +497,13 @@ namespace Host
             foreach (var pe in level.GetComponentsInChildren<PortionEnd>()) Pass(pe.gameObject, before, now, contact, "OnTriggerExit");
             foreach (var line in level.GetComponentsInChildren<FinishingLine>()) Pass(line.gameObject, before, now, contact, "OnTriggerEnter");
             foreach (var key in level.GetComponentsInChildren<KeyObject3DInGame>()) Pass(key.gameObject, before, now, contact, "OnTriggerEnter");
+            LevelObjects.Contacts(racer, level, before, now, contact);
             if (racer.GetIsPlayer())
                 foreach (var c in FindObjectsOfType<Coin3D>())
                     if (Mathf.Abs(c.gameObject.transform.position.z - t.position.z) < 2f) Pass(c.gameObject, before, now, contact, "OnTriggerEnter");
         }
 
-        static float Reach(Arm arm)
+        internal static float Reach(Arm arm)
         {
             float r = 0f;
             foreach (var mr in arm.GetComponentsInChildren<MeshRenderer>())
@@ -506,7 +511,7 @@ namespace Host
             return r;
         }
 
-        static void Pass(GameObject trigger, float before, float now, Collider contact, string message)
+        internal static void Pass(GameObject trigger, float before, float now, Collider contact, string message)
         {
             float x = trigger.transform.position.x;
             if (before < x && x <= now)

@@ -107,6 +107,7 @@ namespace Host
             mm.forceProgressionEvent.AddListener(p => m.panelInGame.ForceProgression(p));
             mm.doOnStart.AddListener(m.panelInGame.DOOnStart);
             mm.onScoreUpdated.AddListener(s => m.panelInGame.OnScoreUpdated());
+            LevelObjects.Panels(assets, canvas, m);
             UpgradeScene.Build(assets, canvas);
             ShopScene.Build(assets, canvas.transform);
             RVScene.Build(assets, m);

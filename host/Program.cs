@@ -2,7 +2,7 @@
 // BinaryPrefs in PATH.binary), plays the session of Play.cs, or the typed commands of Commands.cs,
 // from scene 0 while the game's log goes to the console, then runs the frame loop for the given
 // time and quits as Unity does (OnApplicationQuit, PlayerPrefs saved).
-// Usage: dotnet run --project host [-- [--seconds N] [--save PATH] [--commands FILE|-] [--hours-away N]]
+// Usage: dotnet run --project host [-- [--seconds N] [--save PATH] [--commands FILE|-] [--hours-away N] [--ab FLAG]...]
 using System;
 using System.Globalization;
 using System.IO;
@@ -21,6 +21,7 @@ namespace Host
             {
                 if (args[i] == "--seconds") seconds = float.Parse(args[i + 1], CultureInfo.InvariantCulture);
                 else if (args[i] == "--save") save = args[i + 1];
+                else if (args[i] == "--ab") LevelObjects.forcedFlags.Add(args[i + 1]);
                 else if (args[i] == "--commands") commands = args[i + 1];
                 else if (args[i] == "--hours-away") UpgradeScene.hoursAway = int.Parse(args[i + 1], CultureInfo.InvariantCulture);
                 else if (SettingsMenu.Option(args[i], args[i + 1]) || WorldMapScene.Option(args[i], args[i + 1]) || Props.Option(args[i], args[i + 1])) { }

@@ -54,9 +54,8 @@ namespace Host
             foreach (var (n, v) in new[] { ("m_LegRotationSpeed", 1.2f), ("m_MinForwardDirection", 0.5f), ("m_SteepGroundSpeed", 20f),
                 ("m_DownWardSpeedMax", 0.6f), ("m_DownWardSpeedMin", 0.2f), ("m_ForWardSpeedMax", 1.5f), ("m_FlyMaxDuration", 2f), ("m_FlyMinDuration", 0.3f) })
                 a.Get<GlobalFloat>(n).value = v;
-            int count = list.levels.Count;
             foreach (var prop in new[] { Bridge(), Elevator(), Wheel(), Trap() })
-                list.levels.Add(Level("Level " + ++count, start, prop, finish));
+                list.levels.Add(Level(prop.name + " level", start, prop, finish));
         }
 
         // A box-shaped object (a prefab's root when it has no parent).

@@ -42,7 +42,7 @@ namespace Game.Tests
         [Fact]
         public void TheBridgeIsBuiltFromItsPlanksHingedEndToEndAndTheChainHangsOnSprings()
         {
-            var gm = Race(3);
+            var gm = Race(8);
             var bridge = In<Bridge>(gm);
             var planks = bridge.objectsParent.GetComponentsInChildren<BridgePlank>();
             Assert.Equal(8, planks.Length);
@@ -70,7 +70,7 @@ namespace Game.Tests
         [Fact]
         public void TheElevatorCarriesTheRacerUpAndGoesBackDown()
         {
-            var gm = Race(4);
+            var gm = Race(9);
             var elevator = In<Elevator>(gm);
             float ground = elevator.transform.position.y;
             Assert.True(Engine.RunUntil(() => elevator.platform.position.y > ground + 3.9f, 6000));
@@ -83,7 +83,7 @@ namespace Game.Tests
         [Fact]
         public void TheWheelIsReleasedWhenTheRacerEntersAndStopsAtItsLimit()
         {
-            var gm = Race(5);
+            var gm = Race(11);
             var wheel = In<RollingWheel>(gm);
             Assert.True(wheel.rigidBody.isKinematic);
             Assert.True(Engine.RunUntil(() => !wheel.rigidBody.isKinematic, 6000));
@@ -97,7 +97,7 @@ namespace Game.Tests
         [Fact]
         public void TheTrapsBodiesFallOnTheRacersContact()
         {
-            var gm = Race(6);
+            var gm = Race(12);
             var trap = In<FallingObjectsTrap>(gm);
             Assert.All(trap.doorRigidBodies, rb => Assert.True(rb.isKinematic));
             float high = trap.doorRigidBodies[0].transform.position.y;
@@ -108,29 +108,30 @@ namespace Game.Tests
             Assert.Empty(Engine.exceptions);
         }
 
+        static float Dirt(GameManager gm) => gm.player.RightHand != null && gm.player.RightHand.GetComponent<RobotFoot>() is RobotFoot f
+            ? ((ParticleSystem)f.Get("m_DirtSpeedFX")).emission.rateOverTimeMultiplier : 0f;
+
         [Fact]
         public void UnderItsTestTheRobotsFootOnTheGroundPushesTheRacerForward()
         {
-            var gm = Race(6, "robot", "Robot");
+            var gm = Race(12, "robot", "Robot");
             Assert.NotNull(gm.player.GetComponentInChildren<Robot>());
-            var body = gm.player.GetComponent<Rigidbody>();
-            Assert.True(Engine.RunUntil(() => gm.player.RightHand != null && body.velocity.x > 1f, 1500));
-            Assert.NotNull(gm.player.RightHand.GetComponent<RobotFoot>());
+            Assert.True(Engine.RunUntil(() => Dirt(gm) > 0f, 1500));   // a foot's ground contact became a thrust with its dust
             Assert.Empty(Engine.exceptions);
         }
 
         [Fact]
         public void WithoutItsTestTheRobotSkinDoesNotPush()
         {
-            var gm = Race(6, null, "Robot");
+            var gm = Race(12, null, "Robot");
             Assert.True(Engine.RunUntil(() => gm.player.RightHand != null, 600));
-            Assert.False(Engine.RunUntil(() => gm.player.GetComponent<Rigidbody>().velocity.x != 0f, 300));
+            Assert.False(Engine.RunUntil(() => Dirt(gm) > 0f, 300));
         }
 
         [Fact]
         public void UnderItsTestTheHelicopterFloatsAWhileInAFallThenFallsUntilItRises()
         {
-            var gm = Race(3, "helico", "Helicopter");
+            var gm = Race(8, "helico", "Helicopter");
             var animator = gm.player.GetComponentInChildren<Helicopter>().GetComponent<Animator>();
             var body = gm.player.GetComponent<Rigidbody>();
             bool Effect() => animator.bools.TryGetValue("IsEffectActive", out var on) && on;

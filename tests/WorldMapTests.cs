@@ -80,20 +80,24 @@ namespace Game.Tests
         public void TheTestAppSetsTheLevelAndTheMainSceneReloadsAtIt()
         {
             var gm = RaceTests.Boot(1, out var assets);
-            int count = assets.Get<LevelManager>("LevelManager").dicLevels["LEVEL MANAGER v1"].levels.Count, past = count + 1;
+            // The first level number past the list's end (one level in five is a bonus level) that is no bonus level.
+            var list = assets.Get<LevelManager>("LevelManager").dicLevels["LEVEL MANAGER v1"].levels;
+            int target = 1;
+            while (target - target / LevelObjects.BonusFrequency <= list.Count || target % LevelObjects.BonusFrequency == 0) target++;
+            int past = target - 1;
             Tap("TestAppButton");
             for (int i = 0; i < past; i++) Tap("TestAppNextLevel");
             Tap("TestAppPrevLevel");
             Tap("TestAppNextLevel");
             Tap("TestAppApplyLevel");
-            Assert.Equal(past + 1, CurrentLevel.instance.currentLevel);
+            Assert.Equal(target, CurrentLevel.instance.currentLevel);
             var over = Object.FindObjectOfType<UIPanelGameOver>();
             Assert.True(Engine.RunUntil(() => over.buttonNextLevel.gameObject.activeInHierarchy, 600));
             over.buttonNextLevel.OnClicked();
             Assert.True(Engine.RunUntil(() => GameManager.instance != gm && GameManager.instance?.level != null, 600));
-            // Past the list's end the list starts again (no restart level set): level 2's prefab.
-            Assert.Equal(past + 1, GameManager.instance.currentLevel);
-            Assert.Equal("Level 2(Clone)", GameManager.instance.level.name);
+            // Past the list's end the list starts again (no restart level set).
+            Assert.Equal(target, GameManager.instance.currentLevel);
+            Assert.Equal(list[(target - target / LevelObjects.BonusFrequency - 1) % list.Count].name + "(Clone)", GameManager.instance.level.name);
             Assert.Empty(Engine.exceptions);
         }
 
