@@ -2,7 +2,8 @@
 // BinaryPrefs in PATH.binary), plays the session of Play.cs, or the typed commands of Commands.cs,
 // from scene 0 while the game's log goes to the console, then runs the frame loop for the given
 // time and quits as Unity does (OnApplicationQuit, PlayerPrefs saved).
-// Usage: dotnet run --project host [-- [--seconds N] [--save PATH] [--commands FILE|-] [--hours-away N] [--ab FLAG]...]
+// Usage: dotnet run --project host [-- [--seconds N] [--save PATH] [--commands FILE|-] [--hours-away N]
+//        [--world-map yes] [--ab FLAG]... [--skins-gameplay robot|helico] [--gdpr yes] [--promo FILE]]
 using System;
 using System.Globalization;
 using System.IO;
