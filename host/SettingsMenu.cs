@@ -57,7 +57,8 @@ namespace Host
             var quadaNoSettings = assets.Get<QuadaNoSettings>("");
             quadaNoSettings.ios_leadrboard_id = "levels";
             var sound = new GameObject("SoundManager").AddComponent<SoundManager>();
-            sound.buttonClip = AudioClip.Create("button", 4410, 1, 44100, false);
+            foreach (var clip in new[] { "jump", "step", "wall", "finish", "diamond", "button" })
+                Assets.Set(sound, clip + "Clip", AudioClip.Create(clip, 4410, 1, 44100, false));
             new GameObject("XyxManager").AddComponent<XyxManager>();
 
             var gear = assets.Add<GridTopLeft>(new GameObject("GridTopLeft", typeof(RectTransform)));
