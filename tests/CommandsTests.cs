@@ -27,14 +27,7 @@ namespace Game.Tests
         // A start of the host on the save file (its static state fresh, as a new process's).
         string Start(string commands)
         {
-            Engine.Reset();
-            ABTestHandler.isInit = false;
-            ABTestHandler.instance = null;
-            GameManager.instance = null;
-            AAPoolManager.instance = null;
-            RewardManager.instance = null;
-            QuadaNo.instance = null;
-            HedgehogTeam.EasyTouch.EasyTouch.Clear();
+            RaceTests.Fresh();
             File.WriteAllText(save + ".commands", commands);
             var output = new StringWriter();
             var console = Console.Out;

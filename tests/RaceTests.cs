@@ -27,14 +27,7 @@ namespace Game.Tests
         // Boots from a fresh engine; the game's boot chain reaches the main scene at that level.
         internal static GameManager Boot(int level, out Assets assets, System.Action<Assets> before = null)
         {
-            Engine.Reset();
-            ABTestHandler.isInit = false;
-            ABTestHandler.instance = null;
-            GameManager.instance = null;
-            AAPoolManager.instance = null;
-            RewardManager.instance = null;
-            QuadaNo.instance = null;
-            EasyTouch.Clear();
+            Fresh();
             assets = Scenes.Register();
             assets.Get<CurrentLevel>("").currentLevel = level;
             before?.Invoke(assets);
@@ -42,6 +35,18 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => GameManager.instance != null && GameManager.instance.level != null, 60));
             Engine.Run(3);
             return GameManager.instance;
+        }
+
+        // A fresh engine and the game's static state as a new process has it.
+        internal static void Fresh()
+        {
+            Engine.Reset();
+            ABTestHandler.isInit = false;
+            ABTestHandler.instance = null;
+            GameManager.instance = null;
+            AAPoolManager.instance = null;
+            RewardManager.instance = null;
+            QuadaNo.instance = null;
         }
 
         void Start(GameManager gm) => DrawStep(gm, assets);
