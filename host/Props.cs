@@ -236,8 +236,8 @@ namespace Host
     /// <summary>
     /// Plays the physics engine's part for the props, beside Racing: each fixed step the props a
     /// racer passes get its body's contact (the elevator's and the wheel's triggers, the trap
-    /// activator's collision); a released wheel rolls to its limit, a trap's freed bodies fall,
-    /// and a racer on robot legs moves by its body's forward velocity.
+    /// activator's collision); a released wheel rolls to its limit, a trap's freed bodies fall;
+    /// a robot foot's first thrust and the props' changes are printed.
     /// </summary>
     public class PropContacts : MonoBehaviour
     {
@@ -247,7 +247,9 @@ namespace Host
         void FixedUpdate()
         {
             var gm = GameManager.instance;
-            if (gm == null || !gm.raceIsStarted) return;
+            if (gm == null || gm.level == null) return;
+            Show(gm);
+            if (!gm.raceIsStarted) return;
             Report(gm.player);
             Report(gm.opponent);
             float dt = Time.fixedDeltaTime;
@@ -263,17 +265,43 @@ namespace Host
                     }
         }
 
+        readonly Dictionary<Component, string> shown = new Dictionary<Component, string>();
+
+        // What the props show, printed when it changes (the bridge also as built; a moving platform unprinted), and the helicopter's float.
+        void Show(GameManager gm)
+        {
+            PlayerBase Racer(Component c) => c.GetComponentInParent<Level>() == gm.level ? gm.player : gm.opponent;
+            foreach (var b in FindObjectsOfType<Bridge>())
+                Say(b, Racer(b), $"built: {b.objectsParent.GetComponentsInChildren<BridgePlank>().Length} planks on {b.jointsCount} joints");
+            foreach (var e in FindObjectsOfType<Raltato.Elevator>())
+            {
+                float y = e.platform.position.y;
+                Say(e, Racer(e), y >= e.endPos.position.y - 0.01f ? $"platform up, {Racer(e)?.name} at y={Racer(e)?.transform.position.y:0.0}" : y <= e.transform.position.y + 0.01f ? "platform down" : null);
+            }
+            foreach (var w in FindObjectsOfType<RollingWheel>())
+                Say(w, Racer(w), w.rigidBody.isKinematic ? "held" : w.GetComponentInChildren<MeshBender>()?.GetComponent<Rigidbody>() != null ? $"stopped at x={w.transform.position.x:0}" : "released, rolling");
+            foreach (var t in FindObjectsOfType<FallingObjectsTrap>())
+                Say(t, Racer(t), t.doorRigidBodies[0].isKinematic ? "shut" : t.doorRigidBodies.All(rb => rb.transform.position.y <= t.transform.position.y + 0.15f) ? "bodies down" : "bodies falling");
+            foreach (var h in FindObjectsOfType<Helicopter>())
+                Say(h, h.GetComponentInParent<PlayerBase>(), h.GetComponent<Animator>().bools.TryGetValue("IsEffectActive", out var on) && on ? "floats (IsEffectActive)" : "no float");
+        }
+
+        void Say(Component prop, PlayerBase racer, string what)
+        {
+            bool first = !shown.TryGetValue(prop, out var was);
+            shown[prop] = what;
+            if (what != null && what != was && (!first || prop is Bridge))
+                System.Console.WriteLine($"[host] frame {Time.frameCount}: {prop.name} in {racer?.name}'s lane: {what}");
+        }
+
         void Report(PlayerBase racer)
         {
             if (racer == null || !racer.gameObject.activeInHierarchy) return;
             var t = racer.transform;
-            var ab = ABTestHandler.instance;
-            var body = racer.GetComponent<Rigidbody>();
-            if ((ab.SkinsGameplay_ROBOT || ab.SkinsGameplay_HELICO) && !body.isKinematic && racer.GetComponentInChildren<Robot>() != null && body.velocity.x > 0f)
-            {
-                if (pushed.Add(racer)) System.Console.WriteLine($"[host] frame {Time.frameCount}: {racer.name} pushed by its robot feet (velocity x {body.velocity.x:0.0})");
-                t.position += Vector3.right * (body.velocity.x * Time.fixedDeltaTime);
-            }
+            // A robot foot's dust: its ground contact became a thrust (Racing moves the racer by the velocity it added).
+            var dirt = racer.RightHand != null && racer.RightHand.GetComponent<RobotFoot>() != null ? racer.RightHand.transform.Find("Dirt").GetComponent<ParticleSystem>() : null;
+            if (dirt != null && dirt.emission.rateOverTimeMultiplier > 0f && pushed.Add(racer))
+                System.Console.WriteLine($"[host] frame {Time.frameCount}: {racer.name} pushed by its robot feet (velocity x {racer.GetComponent<Rigidbody>().velocity.x:0.0})");
             float now = t.position.x;
             if (!lastX.TryGetValue(racer, out float before)) before = now;
             lastX[racer] = now;
