@@ -316,7 +316,9 @@ namespace Host
             On(preview, a.Get<AAGameEventGameObject>("DOOPENLevelFeaturePreviewPanelLATER"), p.DOOPENLevelFeaturePreviewPanelLATER);
 
             inGame.uiBandeau.gameObject.AddComponent<CanvasGroup>();
+            MainScene.On(canvas, a.Get<AAGameEvent>("onWinAnimationDone"), () => Say("the finale is played: onWinAnimationDone raised"));
             m.menuManager.uiBonusLevelAnimEvent.AddListener(inGame.DOUIBonusLevelAnim);
+            m.menuManager.uiBonusLevelAnimEvent.AddListener(() => System.Console.WriteLine($"[host] bonus level: its banner shows ({inGame.uiBandeau.name} active {inGame.uiBandeau.gameObject.activeInHierarchy})"));
             if (assets != null) Assets.Set(m.rewardManager, "coin3DPrefab", MainScene.Coin());
         }
 
@@ -341,13 +343,16 @@ namespace Host
             float dt = Time.fixedDeltaTime;
             var level = racer.GetComponentInParent<Level>();
             if (level == null) return;
+            if (Time.timeScale != scale) Say($"time scale {scale = Time.timeScale}");
+            bool legless = body.isKinematic && racer.GetComponentInChildren<Arm>() == null;
+            Note(body, legless, $"{racer.name} {(legless ? "has no legs" : "rolls again")} at x={racer.transform.position.x:0}");
             foreach (var g in level.GetComponentsInChildren<GroundCollapse>())
-                if (!g.rigidBody.isKinematic)
+                if (Note(g, !g.rigidBody.isKinematic, g.name + (g.rigidBody.isKinematic ? " is back" : " falls")))
                 {
                     g.rigidBody.velocity += Vector3.down * 9.81f * dt;
                     g.transform.position += g.rigidBody.velocity * dt;
                 }
-            if (body.isKinematic) return;
+            if (body.isKinematic) { bins.Remove(racer); return; }
             var t = racer.transform;
             if (flying.TryGetValue(racer, out float ground))
             {
@@ -378,6 +383,23 @@ namespace Host
             float speed = Mathf.Min(roll, assets.Get<GlobalVector3>("velocityLimits").value.z);
             body.velocity = new Vector3(speed, body.velocity.y, 0);
             rolled[racer] = new Vector2(t.position.x, speed);
+            // The player's pace over each half second (x: where it began), said when it changes.
+            if (!racer.GetIsPlayer() || racer.hasEnteredFinishingLine || Time.frameCount % 30 != 0) return;
+            var bin = bins.TryGetValue(racer, out var v) ? v : new Vector2(t.position.x, 0);
+            float pace = (t.position.x - bin.x) / (30 * dt);
+            if (bin.y > 2f && Mathf.Abs(pace - bin.y) > 0.15f * bin.y + 1f) Say($"{racer.name} {(pace > bin.y ? "speeds up" : "slows down")} at x={t.position.x:0}: {bin.y:0} -> {pace:0} a second");
+            bins[racer] = new Vector2(t.position.x, pace);
+        }
+
+        static float scale = 1f;
+        static readonly Dictionary<PlayerBase, Vector2> bins = new Dictionary<PlayerBase, Vector2>();
+        static readonly HashSet<Object> noted = new HashSet<Object>();
+        static void Say(string what) => System.Console.WriteLine($"[host] frame {Time.frameCount}: {what}");
+        // Says a change once: true while on (logged when it turns on and when it turns off).
+        static bool Note(Object o, bool on, string what)
+        {
+            if (on ? noted.Add(o) : noted.Remove(o)) Say(what);
+            return on;
         }
 
         static TreadmillPart[] Parts(Level level) =>

@@ -133,8 +133,8 @@ namespace DG.Tweening
             startup = () =>
             {
                 T current = getter();
-                if (fromMode) { startValue = relative && add != null ? add(current, endValue) : endValue; endValue = current; }
-                else { startValue = current; if (relative && add != null) endValue = add(current, endValue); }
+                if (fromMode) { startValue = relative && this.add != null ? this.add(current, endValue) : endValue; endValue = current; }
+                else { startValue = current; if (relative && this.add != null) endValue = this.add(current, endValue); }
                 // Speed-based: the duration given is a speed in units a second.
                 if (speedBased && startValue is Vector3 a && endValue is Vector3 b) this.duration = Vector3.Distance(a, b) / this.duration;
             };
