@@ -347,7 +347,7 @@ namespace Host
             bool legless = body.isKinematic && racer.GetComponentInChildren<Arm>() == null;
             Note(body, legless, $"{racer.name} {(legless ? "has no legs" : "rolls again")} at x={racer.transform.position.x:0}");
             foreach (var g in level.GetComponentsInChildren<GroundCollapse>())
-                if (Note(g, !g.rigidBody.isKinematic, g.name + (g.rigidBody.isKinematic ? " is back" : " falls")))
+                if (Note(g, !g.rigidBody.isKinematic, $"{g.name} (lane z={g.transform.position.z:0}) {(g.rigidBody.isKinematic ? "is back" : "falls")}"))
                 {
                     g.rigidBody.velocity += Vector3.down * 9.81f * dt;
                     g.transform.position += g.rigidBody.velocity * dt;
