@@ -311,7 +311,9 @@ namespace Host
                 Assets.Set(p, f, Prefab.Fill(a, e, 2));
             }
             Prefab.Fill(a, p, 1);
-            Button(((CanvasGroup)Assets.Field(typeof(UIPanelContainer), "canvasGroup").GetValue(p)).transform, "FeaturePreviewClose", p.DOCLOSELevelFeaturePreviewPanel);
+            // The game shows the panel not interactable: the close button's own group ignores it.
+            Button(((CanvasGroup)Assets.Field(typeof(UIPanelContainer), "canvasGroup").GetValue(p)).transform, "FeaturePreviewClose", p.DOCLOSELevelFeaturePreviewPanel)
+                .gameObject.AddComponent<CanvasGroup>().ignoreParentGroups = true;
             On(preview, a.Get<AAGameEventGameObject>("DOOPENLevelFeaturePreviewPanel"), p.DOOPENLevelFeaturePreviewPanel);
             On(preview, a.Get<AAGameEventGameObject>("DOOPENLevelFeaturePreviewPanelLATER"), p.DOOPENLevelFeaturePreviewPanelLATER);
 

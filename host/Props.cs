@@ -63,7 +63,7 @@ namespace Host
         {
             var go = parent == null ? new GameObject(name) : Child(parent, name, local);
             go.AddComponent<MeshFilter>().sharedMesh = Box(size);
-            go.AddComponent<MeshRenderer>();
+            go.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
             return go;
         }
 
