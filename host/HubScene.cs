@@ -265,8 +265,7 @@ namespace Host
         static void Tap(GameObject go, string name, UnityAction call)
         {
             go.name = name;
-            var b = go.GetComponent<Button>() ?? go.AddComponent<Button>();
-            b.onClick.AddListener(call);
+            Prefab.Tap(go.transform, call);
         }
 
         static void Set(Object target, string field, object value) => Assets.Set(target, field, value);

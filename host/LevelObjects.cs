@@ -279,12 +279,6 @@ namespace Host
             panel.gameObject.SetActive(true);
         }
 
-        static Button Button(Transform parent, string name, UnityAction click)
-        {
-            var b = Prefab.Child<Button>(parent, name);
-            b.onClick.AddListener(click);
-            return b;
-        }
 
         /// <summary>The new-item panel (woken by the first main scene, which holds its controller),
         /// the level-feature preview panel on its open events, and the bonus level's banner.</summary>
@@ -300,7 +294,7 @@ namespace Host
             Assets.Set(panel, "text", Prefab.Child<Text>(container.transform, "text"));
             Assets.Set(panel, "radialImages", new List<Image> { Prefab.Child<Image>(container.transform, "radial") });
             Assets.Set(panel, "objectToShowParent", Prefab.Child<RectTransform>(container.transform, "object"));
-            Button(container.transform, "NewItemClose", panel.Close);
+            Prefab.Button(container.transform, "NewItemClose", panel.Close);
 
             var preview = Prefab.Child<RectTransform>(canvas.transform, "LevelFeaturePreviewPanel").gameObject;
             var p = preview.AddComponent<UILevelFeaturePreviewPanel>();
@@ -312,7 +306,7 @@ namespace Host
             }
             Prefab.Fill(a, p, 1);
             // The game shows the panel not interactable: the close button's own group ignores it.
-            Button(((CanvasGroup)Assets.Field(typeof(UIPanelContainer), "canvasGroup").GetValue(p)).transform, "FeaturePreviewClose", p.DOCLOSELevelFeaturePreviewPanel)
+            Prefab.Button(((CanvasGroup)Assets.Field(typeof(UIPanelContainer), "canvasGroup").GetValue(p)).transform, "FeaturePreviewClose", p.DOCLOSELevelFeaturePreviewPanel)
                 .gameObject.AddComponent<CanvasGroup>().ignoreParentGroups = true;
             On(preview, a.Get<AAGameEventGameObject>("DOOPENLevelFeaturePreviewPanel"), p.DOOPENLevelFeaturePreviewPanel);
             On(preview, a.Get<AAGameEventGameObject>("DOOPENLevelFeaturePreviewPanelLATER"), p.DOOPENLevelFeaturePreviewPanelLATER);

@@ -27,6 +27,10 @@ namespace Host
             return b;
         }
 
+        /// <summary>A child Button named name under parent, its onClick calling click.</summary>
+        public static UnityEngine.UI.Button Button(Transform parent, string name, UnityEngine.Events.UnityAction click) =>
+            Tap(Child<UnityEngine.UI.Button>(parent, name), click);
+
         public static T Fill<T>(Assets assets, T c, int depth = 0) where T : Component
         {
             assets.Wire(c);

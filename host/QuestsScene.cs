@@ -59,12 +59,6 @@ namespace Host
             return q;
         }
 
-        static Button Button(Transform parent, string name, UnityAction click)
-        {
-            var b = Prefab.Child<Button>(parent, name);
-            b.onClick.AddListener(click);
-            return b;
-        }
 
         /// <summary>Builds the quests into the main scene (inside its scene builder).</summary>
         public static void Build(Assets assets)
@@ -91,8 +85,8 @@ namespace Host
             {
                 var e = Prefab.Fill(assets, Prefab.Child<QuestUIElement>(null, "QuestUIElement"));
                 e.ProgressParent.sizeDelta = new Vector2(300, 20);
-                Button(e.ClaimDock.transform, "ClaimQuest", e.OnClaimClicked);
-                Button(e.DefaultDock.transform, "SkipQuest", e.OnSkipClicked);
+                Prefab.Button(e.ClaimDock.transform, "ClaimQuest", e.OnClaimClicked);
+                Prefab.Button(e.DefaultDock.transform, "SkipQuest", e.OnSkipClicked);
                 return e;
             });
             view.UndoneSprite = new Sprite { name = "Undone" };
@@ -100,8 +94,8 @@ namespace Host
             view.DefaultGlobalQuestToggle = Prefab.Child<Image>(view.transform, "GlobalQuestToggle");
             view.DefaultGlobalQuestToggle.gameObject.SetActive(false);
             Prefab.Fill(assets, view);
-            Button(view.transform, "CloseQuests", view.Close);
-            Button(view.GlobalQuestClaimDock.transform, "ClaimGlobalQuest", view.ClaimGlobalReward);
+            Prefab.Button(view.transform, "CloseQuests", view.Close);
+            Prefab.Button(view.GlobalQuestClaimDock.transform, "ClaimGlobalQuest", view.ClaimGlobalReward);
 
         }
 

@@ -33,12 +33,6 @@ namespace Host
             return true;
         }
 
-        static Button Tap(GameObject go, UnityAction onClick)
-        {
-            var button = go.AddComponent<Button>();
-            button.onClick.AddListener(onClick);
-            return button;
-        }
 
         static T Entry<T>(Assets assets, Transform grid, string name, List<CanvasGroup> groups, List<Canvas> canvases) where T : GridTopLeftElement
         {
@@ -65,28 +59,28 @@ namespace Host
             gear.transform.SetParent(canvas);
             gear.settings = quadaNoSettings;
             gear.imageEngrenage = Prefab.Child<Image>(gear.transform, "ButtonSettings");
-            Tap(gear.imageEngrenage.gameObject, gear.OnClicked);
+            Prefab.Tap(gear.imageEngrenage, gear.OnClicked);
             gear.grid = Prefab.Child<GridLayoutGroup>(gear.transform, "Grid");
             var grid = gear.grid.transform;
             var groups = new List<CanvasGroup>();
             var canvases = new List<Canvas>();
 
             var sounds = Entry<ButtonSounds>(assets, grid, "ButtonSounds", groups, canvases);
-            Tap(sounds.gameObject, sounds.OnClicked).onClick.AddListener(SoundManager.PlayButtonFX);
+            Prefab.Tap(sounds, sounds.OnClicked).onClick.AddListener(SoundManager.PlayButtonFX);
             var vibrate = Entry<ButtonVibrate>(assets, grid, "ButtonVibrate", groups, canvases);
             vibrate.parent = vibrate.gameObject;
-            Tap(vibrate.gameObject, vibrate.OnClicked);
+            Prefab.Tap(vibrate, vibrate.OnClicked);
             var gdpr = Entry<ButtonGDPR>(assets, grid, "ButtonGDPR", groups, canvases);
-            Tap(gdpr.gameObject, gdpr.OnClicked);
+            Prefab.Tap(gdpr, gdpr.OnClicked);
             var noAds = Entry<ButtonNoAds>(assets, grid, "ButtonNoAds", groups, canvases);
-            Assets.Set(noAds, "button", Tap(noAds.gameObject, noAds.OnClickedNoAdsButton));
+            Assets.Set(noAds, "button", Prefab.Tap(noAds, noAds.OnClickedNoAdsButton));
             var restore = Entry<ButtonNoAds>(assets, grid, "ButtonRestoreNoAds", groups, canvases);
             Assets.Set(restore, "onClickedNoAdsButton", assets.Get<AAGameEvent>("onClickedRestoreButton"));
-            Assets.Set(restore, "button", Tap(restore.gameObject, restore.OnClickedRestoreNoAdsButton));
+            Assets.Set(restore, "button", Prefab.Tap(restore, restore.OnClickedRestoreNoAdsButton));
             var board = Entry<ButtonLeaderboard>(assets, grid, "ButtonLeaderboard", groups, canvases);
-            Tap(board.gameObject, board.OnClicked);
+            Prefab.Tap(board, board.OnClicked);
             var instagram = Entry<ButtonInstagram>(assets, grid, "ButtonInstagram", groups, canvases);
-            Tap(instagram.gameObject, instagram.OnClicked);
+            Prefab.Tap(instagram, instagram.OnClicked);
             gear.noAds = noAds.gameObject;
             gear.restoreNoAds = restore.gameObject;
             Assets.Set(gear, "canvaGroups", groups);
@@ -102,7 +96,7 @@ namespace Host
             offer.transform.SetParent(canvas);
             var mainView = offer.AddComponent<NoAdsButtonMainView>();
             Assets.Set(mainView, "FS_INTERSTITIAL_SHOWN_COUNT", assets.Get<GlobalInt>("FS_INTERSTITIAL_COUNT"));
-            Tap(offer, mainView.PurchaseNoAds);
+            Prefab.Tap(mainView, mainView.PurchaseNoAds);
 
             var tile = new GameObject("ButtonCrossPromo", typeof(RectTransform));
             tile.transform.SetParent(canvas);
@@ -110,7 +104,7 @@ namespace Host
             tile.AddComponent<VideoPlayer>();
             var push = tile.AddComponent<PushItem>();
             push.bindObj = tile;
-            Tap(tile, push.OnClick);
+            Prefab.Tap(push, push.OnClick);
 
             var noAdsManager = Object.FindObjectOfType<NoAdsManager>();
             noAdsManager.gameObject.AddComponent<DontDestroyMeOnLoad>(); // kept across loads, as the menus it serves

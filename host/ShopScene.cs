@@ -62,7 +62,7 @@ namespace Host
                 foreach (SubCategorySkinData sub in category.subCategories)
                 {
                     int index = view.scrollRect.pages.Count;
-                    var tab = Button(view.panel.transform, "ShopTab" + sub.name, () => tabs.OnCategoryClicked(index));
+                    var tab = Prefab.Button(view.panel.transform, "ShopTab" + sub.name, () => tabs.OnCategoryClicked(index));
                     tabs.CategoryPositions.Add((RectTransform)tab.transform);
                     var label = tab.gameObject.AddComponent<TextMeshProUGUI>();
                     label.text = sub.name;
@@ -79,14 +79,14 @@ namespace Host
                     if (sub.payment is PaymentRV)
                     {
                         var video = page.gameObject.AddComponent<RVOnlyButton>();
-                        video.buttonPicker = Button(page.transform, "ShopVideo" + sub.name, video.ShowRewardedVideo);
+                        video.buttonPicker = Prefab.Button(page.transform, "ShopVideo" + sub.name, video.ShowRewardedVideo);
                     }
                     else
-                        Button(page.transform, "ShopBuy" + sub.name, shop.RequestPurchase);
+                        Prefab.Button(page.transform, "ShopBuy" + sub.name, shop.RequestPurchase);
                 }
-            tabs.LeftButton = Button(view.panel.transform, "ShopLeftArrow", tabs.OnLeftArrowClicked);
-            tabs.RightButton = Button(view.panel.transform, "ShopRightArrow", tabs.OnRightArrowClicked);
-            Button(view.panel.transform, "ShopClose", view.Hide);
+            tabs.LeftButton = Prefab.Button(view.panel.transform, "ShopLeftArrow", tabs.OnLeftArrowClicked);
+            tabs.RightButton = Prefab.Button(view.panel.transform, "ShopRightArrow", tabs.OnRightArrowClicked);
+            Prefab.Button(view.panel.transform, "ShopClose", view.Hide);
 
             // The home screen's meta buttons, each on its own canvas.
             var metas = Prefab.Child<ButtonMetasVisibilityHandler>(canvas, "MetaButtons");
@@ -144,12 +144,6 @@ namespace Host
             return sub;
         }
 
-        static Button Button(Transform parent, string name, UnityAction onClick)
-        {
-            var button = Prefab.Child<Button>(parent, name);
-            button.onClick.AddListener(onClick);
-            return button;
-        }
 
         static T MetaButton<T>(Transform parent, string name, System.Action<T> onClick) where T : Component
         {

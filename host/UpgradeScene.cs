@@ -159,9 +159,7 @@ namespace Host
         static Button Tap(Component on, string name, UnityAction click)
         {
             on.gameObject.name = name;
-            var b = on.GetComponent<Button>() ?? on.gameObject.AddComponent<Button>();
-            b.onClick.AddListener(click);
-            return b;
+            return Prefab.Tap(on, click);
         }
 
         static void On(GameObject go, AAGameEventString ev, UnityAction<string> action)
