@@ -28,11 +28,11 @@ namespace Game.Tests
             File.Delete(save);
         }
 
-        // One launch of the game (after the last one quits, as the engine tells every object): the
+        // One launch of the game (after the last one quits): the
         // store read back, the loading scene's daily reward started.
         CycleController Launch(bool nextDay = false)
         {
-            foreach (var t in Object.FindObjectsOfType<Transform>()) Engine.SendMessage(t.gameObject, "OnApplicationQuit");
+            Engine.Quit();
             Assert.Empty(Engine.exceptions);
             Engine.Reset();
             if (nextDay) Tomorrow();

@@ -54,8 +54,8 @@ namespace Game.Tests
             Assert.Equal(1f, played[1]);
             Assert.True(played[2] > 0, "coins grabbed");
 
-            // The game quits (the engine tells every object); the next launch reads the quests back.
-            foreach (var t in Object.FindObjectsOfType<Transform>()) Engine.SendMessage(t.gameObject, "OnApplicationQuit");
+            // The game quits (Engine.Quit, as Unity quits); the next launch reads the quests back.
+            Engine.Quit();
             BinaryPrefs.FilePath = save;
             RaceTests.Boot(3, out assets);
             Assert.Equal(played, Progress());

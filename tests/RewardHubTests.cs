@@ -64,7 +64,7 @@ namespace Game.Tests
             Tap("FreeDiamondsButton", 2f);
             Assert.Equal(450, hub.diamondCount);
 
-            Engine.SendMessage(hub.gameObject, "OnApplicationQuit");
+            Engine.Quit();
             Assert.Equal(450, PlayerPrefs.GetInt("DIAMOND_COUNT"));
             Engine.Reset();
             PlayerPrefs.UseFile(save);
