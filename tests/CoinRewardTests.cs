@@ -12,17 +12,9 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class CoinRewardTests : EngineTest
+    public class CoinRewardTests : SavedGameTest
     {
-        readonly string save = Path.Combine(Path.GetTempPath(), "binaryprefs-" + Guid.NewGuid().ToString("N") + ".txt");
 
-        public CoinRewardTests() => BinaryPrefs.FilePath = save;
-
-        public override void Dispose()
-        {
-            base.Dispose();
-            File.Delete(save);
-        }
 
         static Currency Coins()
         {

@@ -16,17 +16,9 @@ using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
-    public class DailyRewardTests : EngineTest
+    public class DailyRewardTests : SavedGameTest
     {
-        readonly string save = Path.Combine(Path.GetTempPath(), "daily-" + Guid.NewGuid().ToString("N") + ".txt");
 
-        public DailyRewardTests() => BinaryPrefs.FilePath = save;
-
-        public override void Dispose()
-        {
-            base.Dispose();
-            File.Delete(save);
-        }
 
         // One launch of the game (after the last one quits): the
         // store read back, the loading scene's daily reward started.

@@ -12,17 +12,9 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class EconomyTests : EngineTest
+    public class EconomyTests : SavedGameTest
     {
-        readonly string save = Path.Combine(Path.GetTempPath(), "binaryprefs-" + Guid.NewGuid().ToString("N") + ".txt");
 
-        public EconomyTests() => BinaryPrefs.FilePath = save;
-
-        public override void Dispose()
-        {
-            base.Dispose();
-            File.Delete(save);
-        }
 
         // A new start of the game: fresh engine, the store read back from its file.
         void Restart()

@@ -42,4 +42,18 @@ namespace Game.Tests
         protected EngineTest() => Engine.Reset();
         public virtual void Dispose() => Engine.Reset();
     }
+
+    /// <summary>A test whose BinaryPrefs store is a file of its own, deleted at the end.</summary>
+    public abstract class SavedGameTest : EngineTest
+    {
+        protected readonly string save = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "binaryprefs-" + Guid.NewGuid().ToString("N") + ".txt");
+
+        protected SavedGameTest() => TalraTia.Tech.BinaryPrefs.FilePath = save;
+
+        public override void Dispose()
+        {
+            base.Dispose();
+            System.IO.File.Delete(save);
+        }
+    }
 }

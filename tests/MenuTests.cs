@@ -161,16 +161,14 @@ namespace Game.Tests
     using TalroDor.Internal;
     using UnityEngine.SceneManagement;
 
-    public class MenuFlowTests : EngineTest
+    public class MenuFlowTests : SavedGameTest
     {
         readonly Assets assets = new Assets();
-        readonly string save = Path.Combine(Path.GetTempPath(), "binaryprefs-" + Guid.NewGuid().ToString("N") + ".txt");
         readonly Currency coins;
         MenuScene.Menus menus;
 
         public MenuFlowTests()
         {
-            BinaryPrefs.FilePath = save;
             coins = Inspector.Asset<Currency>("Coins");
             coins.id = 1;
             Resources.Register("Data/Coins", coins);
@@ -194,11 +192,6 @@ namespace Game.Tests
             Engine.Step();
         }
 
-        public override void Dispose()
-        {
-            base.Dispose();
-            File.Delete(save);
-        }
 
         void Raise(string name) => assets.Get<AAGameEvent>(name).Raise();
 

@@ -15,17 +15,9 @@ using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
-    public class QuestsTests : EngineTest
+    public class QuestsTests : SavedGameTest
     {
-        readonly string save = Path.Combine(Path.GetTempPath(), "quests-" + Guid.NewGuid().ToString("N") + ".txt");
 
-        public QuestsTests() => BinaryPrefs.FilePath = save;
-
-        public override void Dispose()
-        {
-            base.Dispose();
-            File.Delete(save);
-        }
 
         static float[] Progress() => QuestsManager.Instance.CurrentSave.CurrentQuests.Select(q => q.Progress).ToArray();
 

@@ -18,18 +18,11 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class ShopTests : EngineTest
+    public class ShopTests : SavedGameTest
     {
-        readonly string save = Path.Combine(Path.GetTempPath(), "shop-" + Guid.NewGuid().ToString("N") + ".txt");
         Assets assets;
 
-        public ShopTests() => BinaryPrefs.FilePath = save;
 
-        public override void Dispose()
-        {
-            base.Dispose();
-            File.Delete(save);
-        }
 
         GameManager Boot(int level, double coins)
         {

@@ -16,23 +16,16 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class UpgradeTests : EngineTest
+    public class UpgradeTests : SavedGameTest
     {
-        readonly string save = Path.Combine(Path.GetTempPath(), "upgrade-" + Guid.NewGuid().ToString("N") + ".txt");
         Assets assets;
 
         public UpgradeTests()
         {
-            BinaryPrefs.FilePath = save;
             MyAdsManager.sInstance = null;
             typeof(UICollectOfflineEarningsContainer).GetField("aleadyChecked", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
         }
 
-        public override void Dispose()
-        {
-            base.Dispose();
-            File.Delete(save);
-        }
 
         GameManager Boot(int level, double coins, Action<Assets> before = null) => RaceTests.Boot(level, out assets, a =>
         {
