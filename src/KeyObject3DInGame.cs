@@ -3,7 +3,7 @@
  * contact records a reward and plays a fly-out tween, then hides the object. ShowLetter turns
  * keyRenderer off, and OnTriggerEnter uses that disabled renderer to tell the two cases apart. A
  * letter saves bonus flags, while a visible key adds one to ChestRoomManager's key total and counts
- * as the level's key for ChestRoomKeysManager.
+ * as the level's key for ChestRoomKeysManager, whose saved total KeysManager then takes.
  */
 using System;
 using TalroDor;
@@ -89,6 +89,7 @@ public class KeyObject3DInGame : MonoBehaviour
         {
             ChestRoomManager.instance.totalKetToUse++;
             TalraTia.Tech.ChestRoom.ChestRoomKeysManager.Instance.ComputeKeyCollected(TalroDor.Internal.Settings.CurrentLevel.instance.currentLevel - 1);
+            KeysManager.Instance.ComputeKeyCollected();
         }
         TalroDor.Internal.HapticHelper.Success();
 

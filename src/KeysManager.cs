@@ -1,5 +1,6 @@
 /*
- * Keeps one persistent manager that loads the saved key count on Awake and lets callers spend keys
+ * Keeps one persistent manager that loads the saved key count on Awake (and again from
+ * ComputeKeyCollected when the level key is taken) and lets callers spend keys
  * or check them against KeysNeededToOpen. Collecting a key disables its collider, fires its
  * "Collect" animator trigger and runs a DOTween sequence that moves, enlarges, holds and shrinks
  * it before destroying it through PoolKey. OnDestroy hides the current key and stops a running
@@ -74,8 +75,10 @@ public class KeysManager : SingletonMB<KeysManager>
 	void CreateKey()
     {
     }
-    void ComputeKeyCollected()
+    // The level key's ChestRoomKeysManager saves the shared total; this manager takes it from there.
+    public void ComputeKeyCollected()
     {
+        _currentKeys = PlayerPrefs.GetInt(TOTAL_COLLECTED_KEY, 0);
     }
 
     // This function is called when the Key is collected in the game

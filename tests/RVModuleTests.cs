@@ -172,11 +172,29 @@ namespace Game.Tests
             RaceTests.Stroke(RaceTests.Curve);
             Assert.True(Engine.RunUntil(() => ChestRoomKeysManager.Instance.CurrentKeys == 3, 3000));
             Assert.Equal(2, PlayerPrefs.GetInt(ChestRoomKeysManager.LAST_COLLECTED_KEY_LEVEL));
+            Assert.True(KeysManager.Instance.HasEnoughKey());
             // The level end's next-level button: enough keys open the chest room instead of the next level.
             Object.FindObjectOfType<UIPanelSuccess>().buttonNextLevel.OnClicked();
             Assert.True(Engine.RunUntil(() => RVWrapper.Instance.canvas.activeSelf, 600));
             Assert.Equal("ChestRoom", RVWrapper.Instance.rvModuleAuthorized.name);
-            Assert.Equal(0, ChestRoomKeysManager.Instance.CurrentKeys);
+            Assert.Equal((0, 0), (ChestRoomKeysManager.Instance.CurrentKeys, KeysManager.Instance.CurrentKeys));
+            Assert.Empty(Engine.exceptions);
+        }
+
+        // The root chest room spends the same keys: the level end then has none left for its own.
+        [Fact]
+        public void KeysSpentInTheRootChestRoomAreGoneForTheLevelEnd()
+        {
+            var gm = RaceTests.Boot(3, out var assets, a => PlayerPrefs.SetInt(ChestRoomKeysManager.TOTAL_COLLECTED_KEY, 2));
+            RaceTests.DrawStep(gm, assets);
+            RaceTests.Stroke(RaceTests.Curve);
+            Assert.True(Engine.RunUntil(() => ChestRoomKeysManager.Instance.CurrentKeys == 3, 3000));
+            foreach (var name in new[] { "OpenChestRoom", "ChestRoomEntryButton" })
+                Object.FindObjectsOfType<Button>().Single(b => b.name == name).Press();
+            Assert.Equal(0, KeysManager.Instance.CurrentKeys);
+            Object.FindObjectOfType<UIPanelSuccess>().buttonNextLevel.OnClicked();
+            Engine.RunSeconds(1);
+            Assert.False(RVWrapper.Instance.canvas.activeSelf);
             Assert.Empty(Engine.exceptions);
         }
     }

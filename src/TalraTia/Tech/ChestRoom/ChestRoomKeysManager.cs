@@ -1,7 +1,9 @@
 /*
  * Tracks key collection across levels and saves it in PlayerPrefs. Awake loads the last level on
  * which a key was collected and the key total. ComputeKeyCollected updates and saves both, then
- * notifies listeners. TryOpenChestRoom, with enough keys, clears the total and shows the chest room. ShouldSpawnKey
+ * notifies listeners. TryOpenChestRoom, with enough keys, spends them in KeysManager too, clears the
+ * total and shows the chest room. HasEnoughKey and ComputeKeyCollected read the saved total, which
+ * KeysManager spends too. ShouldSpawnKey
  * and HasEnoughKey return false unless the meta or shop test flag is on.
  */
 using System;
@@ -58,6 +60,8 @@ namespace TalraTia.Tech.ChestRoom
                 !TalroDor.DrawClimber.ABTestHandler.instance.testingShop)
                 return false;
             
+            // The root chest room's KeysManager may have spent the shared saved total.
+            _keysCount = PlayerPrefs.GetInt(TOTAL_COLLECTED_KEY, 0);
             return _keysCount >= KeysNeededToOpen;
         }
 
@@ -65,7 +69,7 @@ namespace TalraTia.Tech.ChestRoom
         {
             _lastCollectedKey = currentLevel;
             PlayerPrefs.SetInt(LAST_COLLECTED_KEY_LEVEL, currentLevel);
-            _keysCount += 1;
+            _keysCount = PlayerPrefs.GetInt(TOTAL_COLLECTED_KEY, 0) + 1;
             PlayerPrefs.SetInt(TOTAL_COLLECTED_KEY, _keysCount);
 
             OnKeyCollected?.Invoke();
@@ -75,6 +79,7 @@ namespace TalraTia.Tech.ChestRoom
         {
             // With enough keys, resets the saved total and the count to zero and shows the room.
             if (!HasEnoughKey()) return false;
+            KeysManager.Instance.UseKeys(_keysCount);
             PlayerPrefs.SetInt(TOTAL_COLLECTED_KEY, 0);
             _keysCount = 0;
             SingletonMB<RVWrapper>.Instance.Show("ChestRoom");
