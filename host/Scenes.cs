@@ -22,6 +22,7 @@ namespace Host
             var sdk = ScriptableObject.CreateInstance<DalmevanSettings>();
             sdk.name = "DalmevanSettings";
             sdk.NoAdsBundleId = Application.identifier + ".noads";
+            sdk.RewardedVideoAdUnit = "rewarded-video";
             Resources.Register("DalmevanSettings", sdk);
 
             SceneManager.Register(0, "Boot", Boot);

@@ -80,6 +80,7 @@ namespace Host
                     {
                         var video = page.gameObject.AddComponent<RVOnlyButton>();
                         video.buttonPicker = Prefab.Button(page.transform, "ShopVideo" + sub.name, video.ShowRewardedVideo);
+                        view.OnShow += video.UpdateValue;
                     }
                     else
                         Prefab.Button(page.transform, "ShopBuy" + sub.name, shop.RequestPurchase);

@@ -11,6 +11,7 @@ public class RVShopButton : MonoBehaviour
     public void Show(System.Action OnClickAction)
     {
         _onClickCallback = OnClickAction;
+        InvokeRepeating("CheckForVideo", 0f, 0.5f);
     }
 
     public void Hide()
@@ -25,6 +26,16 @@ public class RVShopButton : MonoBehaviour
 
     private void CheckForVideo()
     {
+        if (!DalmevanSauce.IsRewardedVideoAvailable())
+        {
+            return;
+        }
+        CancelInvoke("CheckForVideo");
+        ClickButton.interactable = true;
+        if(Light != null)
+        {
+            Light.SetActive(true);
+        }
     }
 
     public void OnClick()

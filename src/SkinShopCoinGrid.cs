@@ -38,6 +38,7 @@ public class SkinShopCoinGrid : SkinShopGrid
         }
 
         RvButton.Hide();
+        MyAdsManager.Instance.playVideoAds(gameObject, string.Empty, 6, RVCallback);
     }
 
     private void RVCallback(bool completed)

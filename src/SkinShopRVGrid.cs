@@ -17,6 +17,7 @@ public class SkinShopRVGrid : SkinShopGrid
         }
 
         RvButton.Hide();
+        MyAdsManager.Instance.playVideoAds(gameObject, string.Empty, 6, RVCallback);
     }
 
     private void RVCallback(bool completed)

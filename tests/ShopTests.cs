@@ -92,6 +92,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheVideoButtonComesBackWithTheNextLoadedVideoForASecondSkin()
+        {
+            Boot(2, 0);
+            Tap("ShopButton");
+            Tap("ShopRightArrow");
+            Tap("ShopVideoClimbersVideo");
+            Assert.False(Live("ShopVideoClimbersVideo").interactable);
+            Engine.Step();
+            Tap("ShopVideoClimbersVideo");
+            Engine.Run(3);
+            Assert.True(Skin("Robot").IsCollected);
+        }
+
+        [Fact]
         public void TheWornSkinDressesTheClimberOnTheNextLevelAndAfterARestart()
         {
             Boot(2, 50);

@@ -97,6 +97,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EachRVGridVideoCountsForARandomGridSkinUntilOneUnlocksAndTheButtonComesBack()
+        {
+            var inv = Scene();
+            Tap("OpenSkinShop");
+            var button = Object.FindObjectsOfType<Button>().Single(b => b.name == "RVGridRV");
+            for (int i = 0; i < 4; i++)
+            {
+                Engine.RunSeconds(3f);
+                Assert.True(button.interactable);
+                Tap("RVGridRV");
+                Assert.False(button.interactable);
+            }
+            Engine.RunSeconds(3f);
+            Assert.Equal(4, inv.GetSkinOwnOrNot("gold").CurrentRV + inv.GetSkinOwnOrNot("silver").CurrentRV);
+            Assert.Contains(Owned(inv), id => inv.GetSkinOwnOrNot(id).skinType == SkinType.RV);
+            Assert.True(button.interactable);
+        }
+
+        [Fact]
         public void TappingAnOwnedSlotWearsItAndALockedOneOnlyShowsIt()
         {
             var inv = Scene();

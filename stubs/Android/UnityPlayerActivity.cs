@@ -2,7 +2,7 @@
 // (Build.VERSION.SDK_INT, a current Android unless a test sets an old one). Its "showAds" plays a
 // video ad that is always watched to the end and, one frame later (when the ad closes), answers as
 // the Java side does, by UnitySendMessage to the "AdsManager" GameObject: "onVideoAdsResult" with
-// "1" for a completed video. Its other methods answer the type's default.
+// "1" for a completed video; then the next video loads (the SDK's). Its other methods answer the type's default.
 using System;
 using System.Collections.Generic;
 
@@ -25,7 +25,7 @@ namespace UnityEngine
         {
             if (className == CurrentActivity && methodName == "showAds")
             {
-                answers.Add(() => UnitySendMessage("AdsManager", "onVideoAdsResult", "1"));
+                answers.Add(() => { UnitySendMessage("AdsManager", "onVideoAdsResult", "1"); DalmevanSauce.LoadRewardedVideo(); });
                 Engine.updaters -= Answer;
                 Engine.updaters += Answer;
             }

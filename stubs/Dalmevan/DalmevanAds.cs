@@ -1,5 +1,5 @@
 // Stand-in for the SDK's ads module (Dalmevan.Sauce.Internal.Ads.DalmevanAds): the event that
-// announces a rewarded video finished loading. Videos are always available here, so it is never raised.
+// announces a rewarded video finished loading, raised by the SDK's rewarded video (RewardedVideoAd) on each load.
 using System;
 
 namespace Dalmevan.Sauce.Internal.Ads
@@ -8,5 +8,6 @@ namespace Dalmevan.Sauce.Internal.Ads
     {
         public static event Action<bool> OnRewardedVideoLoadComplete;
         internal static void RaiseRewardedVideoLoadComplete(bool ok) => OnRewardedVideoLoadComplete?.Invoke(ok);
+        internal static void Clear() => OnRewardedVideoLoadComplete = null;
     }
 }

@@ -1,10 +1,13 @@
 // Stand-in for the publisher's SDK entry point (global DalmevanSauce): plain, no ads server, no
 // store. Rewarded videos and interstitials are always available and report through the callback
-// given, one frame later (when the ad would close). Analytics events are printed. The store
-// answers unpaid: a purchase fails, so IsPremium stays false.
+// given, one frame later (when the ad would close). The rewarded video is the game's MoPub adapter
+// (MopubRewardedVideo) for the settings' ad unit, fetching by itself, made at the ads' start (the
+// banner) as the SDK does: it loads at once and again after each video. Analytics events are
+// printed. The store answers unpaid: a purchase fails, so IsPremium stays false.
 using System;
 using System.Collections.Generic;
 using Dalmevan.Sauce.Internal;
+using Dalmevan.Sauce.Internal.Ads;
 using Dalmevan.Sauce.Internal.IAP;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -14,6 +17,30 @@ public static partial class DalmevanSauce
     static readonly List<Action> closing = new List<Action>();
     static IPurchaseDelegate purchaseDelegate;
     static string cohort = "";
+    static Type adapter;
+    static RewardedVideoAd rewardedVideo;
+
+    static RewardedVideoAd RewardedVideo
+    {
+        get
+        {
+            if (rewardedVideo != null) return rewardedVideo;
+            adapter ??= Engine.FindType("Dalmevan.Sauce.Internal.Ads.MopubMediation.MopubRewardedVideo");
+            return rewardedVideo = (RewardedVideoAd)Activator.CreateInstance(adapter, Resources.Load<DalmevanSettings>("DalmevanSettings")?.RewardedVideoAdUnit, true);
+        }
+    }
+
+    /// <summary>A fresh start (Engine.Reset): no video made or loaded, no listener of the loads.</summary>
+    internal static void Reset()
+    {
+        rewardedVideo?.Unregister();
+        rewardedVideo = null;
+        MoPub.loaded.Clear();
+        DalmevanAds.Clear();
+    }
+
+    /// <summary>A video watched through another path (the Android bridge): the next one loads.</summary>
+    internal static void LoadRewardedVideo() => MoPub.RequestRewardedVideo(RewardedVideo.adUnit);
 
     static void OnAdClosed(Action callback)
     {
@@ -35,7 +62,11 @@ public static partial class DalmevanSauce
     public static string GetPlayerCohort() => cohort;
     public static void SetPlayerCohort(string value) => cohort = value ?? "";
 
-    public static void ShowBanner() => DalmevanLog.Log("Ads", "banner shown");
+    public static void ShowBanner()
+    {
+        _ = RewardedVideo; // the ads' start: the rewarded video is made and loads
+        DalmevanLog.Log("Ads", "banner shown");
+    }
     public static void ShowCrossPromo() => DalmevanLog.Log("Ads", "cross promo shown");
     public static void HideCrossPromo() => DalmevanLog.Log("Ads", "cross promo hidden");
 
@@ -43,7 +74,16 @@ public static partial class DalmevanSauce
     public static void ShowRewardedVideo(Action<bool> onComplete, string placement = "")
     {
         DalmevanLog.Log("Ads", "rewarded video " + placement);
-        OnAdClosed(() => onComplete?.Invoke(true));
+        RewardedVideo.closed = onComplete;
+        if (RewardedVideo.IsLoaded()) RewardedVideo.Show(); else Engine.updaters += ShowLoaded;
+    }
+
+    // A video asked before the first one has loaded shows once it has.
+    static void ShowLoaded()
+    {
+        if (!RewardedVideo.IsLoaded()) return;
+        Engine.updaters -= ShowLoaded;
+        RewardedVideo.Show();
     }
 
     public static bool IsInterstitialAvailable() => true;

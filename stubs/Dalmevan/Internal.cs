@@ -24,6 +24,7 @@ namespace Dalmevan.Sauce.Internal
     public partial class DalmevanSettings : ScriptableObject
     {
         public string NoAdsBundleId;
+        public string RewardedVideoAdUnit;
     }
 }
 

@@ -36,7 +36,7 @@ public static class MoPub
         Width970Height90, Width970Height250, ScreenWidthHeight50, ScreenWidthHeight90, ScreenWidthHeight250, ScreenWidthHeight280
     }
 
-    static readonly HashSet<string> loaded = new HashSet<string>();
+    internal static readonly HashSet<string> loaded = new HashSet<string>();
 
     static void NextFrame(Action action)
     {

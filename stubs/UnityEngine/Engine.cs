@@ -275,6 +275,7 @@ namespace UnityEngine
             PlayerPrefs.UseFile(null);
             AndroidJavaObject.sdkInt = 29;
             HedgehogTeam.EasyTouch.EasyTouch.Clear();
+            DalmevanSauce.Reset();
             Random.InitState(0);
             Resources.registry.Clear();
             SceneManagement.SceneManager.Reset();
