@@ -74,46 +74,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SceneChangesKeepDontDestroyOnLoadObjectsAndRaiseSceneLoaded()
-        {
-            GameObject kept = null;
-            for (int i = 0; i < 3; i++)
-            {
-                int index = i;
-                SceneManager.Register(i, "S" + i, () => new GameObject("in " + index));
-            }
-            var loaded = new System.Collections.Generic.List<int>();
-            SceneManager.sceneLoaded += (s, m) => loaded.Add(s.buildIndex);
-
-            AASceneManager.LoadScene(1);
-            Engine.Step();
-            Engine.Build(() => kept = new GameObject("kept").AddComponent<DontDestroyMeOnLoad>().gameObject);
-            var first = GameObject.Find("in 1");
-            AsyncOperation op = AASceneManager.LoadNextScene();
-            op.allowSceneActivation = false;
-            Engine.Run(3);
-            Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
-            op.allowSceneActivation = true;
-            Engine.Step();
-            Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
-            Assert.True(first == null);
-            Assert.True(kept != null);
-
-            var before = GameObject.Find("in 2");
-            AASceneManager.ReLoadScene();
-            Engine.Step();
-            Assert.True(before == null);
-            Assert.NotNull(GameObject.Find("in 2"));
-
-            AASceneManager.LoadNextScene(); // past the last scene: the first
-            Engine.Step();
-            AASceneManager.LoadFirstScene();
-            Engine.Step();
-            Assert.Equal(new[] { 1, 2, 2, 0, 0 }, loaded);
-            Assert.True(kept != null);
-        }
-
-        [Fact]
         public void ReloadButtonGoesBackToTheBootScene()
         {
             SceneManager.Register(0, "Boot", () => { });

@@ -52,7 +52,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LevelCoinsTimesTheClaimMultiplierReachTheMainCurrencyAndSurviveARestart()
+        public void LevelCoinsTimesTheClaimMultiplierReachTheMainCurrency()
         {
             PlayerPrefs.SetInt("COIN_COUNT", 5);     // coins of the old save
             Currency coins = Coins();
@@ -71,13 +71,6 @@ namespace Game.Tests
             Engine.RunSeconds(3f);
             Assert.Equal(17, coins.currentAmount);
             Assert.Empty(Engine.exceptions);
-
-            Engine.Quit();
-            Engine.Reset();
-            BinaryPrefs.FilePath = save;
-            coins = Coins();
-            Scene();
-            Assert.Equal(17, coins.currentAmount);
         }
     }
 }

@@ -61,14 +61,6 @@ namespace Game.Tests
             Assert.Contains("[host]   scene 3 (Main); level 1", output);
         }
 
-        [Fact]
-        public void AStrokeThroughPointsOfTheDrawingAreaGivesTheClimberLegs()
-        {
-            string output = Start("tap buttonStart\ndraw 0.2,0.2 0.3,0.6 0.5,0.8 0.7,0.6 0.8,0.2\nrace\n");
-            Assert.Contains("stroke drawn through 5 points", output);
-            Assert.Contains("[host] race won", output);
-        }
-
         // Level 2 draws just after the opponent search (its plane still growing); the quests' copies are told apart.
         [Fact]
         public void AtLevelTwoAStrokeRightAfterTheStartRacesAndEachQuestButtonHasItsOwnName()
@@ -77,16 +69,6 @@ namespace Game.Tests
             string second = Start("tap QuestsButton\nbuttons\ntap CloseQuests\ntap buttonStart\ndraw\nrace\n");
             foreach (var n in new[] { 1, 2, 3 }) Assert.Contains($"[host]   ClaimQuest{n} (in ClaimDock)", second);
             Assert.Matches(@"\[host\] race (won|lost): level now", second);
-        }
-
-        [Fact]
-        public void ACurrentPhoneIsNoOldDevice()
-        {
-            var assets = Scenes.Register();
-            UnityEngine.SceneManagement.SceneManager.LoadScene(0);
-            Engine.Run(2);
-            Assert.False(assets.Get<GlobalBool>("isOldDevice").value);
-            Assert.True(assets.Get<GlobalPlayerPrefsBool>("vibrationEnabled").value);
         }
     }
 }

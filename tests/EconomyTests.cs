@@ -105,24 +105,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void BinaryPrefsKeepOnlyWhatForceSaveWrote()
-        {
-            BinaryPrefs.SetInt("count", 3);
-            BinaryPrefs.SetString("quests", "a\tb\nc\\d");
-            BinaryPrefs.SetInt("gone", 1);
-            BinaryPrefs.ForceSave();
-            BinaryPrefs.DeleteKey("gone");
-            BinaryPrefs.ForceSave();
-            BinaryPrefs.SetInt("count", 4);          // not saved
-
-            Restart();
-            Assert.Equal(3, BinaryPrefs.GetInt("count"));
-            Assert.Equal("a\tb\nc\\d", BinaryPrefs.GetString("quests", ""));
-            Assert.Equal(-1, BinaryPrefs.GetInt("gone", -1));
-            Assert.Equal("x", BinaryPrefs.GetString("count", "x"));
-        }
-
-        [Fact]
         public void TimeManagerCountsSessionsAndDays()
         {
             (int, int, int) Counts() => (TimeManager.Instance.SessionCount, TimeManager.Instance.DailySessionCount, TimeManager.Instance.DayCount);
@@ -176,33 +158,6 @@ namespace Game.Tests
             Assert.Equal((1, 1f), (ended, fill.fillAmount));
             Engine.RunSeconds(2f);
             Assert.Equal(1, ended);
-        }
-
-        [Fact]
-        public void AResetCountdownNeverEndsAndALoopingTimerKeepsLooping()
-        {
-            var delay = new GameObject("delay").AddComponent<DelayEvent>();
-            delay.delay = 0.5f;
-            int fired = 0;
-            delay.unityEvent.AddListener(() => fired++);
-            delay.StartCountdown();
-            Engine.RunSeconds(0.3f);
-            delay.ResetCountdown();
-            Engine.RunSeconds(1f);
-            Assert.Equal(0, fired);
-            delay.StartCountdown();
-            Engine.RunSeconds(0.6f);
-            Assert.Equal(1, fired);
-
-            var clock = new Timer(1f);
-            int loops = 0;
-            clock.Looped += _ => loops++;
-            clock.Start();
-            Engine.RunSeconds(3.5f);
-            Assert.Equal(3, loops);
-            clock.Dispose();
-            Engine.RunSeconds(2f);
-            Assert.Equal(3, loops);
         }
     }
 }

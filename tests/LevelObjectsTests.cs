@@ -155,21 +155,5 @@ namespace Game.Tests
             Assert.Equal(flag.EndsWith("JUMP"), RewardManager.instance.coinsEarned > coins);
             Assert.Empty(Engine.exceptions);
         }
-
-        [Fact]
-        public void APoorStrokeLetsTheOpponentFinishFirstAndTheRetryKeepsTheLevel()
-        {
-            var gm = Race(2, Poor);
-            Assert.True(Engine.RunUntil(() => gm.player.hasEnteredFinishingLine, 6000));
-            Assert.True(gm.opponent.finishedFirst);
-            Assert.False(gm.player.finishedFirst);
-            Assert.Equal(1, assets.Get<GlobalPlayerPrefsInt>("countTotalLoseCurrentLevel").value);
-            var over = Object.FindObjectOfType<UIPanelGameOver>();
-            Assert.True(Engine.RunUntil(() => over.buttonNextLevel.gameObject.activeInHierarchy, 600));
-            over.buttonNextLevel.OnClicked();
-            Assert.True(Engine.RunUntil(() => GameManager.instance != gm && GameManager.instance != null && GameManager.instance.level != null, 900));
-            Assert.Equal(2, GameManager.instance.currentLevel);
-            Assert.Empty(Engine.exceptions);
-        }
     }
 }

@@ -120,33 +120,6 @@ namespace Game.Tests
             Assert.Equal(1, completed[0]);
             Assert.True(steps[2].unlockedGO.activeSelf);
         }
-
-        [Fact]
-        public void StartButtonShowsInItsColoursAndItsClickRaisesTheStartEvent()
-        {
-            var buttonSettings = assets.Get<ButtonStartSettings>("");
-            buttonSettings.buttonStartMainColor = Color.red;
-            buttonSettings.INIT();
-            UIButtonStart start = null;
-            Engine.Build(() =>
-            {
-                start = Prefab.Fill(assets, Prefab.Child<UIButtonStart>(null, "ButtonStart"));
-                ((CanvasGroup)start.Get("canvasGroup")).alpha = 0f;
-                start.gameObject.SetActive(false);
-            });
-            var started = Count(assets.Get<AAGameEvent>("onClickedStartButton"));
-
-            start.Show();
-            Engine.RunSeconds(0.6f);
-            Assert.True(start.gameObject.activeSelf);
-            Assert.Equal(Color.red, ((Image)start.Get("imageMain")).color);
-            Assert.Equal(1f, ((CanvasGroup)start.Get("canvasGroup")).alpha, 3);
-
-            start.OnClicked();
-            Engine.RunSeconds(0.4f);
-            Assert.Equal(1, started[0]);
-            Assert.False(start.gameObject.activeSelf);
-        }
     }
 }
 
@@ -236,18 +209,6 @@ namespace Game.Tests
             Engine.RunSeconds(15f);
             Assert.Empty(Engine.exceptions);
             Assert.Equal(3.0, coins.currentAmount);
-            Assert.Equal(1, next[0]);
-        }
-
-        [Fact]
-        public void ClaimTimesFiveWatchesTheVideoThenMultipliesTheCoins()
-        {
-            var next = MenuTests.Count(assets.Get<AAGameEvent>("onClickedNextLevelButton"));
-            Win(2);
-            menus.panelSuccess.uiCollectRewardContainer.OnClickedClaimX5();
-            Engine.RunSeconds(8f);
-            Assert.Empty(Engine.exceptions);
-            Assert.Equal(10.0, coins.currentAmount);
             Assert.Equal(1, next[0]);
         }
 

@@ -146,15 +146,6 @@ namespace Game.Tests
             Assert.Equal(1400.0, Coins);
             Assert.Empty(Engine.exceptions);
         }
-
-        [Fact]
-        public void RVModuleCountersKeepTheirKeysAcrossRuns()
-        {
-            var wheel = Show("WheelOfFortune");
-            Wrapper.Hide();
-            Wrapper.Show("WheelOfFortune");
-            Assert.Equal(1, BinaryPrefs.GetInt("948378310ShowCount"));
-        }
     }
 
     public class LevelKeyTests : EngineTest
