@@ -10,12 +10,8 @@ namespace UnityEngine
     {
         readonly string className;
         public AndroidJavaObject(string className, params object[] args) { this.className = className; }
-        public void Call(string methodName, params object[] args) { }
         public T Call<T>(string methodName, params object[] args) => ActivityCall<T>(methodName, args);
-        public T Get<T>(string fieldName) => default;
         public T GetStatic<T>(string fieldName) => StaticField<T>(fieldName);
-        public T CallStatic<T>(string methodName, params object[] args) => default;
-        public void CallStatic(string methodName, params object[] args) { }
         public void Dispose() { }
     }
 

@@ -15,9 +15,7 @@ namespace DG.Tweening
         internal static readonly List<Tween> running = new List<Tween>();
         static bool hooked;
         public static float timeScale = 1f;
-        public static bool useSafeMode = true;
         public static Ease defaultEaseType = Ease.OutQuad;
-        public static bool defaultAutoPlay = true;
 
         internal static T Add<T>(T t) where T : Tween
         {
@@ -44,17 +42,10 @@ namespace DG.Tweening
         public static Sequence Sequence() => Add(new Sequence());
         public static TweenerCore<float> To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) =>
             Add(new TweenerCore<float>(() => getter(), v => setter(v), endValue, duration, Mathf.LerpUnclamped, (a, b) => a + b, (a, b) => a - b));
-        public static TweenerCore<int> To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration) =>
-            Add(new TweenerCore<int>(() => getter(), v => setter(v), endValue, duration, (a, b, t) => (int)Math.Round(a + (b - a) * t), (a, b) => a + b, (a, b) => a - b));
         public static TweenerCore<Vector3> To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration) =>
             Add(new TweenerCore<Vector3>(() => getter(), v => setter(v), endValue, duration, Vector3.LerpUnclamped, (a, b) => a + b, (a, b) => a - b));
         public static TweenerCore<Color> To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration) =>
             Add(new TweenerCore<Color>(() => getter(), v => setter(v), endValue, duration, ShortcutExtensions.LerpColor, (a, b) => a + b, (a, b) => a - b));
-        public static Tweener To(DOSetter<float> setter, float startValue, float endValue, float duration)
-        {
-            float v = startValue;
-            return To(() => v, x => { v = x; setter(x); }, endValue, duration);
-        }
 
         public static Tween DelayedCall(float delay, TweenCallback callback, bool ignoreTimeScale = true)
         {
@@ -76,28 +67,14 @@ namespace DG.Tweening
             foreach (var t in list) t.Kill(complete);
             return list.Count;
         }
-        public static int Complete(object targetOrId, bool withCallbacks = false)
-        {
-            var list = Matching(targetOrId).ToList();
-            foreach (var t in list) t.Complete(withCallbacks);
-            return list.Count;
-        }
-        public static int Pause(object targetOrId) { var l = Matching(targetOrId).ToList(); l.ForEach(t => t.Pause()); return l.Count; }
-        public static int Play(object targetOrId) { var l = Matching(targetOrId).ToList(); l.ForEach(t => t.Play()); return l.Count; }
-        public static int PauseAll() { running.ForEach(t => t.Pause()); return running.Count; }
-        public static int PlayAll() { running.ForEach(t => t.Play()); return running.Count; }
-        public static bool IsTweening(object targetOrId, bool alsoCheckIfIsPlaying = false) => Matching(targetOrId).Any();
-        public static int TotalPlayingTweens() => running.Count(t => !t.killed && !t.paused);
-        public static void Clear(bool destroy = false) => running.Clear();
     }
 
     public enum LogBehaviour { Default, Verbose, ErrorsOnly }
-    public partial class IDOTweenInit { public IDOTweenInit SetCapacity(int tweenersCapacity, int sequencesCapacity) => this; }
+    public partial class IDOTweenInit { }
 
     public static partial class TweenSettingsExtensions
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; t.easeCurve = null; return t; }
-        public static T SetEase<T>(this T t, Ease ease, float overshoot) where T : Tween => t.SetEase(ease);
         public static T SetEase<T>(this T t, AnimationCurve curve) where T : Tween { t.easeCurve = curve; return t; }
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
         public static T SetLoops<T>(this T t, int loops) where T : Tween { t.loops = loops == 0 ? 1 : loops; return t; }
@@ -106,28 +83,15 @@ namespace DG.Tweening
         public static T SetRelative<T>(this T t, bool isRelative) where T : Tween { t.relative = isRelative; return t; }
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.unscaled = isIndependentUpdate; return t; }
         public static T SetUpdate<T>(this T t, UpdateType updateType) where T : Tween => t;
-        public static T SetUpdate<T>(this T t, UpdateType updateType, bool isIndependentUpdate) where T : Tween { t.unscaled = isIndependentUpdate; return t; }
-        public static T SetId<T>(this T t, object id) where T : Tween { t.id = id; return t; }
-        public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
-        public static T SetAutoKill<T>(this T t, bool autoKill = true) where T : Tween { t.autoKill = autoKill; return t; }
         public static T SetSpeedBased<T>(this T t, bool isSpeedBased = true) where T : Tween { t.speedBased = isSpeedBased; return t; }
-        public static T SetRecyclable<T>(this T t, bool recyclable = true) where T : Tween => t;
-        public static T SetLink<T>(this T t, GameObject gameObject) where T : Tween => t;
         public static T From<T>(this T t) where T : Tweener
         {
             t.fromMode = true;
             return t;
         }
         public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { t.onStart = action; return t; }
-        public static T OnPlay<T>(this T t, TweenCallback action) where T : Tween { t.onPlay = action; return t; }
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
         public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween { t.onStepComplete = action; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { t.onKill = action; return t; }
-    }
-
-    public static partial class TweenExtensions
-    {
-        public static void Kill(this Tween t, bool complete) => t.Kill(complete);
     }
 }

@@ -24,11 +24,8 @@ namespace DG.Tweening
         }
 
         public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
-        public static int DOKill(this Material target, bool complete = false) => DOTween.Kill(target, complete);
 
         public static TweenerCore<Color> DOColor(this Material target, Color endValue, float duration) =>
             Colour(target, () => target.color, c => target.color = c, endValue, duration);
-        public static TweenerCore<Color> DOFade(this Material target, float endValue, float duration) =>
-            Colour(target, () => target.color, c => target.color = c, new Color(target.color.r, target.color.g, target.color.b, endValue), duration);
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for DOTween (DG.Tweening): tweens really move their target's value on the stand-in
 // engine's frame loop, with delay, ease, loops, relative values, sequences, unscaled time
-// (SetUpdate(true)) and the OnStart/OnUpdate/OnStepComplete/OnComplete/OnKill callbacks.
+// (SetUpdate(true)) and the OnStart/OnUpdate/OnStepComplete/OnComplete callbacks.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -27,7 +27,7 @@ namespace DG.Tweening
         internal Ease ease = Ease.OutQuad;
         internal AnimationCurve easeCurve;
         internal bool unscaled, relative, started, killed, paused, autoKill = true, isComplete, inSequence;
-        internal TweenCallback onStart, onPlay, onUpdate, onStepComplete, onComplete, onKill;
+        internal TweenCallback onStart, onUpdate, onStepComplete, onComplete;
         public float timeScale = 1f;
 
         public bool active => !killed;
@@ -40,7 +40,7 @@ namespace DG.Tweening
             if (paused) return true;
             dt *= timeScale;
             if (delayElapsed < delay) { delayElapsed += dt; if (delayElapsed < delay) return true; dt = delayElapsed - delay; }
-            if (!started) { started = true; Startup(); Call(onStart); Call(onPlay); }
+            if (!started) { started = true; Startup(); Call(onStart); }
             elapsed += dt;
             while (true)
             {
@@ -87,13 +87,8 @@ namespace DG.Tweening
             if (killed) return;
             if (complete) { if (!started) { started = true; Startup(); } Apply(1f); Call(onComplete); }
             killed = true;
-            Call(onKill);
         }
 
-        public void Play() => paused = false;
-        public void Pause() => paused = true;
-        public void Restart() { elapsed = 0; delayElapsed = 0; completedLoops = 0; isComplete = false; paused = false; Apply(0f); }
-        public void Goto(float to, bool andPlay = false) { elapsed = to; Apply(duration <= 0 ? 1f : Mathf.Clamp01(to / duration)); paused = !andPlay; }
         public bool IsActive() => !killed;
         public bool IsPlaying() => !killed && !paused && !isComplete;
         public bool IsComplete() => isComplete;
@@ -101,8 +96,6 @@ namespace DG.Tweening
         /// <summary>The time reached in the current loop.</summary>
         public float position => elapsed;
         public float Duration(bool includeLoops = true) => duration;
-        public float Elapsed(bool includeLoops = true) => elapsed;
-        public float ElapsedPercentage(bool includeLoops = true) => duration <= 0 ? 1f : Mathf.Clamp01(elapsed / duration);
         public void Complete(bool withCallbacks) { if (!started) { started = true; Startup(); } Apply(1f); Finish(); }
         public void Complete() => Complete(false);
     }
@@ -117,7 +110,6 @@ namespace DG.Tweening
         internal override void Apply(float t) => applier(Eased(t));
         internal Action nextLoop;
         internal override void NextLoop() => nextLoop?.Invoke();
-        public Tweener ChangeEndValue(object newEnd, bool snapStartValue = false) => this;
     }
 
     public sealed partial class TweenerCore<T> : Tweener
@@ -163,22 +155,9 @@ namespace DG.Tweening
         public Sequence Append(Tween t) { Adopt(t); lastInsertAt = lastAppendEnd; items.Add((lastAppendEnd, t)); lastAppendEnd += Span(t); Grow(); return this; }
         public Sequence Join(Tween t) { Adopt(t); items.Add((lastInsertAt, t)); Grow(); return this; }
         public Sequence Insert(float at, Tween t) { Adopt(t); lastInsertAt = at; items.Add((at, t)); Grow(); return this; }
-        public Sequence Prepend(Tween t)
-        {
-            Adopt(t); float s = Span(t);
-            for (int i = 0; i < items.Count; i++) items[i] = (items[i].at + s, items[i].tween);
-            for (int i = 0; i < callbacks.Count; i++) callbacks[i] = (callbacks[i].at + s, callbacks[i].cb);
-            items.Insert(0, (0f, t)); lastAppendEnd += s; Grow(); return this;
-        }
         public Sequence AppendInterval(float interval) { lastAppendEnd += interval; Grow(); return this; }
-        public Sequence PrependInterval(float interval)
-        {
-            for (int i = 0; i < items.Count; i++) items[i] = (items[i].at + interval, items[i].tween);
-            lastAppendEnd += interval; Grow(); return this;
-        }
         public Sequence AppendCallback(TweenCallback cb) { callbacks.Add((lastAppendEnd, cb)); return this; }
         public Sequence InsertCallback(float at, TweenCallback cb) { callbacks.Add((at, cb)); Grow(at); return this; }
-        public Sequence PrependCallback(TweenCallback cb) { callbacks.Add((0f, cb)); return this; }
 
         void Adopt(Tween t) { t.inSequence = true; DOTween.running.Remove(t); }
         void Grow(float min = 0f) => duration = Math.Max(Math.Max(duration, min), items.Count == 0 ? lastAppendEnd : Math.Max(lastAppendEnd, items.Max(i => i.at + Span(i.tween))));

@@ -10,7 +10,6 @@ namespace Dalmevan.Sauce.Internal
         static string Format(string tag, string message) => "[Dalmevan] " + tag + ": " + message;
         public static void Log(string tag, string message) => Debug.Log(Format(tag, message));
         public static void LogW(string tag, string message) => Debug.LogWarning(Format(tag, message));
-        public static void LogE(string tag, string message) => Debug.LogError(Format(tag, message));
     }
 
     public static partial class DalmevanPremium

@@ -10,7 +10,6 @@ namespace HedgehogTeam.EasyTouch
         public int fingerIndex;
         public int touchCount = 1;
         public Vector2 position;
-        public Vector2 startPosition;
         public Vector2 deltaPosition;
     }
 

@@ -6,8 +6,6 @@ namespace I2.Loc
 {
     public static partial class LocalizationManager
     {
-        public static string CurrentLanguage = "English";
-
         public static bool TryGetTranslation(string Term, out string Translation)
         {
             Translation = null;

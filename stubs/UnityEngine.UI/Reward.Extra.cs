@@ -18,6 +18,6 @@ namespace UnityEngine
 {
     public partial class RectOffset
     {
-        public int left, right, top, bottom;
+        public int left, top, bottom;
     }
 }

@@ -10,7 +10,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
     public sealed partial class HideInInspector : Attribute { }
 
-    public abstract partial class PropertyAttribute : Attribute { public int order { get; set; } }
+    public abstract partial class PropertyAttribute : Attribute { }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public partial class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
@@ -29,16 +29,10 @@ namespace UnityEngine
     }
 
     [AttributeUsage(AttributeTargets.Field)]
-    public partial class MinAttribute : PropertyAttribute { public MinAttribute(float min) { } }
+    public partial class MultilineAttribute : PropertyAttribute { public MultilineAttribute() { } }
 
     [AttributeUsage(AttributeTargets.Field)]
-    public partial class MultilineAttribute : PropertyAttribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public partial class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public partial class ColorUsageAttribute : PropertyAttribute { public ColorUsageAttribute(bool showAlpha) { } public ColorUsageAttribute(bool showAlpha, bool hdr) { } }
+    public partial class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute() { } }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed partial class CreateAssetMenuAttribute : Attribute
@@ -52,19 +46,13 @@ namespace UnityEngine
     public sealed partial class ContextMenu : Attribute
     {
         public ContextMenu(string itemName) { }
-        public ContextMenu(string itemName, bool isValidateFunction) { }
     }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed partial class ContextMenuItemAttribute : PropertyAttribute { public ContextMenuItemAttribute(string name, string function) { } }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed partial class RequireComponent : Attribute
     {
         public readonly Type[] types;
         public RequireComponent(Type type) { types = new[] { type }; }
-        public RequireComponent(Type type, Type type2) { types = new[] { type, type2 }; }
-        public RequireComponent(Type type, Type type2, Type type3) { types = new[] { type, type2, type3 }; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -74,24 +62,16 @@ namespace UnityEngine
     public sealed partial class ExecuteInEditMode : Attribute { }
 
     [AttributeUsage(AttributeTargets.Class)]
-    public sealed partial class ExecuteAlways : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed partial class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } public AddComponentMenu(string menuName, int order) { } }
+    public sealed partial class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed partial class DefaultExecutionOrder : Attribute { public DefaultExecutionOrder(int order) { } }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed partial class SelectionBaseAttribute : Attribute { }
 
     [AttributeUsage(AttributeTargets.Method)]
     public sealed partial class RuntimeInitializeOnLoadMethodAttribute : Attribute
     {
         public RuntimeInitializeOnLoadMethodAttribute() { }
-        public RuntimeInitializeOnLoadMethodAttribute(RuntimeInitializeLoadType loadType) { }
     }
-    public enum RuntimeInitializeLoadType { AfterSceneLoad, BeforeSceneLoad }
 }
 
 namespace UnityEngine.Serialization

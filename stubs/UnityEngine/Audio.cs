@@ -17,7 +17,6 @@ namespace UnityEngine
         public float volume = 1f, pitch = 1f;
         public bool isPlaying { get; private set; }
         public readonly List<AudioClip> played = new List<AudioClip>();
-        public void Play() { isPlaying = true; played.Add(clip); }
         public void Stop() => isPlaying = false;
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { played.Add(clip); Debug.Log("[audio] " + clip?.name); }
     }

@@ -1,13 +1,11 @@
 // Stand-in for Unity's Camera (real perspective/orthographic projection from the transform, over
-// its pixel size) and Input (mouse/touch state that the host or a test sets).
+// its pixel size) and Input (mouse state that the host or a test sets).
 namespace UnityEngine
 {
     public partial class Camera : Behaviour
     {
         public bool orthographic;
-        public float orthographicSize = 5f, fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f;
-        public Color backgroundColor;
-        public int cullingMask = -1;
+        public float orthographicSize = 5f, fieldOfView = 60f, nearClipPlane = 0.3f;
         public int pixelWidth = 1080;
         public int pixelHeight = 1920;
         public float aspect => (float)pixelWidth / pixelHeight;
@@ -53,29 +51,13 @@ namespace UnityEngine
         }
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
-    public partial struct Touch
-    {
-        public int fingerId;
-        public Vector2 position, deltaPosition;
-        public TouchPhase phase;
-    }
-
     public static partial class Input
     {
         public static Vector3 mousePosition;
-        public static Touch[] touches = new Touch[0];
-        public static int touchCount => touches.Length;
-        public static Touch GetTouch(int index) => touches[index];
         /// <summary>Buttons held; the host or a test sets them.</summary>
         public static readonly bool[] mouseButtons = new bool[3];
         public static bool GetMouseButton(int button) => mouseButtons[button];
         public static bool GetMouseButtonDown(int button) => false;
         public static bool GetMouseButtonUp(int button) => false;
-        public static bool GetKeyDown(KeyCode key) => false;
-        public static bool GetKey(KeyCode key) => false;
     }
-
-    public enum KeyCode { None = 0, Escape = 27, Space = 32, A = 97, R = 114, S = 115 }
 }

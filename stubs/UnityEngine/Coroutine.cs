@@ -108,28 +108,12 @@ namespace UnityEngine
         public override void Reset() => end = -1f;
     }
 
-    public sealed partial class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => !predicate();
-    }
-
-    public sealed partial class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => predicate();
-    }
-
     public partial class AsyncOperation : YieldInstruction
     {
         internal bool doneField;
         internal float progressField;
         public bool isDone => doneField;
-        public float progress => progressField;
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         public event Action<AsyncOperation> completed;
         internal void Complete() { doneField = true; progressField = 1f; completed?.Invoke(this); }
     }

@@ -8,6 +8,5 @@ namespace UnityEngine.CrashReportHandler
         public static uint logBufferSize;
         static readonly Dictionary<string, string> metadata = new Dictionary<string, string>();
         public static void SetUserMetadata(string key, string value) => metadata[key] = value;
-        public static string GetUserMetadata(string key) => metadata.TryGetValue(key, out var v) ? v : null;
     }
 }

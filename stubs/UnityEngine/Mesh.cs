@@ -19,7 +19,6 @@ namespace UnityEngine
     public partial class Mesh : Object
     {
         public Vector3[] vertices = new Vector3[0];
-        public Vector3[] normals = new Vector3[0];
         public Vector2[] uv = new Vector2[0];
         public int[] triangles = new int[0];
         public Bounds bounds;
@@ -31,7 +30,6 @@ namespace UnityEngine
             bounds = b;
         }
         public void RecalculateNormals() { }
-        public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; triangles = new int[0]; bounds = default; }
     }
 
     public partial class MeshFilter : Component
@@ -70,8 +68,6 @@ namespace UnityEngine
         public int positionCount { get => points.Length; set => System.Array.Resize(ref points, value); }
         public void SetPositions(Vector3[] positions) { for (int i = 0; i < positions.Length && i < points.Length; i++) points[i] = positions[i]; }
         public int GetPositions(Vector3[] positions) { int n = System.Math.Min(positions.Length, points.Length); System.Array.Copy(points, positions, n); return n; }
-        public Vector3 GetPosition(int index) => points[index];
-        public void SetPosition(int index, Vector3 position) => points[index] = position;
     }
 
     public static partial class Gizmos

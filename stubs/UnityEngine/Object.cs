@@ -7,8 +7,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSave = 52, HideAndDontSave = 61 }
-
     public partial class Object
     {
         static int nextId;
@@ -16,12 +14,9 @@ namespace UnityEngine
         string objectName = "";
         internal bool destroyed;
 
-        public HideFlags hideFlags;
-
         public Object() { Engine.allObjects.Add(this); }
 
         public virtual string name { get => objectName; set => objectName = value ?? ""; }
-        public int GetInstanceID() => instanceId;
 
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
         public static bool operator ==(Object a, Object b)
@@ -62,7 +57,6 @@ namespace UnityEngine
             Engine.destroyQueue.Add((obj, Time.time + t));
         }
         public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Engine.DestroyNow(obj);
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -86,6 +80,5 @@ namespace UnityEngine
         public static Object FindObjectOfType(Type type) => Live(type, false).FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => Live(typeof(T), false).Cast<T>().ToArray();
         public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => Live(typeof(T), includeInactive).Cast<T>().ToArray();
-        public static Object[] FindObjectsOfType(Type type) => Live(type, false).ToArray();
     }
 }

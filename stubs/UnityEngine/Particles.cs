@@ -5,7 +5,6 @@ namespace UnityEngine
     public partial class ParticleSystem : Component
     {
         public bool isPlaying { get; private set; }
-        public bool isStopped => !isPlaying;
         public int emitted { get; private set; }
         public Color startColor = Color.white;
         float startDelay, rateOverTime = 10f;
@@ -17,7 +16,6 @@ namespace UnityEngine
         public void Clear() => emitted = 0;
         public void Clear(bool withChildren) => Clear();
         public bool IsAlive() => isPlaying;
-        public void Emit(int count) => emitted += count;
         public void Emit(EmitParams emitParams, int count) => emitted += count;
 
         public MainModule main => new MainModule { system = this };
@@ -37,9 +35,7 @@ namespace UnityEngine
 
         public partial struct EmitParams
         {
-            public Vector3 position, velocity;
-            public Color32 startColor;
-            public float startSize, startLifetime;
+            public Vector3 position;
         }
     }
 }

@@ -4,7 +4,7 @@ namespace UnityEngine
 {
     public partial class SpringJoint : Joint
     {
-        public float spring = 10f, damper = 0.2f, minDistance, maxDistance, tolerance = 0.025f;
+        public float spring = 10f, damper = 0.2f;
     }
 
     public partial class SphereCollider : Collider

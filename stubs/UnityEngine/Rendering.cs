@@ -9,24 +9,16 @@ namespace UnityEngine
 
     public partial class Shader : Object
     {
-        public static Shader Find(string name) => new Shader { name = name };
-        public static int PropertyToID(string name) => name.GetHashCode();
     }
 
     public partial class Material : Object
     {
         readonly Dictionary<string, object> properties = new Dictionary<string, object>();
         public Shader shader;
-        public Texture mainTexture;
-        public int renderQueue;
         public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source.shader; name = source.name; properties = new Dictionary<string, object>(source.properties); mainTexture = source.mainTexture; }
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Color GetColor(string name) => properties.TryGetValue(name, out var v) && v is Color c ? c : Color.white;
         public void SetColor(string name, Color value) => properties[name] = value;
-        public float GetFloat(string name) => properties.TryGetValue(name, out var v) && v is float f ? f : 0f;
-        public void SetFloat(string name, float value) => properties[name] = value;
-        public bool HasProperty(string name) => properties.ContainsKey(name);
     }
 
     public partial class Texture : Object
@@ -42,25 +34,17 @@ namespace UnityEngine
 
     public partial class RenderTexture : Texture
     {
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
     }
 
     public partial struct Rect
     {
         public float x, y, width, height;
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-        public Vector2 position => new Vector2(x, y);
         public Vector2 size => new Vector2(width, height);
-        public Vector2 center => new Vector2(x + width / 2f, y + height / 2f);
-        public float xMin => x; public float yMin => y; public float xMax => x + width; public float yMax => y + height;
-        public bool Contains(Vector2 p) => p.x >= x && p.x < x + width && p.y >= y && p.y < y + height;
-    }
+            }
 
     public partial class Sprite : Object
     {
-        public Texture2D texture;
-        public Rect rect;
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect };
     }
 
     [Serializable]
@@ -76,7 +60,6 @@ namespace UnityEngine
     {
         public Keyframe[] keys;
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
-        public int length => keys.Length;
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
             new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
         public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) =>

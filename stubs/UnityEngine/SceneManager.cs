@@ -17,9 +17,7 @@ namespace UnityEngine.SceneManagement
         internal int handle;
         public int buildIndex { get; internal set; }
         public string name { get; internal set; }
-        public string path => name;
         public bool isLoaded { get; internal set; }
-        public bool IsValid() => handle != 0;
         public GameObject[] GetRootGameObjects()
         {
             var self = this;
@@ -48,10 +46,8 @@ namespace UnityEngine.SceneManagement
         /// <summary>Lists a scene in the build: build makes its objects when it is loaded.</summary>
         public static void Register(int buildIndex, string name, Action build) => scenes[buildIndex] = (name, build);
 
-        public static int sceneCount => 1;
         public static int sceneCountInBuildSettings => scenes.Count;
         public static Scene GetActiveScene() => active;
-        public static Scene GetSceneByBuildIndex(int index) => active.buildIndex == index ? active : default;
 
         static int IndexOf(string name)
         {
@@ -61,10 +57,6 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(int sceneBuildIndex) => LoadSceneAsync(sceneBuildIndex);
         public static void LoadScene(string sceneName) => LoadScene(IndexOf(sceneName));
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => LoadScene(sceneBuildIndex);
-        public static void LoadScene(string sceneName, LoadSceneMode mode) => LoadScene(sceneName);
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(IndexOf(sceneName));
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) => LoadSceneAsync(sceneBuildIndex);
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
         {
             if (!scenes.ContainsKey(sceneBuildIndex))

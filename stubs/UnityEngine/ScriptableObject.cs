@@ -15,9 +15,5 @@ namespace UnityEngine
             Engine.Message(so, "OnEnable", null);
             return so;
         }
-        public static ScriptableObject CreateInstance(string className) =>
-            CreateInstance(Engine.FindType(className) ?? throw new ArgumentException(className));
-
-        public void SetDirty() { }
     }
 }

@@ -10,12 +10,9 @@ namespace UnityEngine
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
         public static float maximumDeltaTime = 0.3333333f;
-        public static int captureFramerate;
 
         public static float deltaTime => inFixedStep ? fixedDeltaTime * 1f : delta;
         public static float unscaledDeltaTime => unscaledDelta;
-        public static float smoothDeltaTime => delta;
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float fixedTime { get; internal set; }

@@ -195,7 +195,7 @@ namespace TalraTia.Tool.DailyReward {
         public bool hasBeenCollected = false;
 
         public void Initialize(DailyRewardServer _dailyRewardServer) {
-            reward = Resources.LoadAll<Reward>("Data")
+            reward = Resources.LoadAll<Reward>("data")
                 .FirstOrDefault(x => x.id == _dailyRewardServer.rewardId);
 
             isSkinReward = _dailyRewardServer.isSkinReward;
