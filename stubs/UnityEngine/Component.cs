@@ -1,5 +1,5 @@
 // Stand-in for Unity's Component, Behaviour and MonoBehaviour: the component side of the object
-// model, enabled state, coroutines and CancelInvoke.
+// model, enabled state, coroutines, InvokeRepeating and CancelInvoke.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -72,6 +72,8 @@ namespace UnityEngine
         }
         public void StopAllCoroutines() { foreach (var c in coroutines.ToArray()) c.Stop(); }
 
+        public void InvokeRepeating(string methodName, float time, float repeatRate) =>
+            Engine.invokes.Add(new Engine.Invocation(this, methodName, Time.time + time, repeatRate));
         public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.target == this && i.method == methodName);
     }
 }
