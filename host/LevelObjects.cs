@@ -328,12 +328,12 @@ namespace Host
         // ---- the engine's part in the race --------------------------------------------------------
 
         static readonly Dictionary<PlayerBase, float> flying = new Dictionary<PlayerBase, float>();
-        static readonly Dictionary<PlayerBase, Vector2> rolled = new Dictionary<PlayerBase, Vector2>();
+        static readonly Dictionary<PlayerBase, Vector3> rolled = new Dictionary<PlayerBase, Vector3>();
         static readonly Dictionary<TreadmillPart, (Vector3 before, Vector3 now, int frame)> belt = new Dictionary<TreadmillPart, (Vector3, Vector3, int)>();
 
         /// <summary>Each fixed step: the falling grounds fall; the racer's body reports its rolling
         /// speed as its x velocity and moves on by what the game changed in it during the frame (never
-        /// backwards), or flies off the ski-jump's ramp.</summary>
+        /// backwards), falls until its lowest part meets the ground, or flies off the ski-jump's ramp.</summary>
         public static void Move(PlayerBase racer, Rigidbody body)
         {
             float dt = Time.fixedDeltaTime;
@@ -364,8 +364,8 @@ namespace Host
                 return;
             }
             // x: where the body was after the last step; y: the speed it reported then (the
-            // rolling, at most the game's velocity limit).
-            var last = rolled.TryGetValue(racer, out var l) ? l : new Vector2(t.position.x, 0);
+            // rolling, at most the game's velocity limit); z: the ground's lift it reported then.
+            var last = rolled.TryGetValue(racer, out var l) ? l : new Vector3(t.position.x, 0, 0);
             float roll = Mathf.Clamp(t.position.x - last.x, 0f, 1f) / dt;
             t.position += Vector3.right * Mathf.Max(-roll, body.velocity.x - last.y) * dt;
             // A treadmill's part under the racer carries it along (friction).
@@ -377,8 +377,18 @@ namespace Host
                 if (Mathf.Abs(p.z - t.position.z) < 2f && Mathf.Abs(p.x - t.position.x) < 0.6f && Mathf.Abs(dx) < 0.5f) t.position += Vector3.right * dx;
             }
             float speed = Mathf.Min(roll, assets.Get<GlobalVector3>("velocityLimits").value.z);
-            body.velocity = new Vector3(speed, body.velocity.y, 0);
-            rolled[racer] = new Vector2(t.position.x, speed);
+            // y: it falls by its body's speed (gravity's and what the game changed) until its lowest
+            // part meets the solid ground under it (a box on its ground layers, below its centre),
+            // which holds it up or lifts it as its legs turn; a lift is reported, not carried on.
+            var all = racer.GetComponentsInChildren<MeshRenderer>().Select(r => r.bounds).Aggregate((a, n) => { a.Encapsulate(n); return a; });
+            float floor = Object.FindObjectsOfType<BoxCollider>().Where(c => c.enabled && !c.isTrigger && (racer.layerMaskForGround & 1 << c.gameObject.layer) != 0)
+                .Select(c => c.bounds).Where(g => g.max.y <= t.position.y && g.min.x <= all.max.x && all.min.x <= g.max.x && g.min.z <= t.position.z && t.position.z <= g.max.z)
+                .Select(g => g.max.y).DefaultIfEmpty(float.MinValue).Max();
+            float fall = (body.velocity.y - last.z - 9.81f * dt) * dt, lift = floor - all.min.y, dy = Mathf.Max(fall, lift);
+            Note(t, fall > lift && (noted.Contains(t) || lift < -2f), $"{racer.name} {(fall > lift ? "falls" : "lands")} at x={t.position.x:0}, y={t.position.y:0.0}");
+            t.position += Vector3.up * dy;
+            body.velocity = new Vector3(speed, dy / dt, 0);
+            rolled[racer] = new Vector3(t.position.x, speed, fall > lift ? 0 : dy / dt);
             // The player's pace over each half second (x: where it began), said when it changes.
             if (!racer.GetIsPlayer() || racer.hasEnteredFinishingLine || Time.frameCount % 30 != 0) return;
             var bin = bins.TryGetValue(racer, out var v) ? v : new Vector2(t.position.x, 0);

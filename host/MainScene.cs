@@ -204,9 +204,10 @@ namespace Host
             var ground = Child(go, "ground", new Vector3(PortionLength / 2, -0.5f, 0));
             ground.AddComponent<MeshFilter>().sharedMesh = Box(new Vector3(PortionLength, 1, 4));
             ground.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
+            ground.AddComponent<BoxCollider>().size = new Vector3(PortionLength, 1, 4);
             var end = Child(go, "PortionEnd", new Vector3(PortionLength, 0, 0));
             var pe = assets.Add<PortionEnd>(end);
-            Assets.Set(pe, "collider", end.AddComponent<BoxCollider>());
+            Assets.Set(pe, "collider", LevelObjects.Trigger(end, Vector3.one));
             if (checkPoint)
             {
                 var cp = Child(go, "CheckPoint", new Vector3(5, 0, 0));
@@ -452,8 +453,8 @@ namespace Host
     /// <summary>
     /// Plays the physics engine's part in the race: each fixed step a racer whose legs turn on
     /// their motorised hinge rolls forward by the hinge's speed times the legs' reach, its legs
-    /// turn with the motor, and the triggers it passes (checkpoints, coins, portion ends, the
-    /// finishing line) get the contact through their own handlers.
+    /// turn with the motor, it falls until they meet the ground, and the triggers it passes
+    /// (checkpoints, coins, portion ends, the finishing line) get the contact through their own handlers.
     /// </summary>
     public class Racing : MonoBehaviour
     {

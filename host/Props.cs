@@ -74,11 +74,10 @@ namespace Host
             return rb;
         }
 
-        // A portion with a checkpoint and coins; a solid one's ground the feet touch (a box on the Default layer).
-        static LevelPortion Prop(string name, System.Action<GameObject> fill, bool solid = true) => Engine.Asset(() =>
+        // A portion with a checkpoint and coins.
+        static LevelPortion Prop(string name, System.Action<GameObject> fill) => Engine.Asset(() =>
         {
             var p = Portion(name, true, true, false);
-            if (solid) p.transform.Find("ground").gameObject.AddComponent<BoxCollider>().size = new Vector3(PortionLength, 1, 4);
             fill(p.gameObject);
             return p;
         });
@@ -106,7 +105,7 @@ namespace Host
             c.length = 6;
             c.prefabs = new List<GameObject> { Engine.Asset(() => { var l = new GameObject("Link"); Shape(l, "mesh", Vector3.zero, new Vector3(1, 0.3f, 0.1f)); return l; }) };
             c.objectsParent = Child(c.gameObject, "Links").transform;
-        }, false);
+        });
 
         // Takes the racer up 4 units, to the next floor, and comes back down.
         static LevelPortion Elevator() => Prop("Elevator", go =>
@@ -243,6 +242,7 @@ namespace Host
     {
         readonly Dictionary<PlayerBase, float> lastX = new Dictionary<PlayerBase, float>();
         readonly HashSet<PlayerBase> pushed = new HashSet<PlayerBase>();
+        readonly HashSet<RobotFoot> feet = new HashSet<RobotFoot>();
 
         void FixedUpdate()
         {
@@ -298,10 +298,9 @@ namespace Host
         {
             if (racer == null || !racer.gameObject.activeInHierarchy) return;
             var t = racer.transform;
-            // A robot foot's dust: its ground contact became a thrust (Racing moves the racer by the velocity it added).
-            var dirt = racer.RightHand != null && racer.RightHand.GetComponent<RobotFoot>() != null ? racer.RightHand.transform.Find("Dirt").GetComponent<ParticleSystem>() : null;
-            if (dirt != null && dirt.emission.rateOverTimeMultiplier > 0f && pushed.Add(racer))
-                System.Console.WriteLine($"[host] frame {Time.frameCount}: {racer.name} pushed by its robot feet (velocity x {racer.GetComponent<Rigidbody>().velocity.x:0.0})");
+            // A robot foot's first contact, which the game makes a thrust (Racing moves the racer by the velocity it adds), and what it met.
+            if (racer.RightHand != null && racer.RightHand.GetComponent<RobotFoot>() is RobotFoot foot && feet.Add(foot))
+                foot.OnFootCollision += hit => { if (pushed.Add(racer)) System.Console.WriteLine($"[host] frame {Time.frameCount}: {racer.name} pushed by its robot feet on {hit.collider.name} at x={hit.point.x:0}"); };
             float now = t.position.x;
             if (!lastX.TryGetValue(racer, out float before)) before = now;
             lastX[racer] = now;

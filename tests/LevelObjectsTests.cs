@@ -60,9 +60,11 @@ namespace Game.Tests
             Assert.True(Engine.RunUntil(() => gm.player.GetComponentInChildren<Arm>() == null, 3000));
             Assert.Equal(checkPoint.transform.position.x, gm.player.transform.position.x, 2);
             Assert.True(gm.player.GetComponent<Rigidbody>().isKinematic);
-            // Longer legs step over the spike.
+            float above = gm.player.transform.position.y;
+            // Longer legs: it falls to the ground and steps over the spike.
             RaceTests.Stroke(RaceTests.Curve);
             Assert.True(Engine.RunUntil(() => gm.player.transform.position.x > spike.transform.position.x + 2, 1200));
+            Assert.True(gm.player.transform.position.y < above - 3f);
             Assert.NotNull(gm.player.GetComponentInChildren<Arm>());
             Assert.Empty(Engine.exceptions);
         }

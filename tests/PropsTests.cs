@@ -18,7 +18,7 @@ namespace Game.Tests
         Assets assets;
 
         // Level n from the boot, its race started on the session's stroke.
-        GameManager Race(int level, string skinsGameplay = null, string skin = null)
+        GameManager Race(int level, string skinsGameplay = null, string skin = null, (float, float)[] stroke = null)
         {
             var gm = RaceTests.Boot(level, out assets, skinsGameplay == null ? null : a => Props.Force(a, skinsGameplay));
             if (skin != null)
@@ -32,7 +32,7 @@ namespace Game.Tests
                 gm = GameManager.instance;
             }
             RaceTests.DrawStep(gm, assets);
-            RaceTests.Stroke(RaceTests.Curve);
+            RaceTests.Stroke(stroke ?? RaceTests.Curve);
             Assert.True(Engine.RunUntil(() => gm.raceIsStarted, 600));
             return gm;
         }
@@ -129,28 +129,27 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void UnderItsTestTheHelicopterFloatsAWhileInAFallThenFallsUntilItRises()
+        public void UnderItsTestTheHelicopterFloatsAWhileInTheRacersFallThenFallsUntilTheGroundLiftsIt()
         {
-            var gm = Race(8, "helico", "Helicopter");
-            var animator = gm.player.GetComponentInChildren<Helicopter>().GetComponent<Animator>();
+            // A flat stroke: short legs, a long fall from the start height.
+            var gm = Race(8, "helico", "Helicopter", new[] { (400f, 1000f), (530f, 1004f), (660f, 1000f) });
+            var helicopter = gm.player.GetComponentInChildren<Helicopter>();
+            var animator = helicopter.GetComponent<Animator>();
             var body = gm.player.GetComponent<Rigidbody>();
             bool Effect() => animator.bools.TryGetValue("IsEffectActive", out var on) && on;
-            // Falling (gravity's part played here): floats after the minimum duration, slowed...
+            // The race drops the racer from its start height: it floats after the minimum duration, slowed...
+            Assert.True(Engine.RunUntil(() => body.velocity.y < -0.6f, 120));
             float start = Time.time;
-            Assert.True(Engine.RunUntil(() => { body.velocity = new Vector3(2, -3, 0); return Effect(); }, 300));
+            Assert.True(Engine.RunUntil(Effect, 60));
             Assert.InRange(Time.time - start, 0.3f, 0.5f);
-            body.velocity = new Vector3(2, -3, 0);
-            Engine.Step();
-            Assert.True(body.velocity.y > -3f && body.velocity.x > 2f);
-            // ...then, past the maximum, falls.
-            Assert.True(Engine.RunUntil(() => { body.velocity = new Vector3(2, -3, 0); return !Effect(); }, 300));
+            Engine.Run(30);
+            Assert.True(Effect() && body.velocity.y > -1f);
+            // ...then, past the maximum, falls until its legs meet the ground, whose lift makes it rise.
+            Assert.True(Engine.RunUntil(() => !Effect(), 300));
             Assert.InRange(Time.time - start, 2f, 2.2f);
-            // Rising again starts a new hover window.
-            body.velocity = Vector3.up;
-            Engine.Step();
-            start = Time.time;
-            Assert.True(Engine.RunUntil(() => { body.velocity = new Vector3(2, -3, 0); return Effect(); }, 300));
-            Assert.InRange(Time.time - start, 0.3f, 0.5f);
+            Assert.True(body.velocity.y < 0f);
+            Assert.True(Engine.RunUntil(() => body.velocity.y > 0f, 300));
+            Assert.Equal("Rise", helicopter.Get("m_State").ToString());
             Assert.Empty(Engine.exceptions);
         }
     }
