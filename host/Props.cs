@@ -191,7 +191,7 @@ namespace Host
             var robot = sub.skins.First(k => k.name == "Robot");
             robot.previewPrefab = Engine.Asset(() =>
             {
-                var r = SkinBody<Robot>("Robot body");
+                var r = SkinBody<Robot>(a, "Robot body");
                 var l = r.gameObject.AddComponent<AAGameEventListenerPlayerBase>();
                 Assets.Set(l, "soGameEvent", a.Get<AAGameEventPlayerBase>("OnHandsCreated"));
                 ((UnityEvent<PlayerBase>)Assets.Field(l.GetType(), "response").GetValue(l)).AddListener(r.OnHandsCreated);
@@ -213,7 +213,7 @@ namespace Host
             Resources.Register("Data/Helicopter", heli);
             heli.previewPrefab = Engine.Asset(() =>
             {
-                var h = SkinBody<Helicopter>("Helicopter body");
+                var h = SkinBody<Helicopter>(a, "Helicopter body");
                 h.gameObject.AddComponent<Animator>();
                 On(h.gameObject, a.Get<AAGameEvent>("soUpdateEvent"), h.DoUpdate);
                 return h.gameObject;
@@ -222,13 +222,13 @@ namespace Host
             sub.skins.Add(heli);
         }
 
-        static T SkinBody<T>(string name) where T : Component
+        static T SkinBody<T>(Assets a, string name) where T : Component
         {
             var go = Shape(null, name, Vector3.zero, Vector3.one);
             go.AddComponent<BoxCollider>();
             go.layer = PlayerLayer;
             go.tag = "Player";
-            return assets.Wire(go.AddComponent<T>());
+            return a.Wire(go.AddComponent<T>());
         }
     }
 
