@@ -34,7 +34,12 @@ namespace Host
         public static void Register(Assets a, LEVELS list, LevelPortion start, LevelPortion middle, GameObject opponent)
         {
             assets = a;
-            foreach (var f in forcedFlags) assets.Get<GlobalBool>(f).value = true;
+            // A forced flag is a validated AB test, no longer a running one: the game's AB start sets it on.
+            var ab = assets.Get<TalroDor.Internal.ABTests.AAABTests>("AAABTests");
+            var forced = forcedFlags.Select(assets.Get<GlobalBool>).ToArray();
+            GlobalBool[] Tests(string list) => (GlobalBool[])Assets.Field(ab.GetType(), list).GetValue(ab) ?? new GlobalBool[0];
+            Assets.Set(ab, "RunningABTests", Tests("RunningABTests").Except(forced).ToArray());
+            Assets.Set(ab, "ValidatedABTests", Tests("ValidatedABTests").Concat(forced).ToArray());
             Engine.Asset(() => Smiley(opponent));
             var finish = Finish();
             list.levels.Add(Level("Level 3", start, Portion("Collapse and coin button", (ITEM_TYPE.GROUND_COLLAPSE, Collapse), (ITEM_TYPE.COIN_BUTTON, CoinButton)), finish));

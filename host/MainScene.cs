@@ -37,7 +37,11 @@ namespace Host
             Tuning();
             var leg = Piece("Leg piece", new Vector3(0.5f, 0.3f, 0.3f));
             var pack = assets.Get<ArmUpgradePack>("ArmUpgradePack");
-            Assets.Set(pack, "list", new List<ElementSkinUpgrade> { new ElementSkinUpgrade { armsGameObjects = new List<GameObject> { leg }, armScale = Vector3.one } });
+            // An entry an arms level (the list wraps round): a blank placeholder piece, a bigger scale each.
+            var entries = new List<ElementSkinUpgrade>();
+            for (int i = 0; i < 4; i++)
+                entries.Add(new ElementSkinUpgrade { armsGameObjects = new List<GameObject> { i == 0 ? leg : Piece("Leg piece " + i, new Vector3(0.5f, 0.3f, 0.3f)) }, armScale = Vector3.one * (1f + i / 10f) });
+            Assets.Set(pack, "list", entries);
             Assets.Set(pack, "level", assets.Get<GlobalPlayerPrefsInt>("armUpgradeLevel"));
 
             var arm = Engine.Asset(() =>
@@ -331,7 +335,7 @@ namespace Host
             ex.lineRenderer = line;
             ex.drawingPlane = plane;
             ex.planeCollider = planeBox;
-            ex.maxLineLength = 10f; ex.levelOneLineLength = 10f; ex.levelMaxLineLength = 10f;
+            ex.maxLineLength = 10f; ex.levelOneLineLength = 5f; ex.levelMaxLineLength = 10f;
             ex.duplicateSpline = true;
             Assets.Set(ex, "meshCreatedEvent", assets.Get<AAGameEvent>("meshCreatedEvent"));
             var dm = assets.Add<DrawingManager>(Child(drawing, "DrawingManager"));
@@ -459,6 +463,7 @@ namespace Host
     {
         readonly Dictionary<PlayerBase, float> lastX = new Dictionary<PlayerBase, float>();
         readonly Dictionary<PlayerBase, Arm> legs = new Dictionary<PlayerBase, Arm>();
+        readonly Dictionary<PlayerBase, object> smileys = new Dictionary<PlayerBase, object>();
 
         void FixedUpdate()
         {
@@ -475,8 +480,18 @@ namespace Host
             var arm = racer.GetComponentInChildren<Arm>();
             var t = racer.gameObject.transform;
             if (arm != null && (!legs.TryGetValue(racer, out var had) || had != arm))
-                System.Console.WriteLine($"[host] frame {Time.frameCount}: {racer.name} rolls on new legs ({arm.GetComponentsInChildren<MeshRenderer>(true).Length} pieces)");
+            {
+                var along = arm.GetComponentInChildren<MeshAlongSplineV2>(true);
+                System.Console.WriteLine($"[host] frame {Time.frameCount}: {racer.name} rolls on new legs ({arm.GetComponentsInChildren<MeshRenderer>(true).Length} pieces" +
+                    (along != null && along.meshPrefab.Count > 0 ? $" of {along.meshPrefab[0].name}, scale {along.scale.x:0.0})" : ")"));
+            }
             legs[racer] = arm;
+            // The opponent's smiley (AB SmileyOpponent): each show starts its own animation.
+            var smiley = racer.GetComponentInChildren<SmileyManager>();
+            var anim = smiley == null ? null : Assets.Field(typeof(SmileyManager), "_anim").GetValue(smiley);
+            if (anim != null && (!smileys.TryGetValue(racer, out var shown) || shown != anim))
+                System.Console.WriteLine($"[host] frame {Time.frameCount}: {racer.name}'s smiley shows {smiley.SpriteRenderer.sprite.name}");
+            smileys[racer] = anim;
             if (!lastX.TryGetValue(racer, out float before)) before = t.position.x;
             if (!body.isKinematic && arm != null && arm.hingeJoint.useMotor)
             {

@@ -37,6 +37,8 @@ namespace Host
             skin.name = "Skin Helmet";
             skin.id = SkinId;
             Resources.Register("Data/" + skin.name, skin);
+            // The shop counts the skins the chest room gives (its best reward).
+            Object.FindObjectOfType<TalraTia.Tool.Shop.Shop>(true).chestRoomSkins.Add(skin);
             // Packs 101-108 hold coins, 110 the skin.
             var packs = new List<Candidate>();
             int[] coins = { 25, 50, 75, 100, 150, 200, 300, 500 };

@@ -131,6 +131,8 @@ namespace Game.Tests
                     if (Buttons().Contains("ChestRoomClaim")) Tap("ChestRoomClaim");
                 }
                 Assert.False(room.keyArea.IsAKeyAvailable());
+                // The shop's one chest-room skin, not yet collected, keeps the best prize out of six picks.
+                if (visit == 1) Assert.False(Resources.LoadAll<Skin>("Data").Single(s => s.id == RVScene.SkinId).IsCollected);
                 if (visit < 2)
                 {
                     Until(() => Buttons().Contains("ChestRoomRV"));
