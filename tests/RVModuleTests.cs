@@ -132,7 +132,7 @@ namespace Game.Tests
                 }
                 Assert.False(room.keyArea.IsAKeyAvailable());
                 // The shop's one chest-room skin, not yet collected, keeps the best prize out of six picks.
-                if (visit == 1) Assert.False(Resources.LoadAll<Skin>("Data").Single(s => s.id == RVScene.SkinId).IsCollected);
+                Assert.Equal(visit < 2, room.RewardPicker.ForbidBestPrice);
                 if (visit < 2)
                 {
                     Until(() => Buttons().Contains("ChestRoomRV"));
