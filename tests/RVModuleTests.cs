@@ -131,6 +131,8 @@ namespace Game.Tests
                     if (Buttons().Contains("ChestRoomClaim")) Tap("ChestRoomClaim");
                 }
                 Assert.False(room.keyArea.IsAKeyAvailable());
+                // The shop's one chest-room skin, not yet collected, keeps the best prize out of six picks.
+                Assert.Equal(visit < 2, room.RewardPicker.ForbidBestPrice);
                 if (visit < 2)
                 {
                     Until(() => Buttons().Contains("ChestRoomRV"));
