@@ -30,7 +30,7 @@ namespace Host
             var rm = hub.gameObject.AddComponent<RewardManager>();
             rm.diamondUIPrefab = Engine.Asset(() => new GameObject("Diamond", typeof(RectTransform), typeof(Diamond)));
             rm.coin3DPrefab = Engine.Asset(() => new GameObject("Coin", typeof(Coin)));
-            Leaves(rm, hub);
+            Prefab.Leaves(rm, hub);
             rm.textDiamond.name = "DiamondCounter";
 
             var grid = Prefab.Child<GridLeftButtonCanvasReward>(hub, "LeftButtons");
@@ -38,8 +38,8 @@ namespace Host
             var cg = grid.canvasGroup;
 
             var daily = Panel<DailyRewardsInterface>(hub, "DailyReward", cg);
-            Tap(daily.buttonClaim, "DailyRewardClaimButton", daily.OnClickedClaim);
-            Tap(Prefab.Child<RectTransform>(daily.toActivateDesactivate.transform, "x").gameObject, "DailyRewardCloseButton", daily.OnClickedClose);
+            Prefab.Tap(daily.buttonClaim, "DailyRewardClaimButton", daily.OnClickedClaim);
+            Prefab.Tap(Prefab.Child<RectTransform>(daily.toActivateDesactivate.transform, "x").gameObject, "DailyRewardCloseButton", daily.OnClickedClose);
             var calendar = Prefab.Child<DailyRewards>(hub, "DailyRewards");
             calendar.rewards = new List<Reward>();
             for (int d = 1; d <= 7; d++) calendar.rewards.Add(new Reward { unit = "diamonds", reward = 50 * d });
@@ -54,11 +54,11 @@ namespace Host
 
             var free = Prefab.Child<ButtonGetFreeCoins>(hub, "FreeDiamondsButton");
             free.canvasGroup = free.gameObject.AddComponent<CanvasGroup>();
-            Leaves(free, free.transform);
-            Tap(free.gameObject, free.name, free.OnClicked);
-            Tap(Prefab.Child<RectTransform>(hub, "m").gameObject, "DailyMissionsButton", RewardManager.OpenDailyChallengeManager);
+            Prefab.Leaves(free, free.transform);
+            Prefab.Tap(free.gameObject, free.name, free.OnClicked);
+            Prefab.Tap(Prefab.Child<RectTransform>(hub, "m").gameObject, "DailyMissionsButton", RewardManager.OpenDailyChallengeManager);
             var chestButton = Prefab.Child<ButtonChestRoomLevelEnd>(hub, "ChestRoomButton");
-            Tap(chestButton.gameObject, chestButton.name, chestButton.OnClicked);
+            Prefab.Tap(chestButton.gameObject, chestButton.name, chestButton.OnClicked);
 
             var skins = assets.Get<PlayerModelManager>("PlayerModelManager");
             skins.playerskins = new List<ScriptableShopElement>();
@@ -71,7 +71,7 @@ namespace Host
             }
 
             var keys = Prefab.Child<ChessRoomGridKeyTopLeftCorner>(hub, "Keys");
-            Leaves(keys, keys.transform);
+            Prefab.Leaves(keys, keys.transform);
             keys.images = new List<Image>();
             keys.images2 = new List<Image>();
             for (int i = 0; i < 3; i++)
@@ -91,19 +91,19 @@ namespace Host
 
             var start = new UnityEvent();
             start.AddListener(rm.OnGameStarted);
-            On<AAGameEventListener>(hub.gameObject, assets.Get<AAGameEvent>("onGameManagerStarted"), start);
+            MenuScene.On<AAGameEventListener>(hub.gameObject, assets.Get<AAGameEvent>("onGameManagerStarted"), start);
             var completed = new UnityEvent<int, bool, int>();
             completed.AddListener(SloMoEvents.OnLevelCompleted);
-            On<AAGameEventListenerIntBoolInt>(hub.gameObject, assets.Get<AAGameEventIntBoolInt>("levelCompletedEvent"), completed);
+            MenuScene.On<AAGameEventListenerIntBoolInt>(hub.gameObject, assets.Get<AAGameEventIntBoolInt>("levelCompletedEvent"), completed);
             return rm;
         }
 
         static DailyChallengeManager Missions(Transform hub, CanvasGroup grid)
         {
             var m = Panel<DailyChallengeManager>(hub, "DailyMissions", grid);
-            Tap(m.btnClose, "MissionsCloseButton", m.OnClickedClose);
-            Tap(m.btnClaim, "MissionsClaimButton", m.OnClickedClaim);
-            Tap(m.btnClaimRV, "MissionsClaimX3Button", m.OnClickedClaimRV);
+            Prefab.Tap(m.btnClose, "MissionsCloseButton", m.OnClickedClose);
+            Prefab.Tap(m.btnClaim, "MissionsClaimButton", m.OnClickedClaim);
+            Prefab.Tap(m.btnClaimRV, "MissionsClaimX3Button", m.OnClickedClaimRV);
             m.dailyMissions = new List<DailyMissions>();
             var types = new[] { MISSION_TYPE.PLAY_XXX_LEVELS, MISSION_TYPE.UNLOCK_XXX_SKINS, MISSION_TYPE.PLAY_XXX_LEVELS };
             for (int s = 1; s <= 2; s++)
@@ -119,7 +119,7 @@ namespace Host
                     row.MISSION_TYPE = types[i];
                     row.missionNumberTarget = i == 2 ? 2 * s : s;
                     row.coinsToEarn = 50 * (i + 1) * s;
-                    Leaves(row, row.transform);
+                    Prefab.Leaves(row, row.transform);
                     row.buttonSkip.name = $"Missions{s}Skip{i + 1}";
                 }
                 (set.dailyChallenge1, set.dailyChallenge2, set.dailyChallenge3) = (rows[0], rows[1], rows[2]);
@@ -147,9 +147,9 @@ namespace Host
             pin.localPosition = new Vector3(0, 150, 0);
             w.weel4parts = Slices(content, "Wheel4", 4, pin);
             w.weel3parts = Slices(content, "Wheel3", 3, pin);
-            Tap(w.buttonSPIN, "WheelSpinButton", w.OnClickedSPIN);
-            Tap(w.buttonCLOSE, "WheelCloseButton", w.OnClickedCLOSE);
-            Tap(w.buttonRV, "WheelRVButton", w.OnClickedRewardedVideo);
+            Prefab.Tap(w.buttonSPIN, "WheelSpinButton", w.OnClickedSPIN);
+            Prefab.Tap(w.buttonCLOSE, "WheelCloseButton", w.OnClickedCLOSE);
+            Prefab.Tap(w.buttonRV, "WheelRVButton", w.OnClickedRewardedVideo);
             return w;
         }
 
@@ -162,7 +162,7 @@ namespace Host
             for (int i = 0; i < n; i++)
             {
                 var part = Prefab.Child<WheelPart>(w.transform, name + "Slice" + i);
-                Leaves(part, part.transform);
+                Prefab.Leaves(part, part.transform);
                 float a = (90 + 360f * i / n) * Mathf.Deg2Rad;
                 part.icon.transform.localPosition = new Vector3(100 * Mathf.Cos(a), 100 * Mathf.Sin(a), 0);
                 part.iconSkin.transform.localPosition = part.icon.transform.localPosition;
@@ -181,21 +181,21 @@ namespace Host
             var content = shop.toActivateDesactivate.transform;
             shop.SHOP = shop.toActivateDesactivate;
             var close = Prefab.Child<RectTransform>(content, "x").gameObject;
-            Tap(close, "ShopCloseButton", shop.CloseStore);
+            Prefab.Tap(close, "ShopCloseButton", shop.CloseStore);
 
             var buy = shop.buttonBuyShopItem;
             buy.transform.SetParent(content);
             buy.canvasGroup = buy.gameObject.AddComponent<CanvasGroup>();
             buy.closeButton = close;
             buy.textPrice = Prefab.Child<TextMeshProUGUI>(buy.transform, "price");
-            Tap(buy.gameObject, buy.name, buy.OnClicked);
+            Prefab.Tap(buy.gameObject, buy.name, buy.OnClicked);
 
             tab.transform.SetParent(content);
             tab.shopManager = shop;
             tab.shopName = "Skins";
             tab.canvasGroup = tab.gameObject.AddComponent<CanvasGroup>();
             var list = tab.shopList = Prefab.Child<ShopList>(content, "SkinsList");
-            Leaves(tab, tab.transform);
+            Prefab.Leaves(tab, tab.transform);
             list.shopManager = shop;
             list.playerModelManager = skins;
             list.rectTransform = (RectTransform)list.transform;
@@ -211,10 +211,10 @@ namespace Host
                 item.infoItem.shopItem = item;
                 item.infoItem.itemPrice = Prefab.Child<ItemPrice>(item.infoItem.transform, "price");
                 item.infoItem.button = item.gameObject.AddComponent<Button>();   // the item's own button
-                Leaves(item.infoItem.itemPrice, item.infoItem.itemPrice.transform);
-                Leaves(item.infoItem, item.infoItem.transform);
-                Leaves(item, item.transform);
-                Tap(item.gameObject, item.name, item.OnClick);
+                Prefab.Leaves(item.infoItem.itemPrice, item.infoItem.itemPrice.transform);
+                Prefab.Leaves(item.infoItem, item.infoItem.transform);
+                Prefab.Leaves(item, item.transform);
+                Prefab.Tap(item.gameObject, item.name, item.OnClick);
                 list.shopItems.Add(item);
             }
             return shop;
@@ -225,15 +225,15 @@ namespace Host
             var room = Prefab.Child<ChestRoomManager>(hub, "ChestRoom");
             room.chessRoomGridKeyTopLeftCorner = keys;
             Panel(room, grid);
-            Tap(room.buttonRV, "ChestRoomRVButton", room.OnClickedRV);
-            Tap(room.buttonClose, "ChestRoomCloseButton", room.OnClickedClose);
+            Prefab.Tap(room.buttonRV, "ChestRoomRVButton", room.OnClickedRV);
+            Prefab.Tap(room.buttonClose, "ChestRoomCloseButton", room.OnClickedClose);
             room.chestRoomElementsList = new List<ChestRoomElement>();
             for (int i = 1; i <= 6; i++)
             {
                 var chest = Prefab.Child<ChestRoomElement>(room.toActivateDesactivate.transform, "HubChest" + i);
                 chest.manager = room;
-                Leaves(chest, chest.transform);
-                Tap(chest.gameObject, chest.name, chest.OnClicked);
+                Prefab.Leaves(chest, chest.transform);
+                Prefab.Tap(chest.gameObject, chest.name, chest.OnClicked);
                 room.chestRoomElementsList.Add(chest);
             }
             return room;
@@ -249,7 +249,7 @@ namespace Host
             el.gridRewardButtonLeft = grid;
             el.recttransformToAnimate = Prefab.Child<RectTransform>(el.transform, el.name + "Content");
             el.toActivateDesactivate = el.recttransformToAnimate.gameObject;
-            Leaves(el, el.recttransformToAnimate);
+            Prefab.Leaves(el, el.recttransformToAnimate);
             return el;
         }
 
@@ -257,44 +257,14 @@ namespace Host
         {
             var b = Prefab.Child<T>(grid.transform, name);
             b.canvasGroup = b.gameObject.AddComponent<CanvasGroup>();
-            Leaves(b, b.transform);
-            Tap(b.gameObject, name, b.OnClicked);
+            Prefab.Leaves(b, b.transform);
+            Prefab.Tap(b.gameObject, name, b.OnClicked);
             return b;
-        }
-
-        static void Tap(GameObject go, string name, UnityAction call)
-        {
-            go.name = name;
-            Prefab.Tap(go.transform, call);
         }
 
         static void Set(Object target, string field, object value) => Assets.Set(target, field, value);
 
         // What the hub shows for the `state` command: its diamond counter, key corner and worn skin.
         public static string State() => RewardManager.instance == null ? null : $"hub: diamonds {RewardManager.instance.textDiamond.text}; keys {RewardManager.instance.chessRoomGridKeyTopLeftCorner.keyCount}; skin {Resources.FindObjectsOfTypeAll<PlayerSkin>().FirstOrDefault(s => s.isInUse)?.name ?? "none"}";
-
-        // Fills the empty serialized fields of UI types (images, texts, canvas groups, rect
-        // transforms, plain objects) with children under `under`, as the prefab holds them.
-        static void Leaves(Component c, Transform under)
-        {
-            for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (f.IsDefined(typeof(NonSerializedAttribute)) || !(f.IsPublic || f.IsDefined(typeof(SerializeField)))) continue;
-                    if (f.GetValue(c) is Object o && o != null) continue;
-                    Type ft = f.FieldType;
-                    if (ft == typeof(GameObject))
-                        f.SetValue(c, Prefab.Child<RectTransform>(under, f.Name).gameObject);
-                    else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && ft.Namespace is "UnityEngine" or "UnityEngine.UI" or "TMPro")
-                        f.SetValue(c, typeof(Prefab).GetMethod(nameof(Prefab.Child)).MakeGenericMethod(ft).Invoke(null, new object[] { under, f.Name }));
-                }
-        }
-
-        static void On<TListener>(GameObject go, ScriptableObject gameEvent, UnityEventBase response) where TListener : Component
-        {
-            var listener = go.AddComponent<TListener>();
-            Assets.Set(listener, "soGameEvent", gameEvent);
-            Assets.Set(listener, "response", response);
-        }
     }
 }

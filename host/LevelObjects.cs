@@ -313,21 +313,14 @@ namespace Host
             // The game shows the panel not interactable: the close button's own group ignores it.
             Prefab.Button(((CanvasGroup)Assets.Field(typeof(UIPanelContainer), "canvasGroup").GetValue(p)).transform, "FeaturePreviewClose", p.DOCLOSELevelFeaturePreviewPanel)
                 .gameObject.AddComponent<CanvasGroup>().ignoreParentGroups = true;
-            On(preview, a.Get<AAGameEventGameObject>("DOOPENLevelFeaturePreviewPanel"), p.DOOPENLevelFeaturePreviewPanel);
-            On(preview, a.Get<AAGameEventGameObject>("DOOPENLevelFeaturePreviewPanelLATER"), p.DOOPENLevelFeaturePreviewPanelLATER);
+            MainScene.On(preview, a.Get<AAGameEventGameObject>("DOOPENLevelFeaturePreviewPanel"), p.DOOPENLevelFeaturePreviewPanel);
+            MainScene.On(preview, a.Get<AAGameEventGameObject>("DOOPENLevelFeaturePreviewPanelLATER"), p.DOOPENLevelFeaturePreviewPanelLATER);
 
             inGame.uiBandeau.gameObject.AddComponent<CanvasGroup>();
             MainScene.On(canvas, a.Get<AAGameEvent>("onWinAnimationDone"), () => Say("the finale is played: onWinAnimationDone raised"));
             m.menuManager.uiBonusLevelAnimEvent.AddListener(inGame.DOUIBonusLevelAnim);
             m.menuManager.uiBonusLevelAnimEvent.AddListener(() => System.Console.WriteLine($"[host] bonus level: its banner shows ({inGame.uiBandeau.name} active {inGame.uiBandeau.gameObject.activeInHierarchy})"));
             if (assets != null) Assets.Set(m.rewardManager, "coin3DPrefab", MainScene.Coin());
-        }
-
-        static void On(GameObject go, AAGameEventGameObject ev, UnityAction<GameObject> action)
-        {
-            var l = go.AddComponent<AAGameEventListenerGameObject>();
-            Assets.Set(l, "soGameEvent", ev);
-            ((UnityEvent<GameObject>)MainScene.Response(l)).AddListener(action);
         }
 
         // ---- the engine's part in the race --------------------------------------------------------

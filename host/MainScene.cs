@@ -266,32 +266,17 @@ namespace Host
 
         internal static UnityEventBase Response(Component listener) => (UnityEventBase)Assets.Field(listener.GetType(), "response").GetValue(listener);
 
-        public static void On(GameObject go, AAGameEvent ev, UnityAction action)
-        {
-            var l = go.AddComponent<AAGameEventListener>();
-            Assets.Set(l, "soGameEvent", ev);
-            ((UnityEvent)Response(l)).AddListener(action);
-        }
-
-        public static void On(GameObject go, AAGameEventBool ev, UnityAction<bool> action)
-        {
-            var l = go.AddComponent<AAGameEventListenerBool>();
-            Assets.Set(l, "soGameEvent", ev);
-            ((UnityEvent<bool>)Response(l)).AddListener(action);
-        }
-
-        public static void On(GameObject go, AAGameEventInt ev, UnityAction<int> action)
-        {
-            var l = go.AddComponent<AAGameEventListenerInt>();
-            Assets.Set(l, "soGameEvent", ev);
-            ((UnityEvent<int>)Response(l)).AddListener(action);
-        }
-
+        // Each SO event's listener with the call its response makes, as the inspector wires it.
+        public static void On(GameObject go, AAGameEvent ev, UnityAction action) => MenuScene.On<AAGameEventListener>(go, ev, MenuScene.R(action));
+        public static void On(GameObject go, AAGameEventBool ev, UnityAction<bool> action) => MenuScene.On<AAGameEventListenerBool>(go, ev, MenuScene.R(action));
+        public static void On(GameObject go, AAGameEventInt ev, UnityAction<int> action) => MenuScene.On<AAGameEventListenerInt>(go, ev, MenuScene.R(action));
+        public static void On(GameObject go, AAGameEventString ev, UnityAction<string> action) => MenuScene.On<AAGameEventListenerString>(go, ev, MenuScene.R(action));
+        public static void On(GameObject go, AAGameEventGameObject ev, UnityAction<GameObject> action) => MenuScene.On<AAGameEventListenerGameObject>(go, ev, MenuScene.R(action));
         public static void On(GameObject go, AAGameEventIntBoolInt ev, UnityAction<int, bool, int> action)
         {
-            var l = go.AddComponent<AAGameEventListenerIntBoolInt>();
-            Assets.Set(l, "soGameEvent", ev);
-            ((UnityEvent<int, bool, int>)Response(l)).AddListener(action);
+            var response = new UnityEvent<int, bool, int>();
+            response.AddListener(action);
+            MenuScene.On<AAGameEventListenerIntBoolInt>(go, ev, response);
         }
 
         // ---- the scene -----------------------------------------------------------------------

@@ -82,7 +82,7 @@ namespace Host
             Assets.Set(visual, "cursorRoot", Make<RectTransform>(visual.gameObject, "Cursor"));
             Assets.Set(visual, "lampsAnimator", Make<Animator>(visual.gameObject, "Lamps"));
             Assets.Set(visual, "particlesReward", Make<ParticleSystem>(visual.gameObject, "Particles"));
-            Panel(wheel, RVModuleState.Ready, Tap(wheel.gameObject, "WheelOfFortuneSpin", wheel.Play).gameObject);
+            Panel(wheel, RVModuleState.Ready, Prefab.Button(wheel.transform, "WheelOfFortuneSpin", wheel.Play).gameObject);
             Hub(wheel, ("ButtonRV", new[] { RV(wheel), Handler<ButtonStandard>(wheel, "WheelOfFortuneNoThanks", wrapper.Hide) }));
 
             // The free chest: its animator's "OpenIt" clip ends with the chest's callback.
@@ -91,7 +91,7 @@ namespace Host
             Assets.Set(free, "animator", chest);
             Assets.Set(free, "animationCallback", chest.gameObject.AddComponent<ChestCallback>());
             chest.gameObject.AddComponent<AnimationClips>().clips["OpenIt"] = (1.5f, "AnimationComplete");
-            Panel(free, RVModuleState.Idle, Tap(free.gameObject, "FreeChestOpen", free.Play).gameObject);
+            Panel(free, RVModuleState.Idle, Prefab.Button(free.transform, "FreeChestOpen", free.Play).gameObject);
             Hub(free, ("ButtonRV", new[] { RV(free), Handler<ButtonStandard>(free, "FreeChestNoThanks", free.TurnDownRV) }));
 
             // The chest room: nine chests, three keys, the best reward; its clips reveal the content.
@@ -137,23 +137,16 @@ namespace Host
             Assets.Set(module, "animationDestination", wrapper.CoinDestination);
             module.itemClaimer = Make<ItemClaimer>(module.gameObject, "ItemClaimer");
             module.itemClaimer.icon = module.itemClaimer.gameObject.AddComponent<Image>();
-            module.itemClaimer.button = Tap(module.itemClaimer.gameObject, name + "Claim", null);
+            module.itemClaimer.button = Make<Button>(module.itemClaimer.gameObject, name + "Claim");
             module.itemClaimer.gameObject.SetActive(false);
             module.buttonHub = Make<ButtonHub>(module.gameObject, "Buttons");
             wrapper.rvModules.Add(module);
             return module;
         }
 
-        static Button Tap(GameObject parent, string name, UnityAction onClick)
-        {
-            var button = Make<Button>(parent, name);
-            if (onClick != null) button.onClick.AddListener(onClick);
-            return button;
-        }
-
         static T Handler<T>(RVModule module, string name, UnityAction onClick) where T : ButtonHandler
         {
-            var button = Tap(module.buttonHub.gameObject, name, onClick);
+            var button = Prefab.Button(module.buttonHub.transform, name, onClick);
             var handler = button.gameObject.AddComponent<T>();
             handler.button = button;
             button.gameObject.SetActive(false);

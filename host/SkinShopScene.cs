@@ -19,13 +19,6 @@ namespace Host
 
         static T C<T>(Transform parent, string name) where T : Component => Prefab.Child<T>(parent, name);
 
-        static Button Btn(Transform parent, string name, UnityAction call)
-        {
-            var b = C<Button>(parent, name);
-            b.onClick.AddListener(call);
-            return b;
-        }
-
         /// <summary>Builds the objects in the scene being loaded (call inside a scene builder).</summary>
         public static void Build(Assets assets)
         {
@@ -41,7 +34,7 @@ namespace Host
             var entry = ChestRoom(assets, canvas, out var ui);
             // The shop's skin display: what the game shows, as the screen would.
             shop.OnSkinChanged += s => Log($"skin shop shows {s.id} ({(s.unlocked ? "owned" : "locked")}), worn {InventoryManager.instance.GetCurrentSkin().id}");
-            Btn(canvas, "OpenSkinShop", () =>
+            Prefab.Button(canvas, "OpenSkinShop", () =>
             {
                 shop.OpenShop(() => Log("skin shop closed"));
                 foreach (var grid in shop.Grids)
@@ -50,7 +43,7 @@ namespace Host
                 // What each slot draws: its icon, or its locked icon for a skin not owned.
                 foreach (var grid in shop.Grids) Log($"  {grid.name}: {string.Join(", ", grid.SkinSlots.Select(s => s.icon.overrideSprite.name))}");
             });
-            Btn(canvas, "OpenChestRoom", () =>
+            Prefab.Button(canvas, "OpenChestRoom", () =>
             {
                 var keys = KeysManager.Instance;
                 if (!keys.HasEnoughKey()) { Log($"chest room: {keys.CurrentKeys}/{keys.KeysNeededToOpen} keys, not enough"); return; }
@@ -128,9 +121,9 @@ namespace Host
             pages.PageMarker = C<RectTransform>(pages.transform, "PageMarker").gameObject;
             C<RectTransform>(pages.PageMarker.transform, "Dot");
             Prefab.Fill(assets, C<SkinUI>(shop.transform, "SkinUI"));
-            Btn(shop.transform, "ShopPagePrev", () => scroll.ChangeScrollIndex(false));
-            Btn(shop.transform, "ShopPageNext", () => scroll.ChangeScrollIndex(true));
-            Btn(shop.transform, "SkinShopClose", shop.Close);
+            Prefab.Button(shop.transform, "ShopPagePrev", () => scroll.ChangeScrollIndex(false));
+            Prefab.Button(shop.transform, "ShopPageNext", () => scroll.ChangeScrollIndex(true));
+            Prefab.Button(shop.transform, "SkinShopClose", shop.Close);
             return shop;
         }
 
@@ -154,7 +147,7 @@ namespace Host
             entry.m_Group.alpha = 0f;
             entry.m_Group.interactable = entry.m_Group.blocksRaycasts = false;
             Prefab.Fill(assets, entry);
-            Btn(entry.transform, "ChestRoomEntryButton", entry.OnButtonClicked);
+            Prefab.Button(entry.transform, "ChestRoomEntryButton", entry.OnButtonClicked);
 
             var config = assets.Get<ChestRoomPrizeConfig>("ChestRoomPrizeConfig");
             if (!(config._GeneralPrizes?.Length > 0))

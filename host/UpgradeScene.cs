@@ -49,13 +49,13 @@ namespace Host
             Assets.Set(popup, "VALUE_TO_USE", assets.Get<GlobalFloat>("upgrade_offlineEarningsValue"));
             Prefab.Fill(assets, popup);
             foreach (var c in new[] { popup.claimBtn, popup.claimRvBtn }) c.canvasGroup = c.gameObject.AddComponent<CanvasGroup>();
-            Tap(popup.claimBtn, "OfflineClaim", popup.OnClickedClaim);
-            Tap(popup.claimRvBtn, "OfflineClaimX5", popup.OnClickedClaimX5);
+            Prefab.Tap(popup.claimBtn.gameObject, "OfflineClaim", popup.OnClickedClaim);
+            Prefab.Tap(popup.claimRvBtn.gameObject, "OfflineClaimX5", popup.OnClickedClaimX5);
             MainScene.On(popup.gameObject, assets.Get<AAGameEvent>("onGameManagerStarted"), popup.OnGameManagerHasStarted);
         }
 
         /// <summary>The player prefab's listener of the upgrades (its particles).</summary>
-        public static void PlayerPrefab(Assets assets, Player p) => On(p.gameObject, assets.Get<AAGameEventString>("onUpgradeCompetence"), p.OnUpgradeCompetence);
+        public static void PlayerPrefab(Assets assets, Player p) => MainScene.On(p.gameObject, assets.Get<AAGameEventString>("onUpgradeCompetence"), p.OnUpgradeCompetence);
 
         /// <summary>The race camera's parent: its zoom on an upgrade, then the panel given back.</summary>
         public static void CameraParent(Assets assets, GameObject parent, Camera cam)
@@ -65,7 +65,7 @@ namespace Host
             Assets.Set(c, "smoothTransform", parent.GetComponent<PathologicalGames.SmoothTransformConstraint>());
             Assets.Set(c, "cam", cam);
             c.mainCamera = cam;
-            On(parent, assets.Get<AAGameEventString>("onUpgradeCompetence"), c.OnUpgradeCompetence);
+            MainScene.On(parent, assets.Get<AAGameEventString>("onUpgradeCompetence"), c.OnUpgradeCompetence);
         }
 
         static void Listen(Assets assets, UpgradeManager panel)
@@ -73,7 +73,7 @@ namespace Host
             Assets.Set(panel, "gameHasStarted", assets.Get<GlobalBool>("gameIsStarted"));
             MainScene.On(panel.gameObject, assets.Get<AAGameEvent>("onGameManagerStarted"), panel.OnGameManagerStarted);
             MainScene.On(panel.gameObject, assets.Get<AAGameEventBool>("gameHasStartedEvent"), panel.OnGameStarted);
-            On(panel.gameObject, assets.Get<AAGameEventString>("onUpgradeCompetence"), panel.OnUpgrade);
+            MainScene.On(panel.gameObject, assets.Get<AAGameEventString>("onUpgradeCompetence"), panel.OnUpgrade);
             MainScene.On(panel.gameObject, assets.Get<AAGameEvent>("OnAnimCamUpgradeUICompleted"), panel.OnAnimCamUpgradeCompleted);
         }
 
@@ -85,8 +85,8 @@ namespace Host
             foreach (var f in new[] { "onUpgradeCompetence", "onShowHandTutoUpgrade", "onHideHandTutoUpgrade", "onUpdateCoinEvent" })
                 Assets.Set(view, "_" + f, assets.Get(Assets.Field(view.GetType(), "_" + f).FieldType, f == "onUpdateCoinEvent" ? "OnUpdateCoinEvent" : f));
             Prefab.Fill(assets, view);
-            Tap(view.Get<Button>("_buyButton"), "IncrementalBuy", view.OnClicked).gameObject.AddComponent<Animator>();
-            Tap(view.Get<Button>("_rvButton"), "IncrementalBuyRV", view.OnClicked).gameObject.AddComponent<Animator>();
+            Prefab.Tap(view.Get<Button>("_buyButton").gameObject, "IncrementalBuy", view.OnClicked).gameObject.AddComponent<Animator>();
+            Prefab.Tap(view.Get<Button>("_rvButton").gameObject, "IncrementalBuyRV", view.OnClicked).gameObject.AddComponent<Animator>();
             view.Buttons = new List<IncrementalPanelButton>
             {
                 Config(assets, go, "SPEED", "speedUpgradeLevel", "upgrade_speedValue", true),
@@ -110,7 +110,7 @@ namespace Host
             b.Config = c;
             b.BG = b.gameObject.AddComponent<Image>();
             b.BGOutline = Prefab.Child<Image>(b.transform, "outline");
-            b.Button = Tap(b, "Incremental" + name.Split(' ')[0][0] + name.Split(' ')[0].Substring(1).ToLower(), b.OnButtonClicked);
+            b.Button = Prefab.Tap(b.gameObject, "Incremental" + name.Split(' ')[0][0] + name.Split(' ')[0].Substring(1).ToLower(), b.OnButtonClicked);
             return b;
         }
 
@@ -142,7 +142,7 @@ namespace Host
             Assets.Set(b, "animCurved", curve);
             Assets.Set(b, "level", assets.Get<GlobalPlayerPrefsInt>(level));
             Assets.Set(b, "VALUE_TO_USE", assets.Get<GlobalFloat>(value));
-            var child = Tap(Prefab.Child<Image>(go.transform, "button"), tap, b.OnClicked);
+            var child = Prefab.Tap(Prefab.Child<Image>(go.transform, "button").gameObject, tap, b.OnClicked);
             Assets.Set(b, "button", child.transform);
             Assets.Set(b, "imagesToGreyScaleIfSoon", new List<Image> { child.GetComponent<Image>() });
             Assets.Set(b, "canvasGroup", go.AddComponent<CanvasGroup>());
@@ -154,19 +154,6 @@ namespace Host
             tuto.animator = tuto.gameObject.AddComponent<Animator>();
             Assets.Set(b, "buttonUpgradeTuto", tuto);
             return assets.Wire(b);
-        }
-
-        static Button Tap(Component on, string name, UnityAction click)
-        {
-            on.gameObject.name = name;
-            return Prefab.Tap(on, click);
-        }
-
-        static void On(GameObject go, AAGameEventString ev, UnityAction<string> action)
-        {
-            var l = go.AddComponent<AAGameEventListenerString>();
-            Assets.Set(l, "soGameEvent", ev);
-            ((UnityEvent<string>)Assets.Field(l.GetType(), "response").GetValue(l)).AddListener(action);
         }
     }
 }
