@@ -92,10 +92,10 @@ namespace Host
             }
         }
 
-        // Those a finger reaches: active, interactable, under no canvas group that lets rays through,
-        // no canvas turned off and, on its nearest canvas, no raycaster turned off.
+        // Those a finger reaches: active, interactable, past their Start, under no canvas group that lets
+        // rays through, no canvas turned off and, on its nearest canvas, no raycaster turned off.
         static Button[] Active() => Object.FindObjectsOfType<Button>()
-            .Where(b => b.isActiveAndEnabled && b.IsInteractable() && Reached(b.transform)).OrderBy(b => b.name).ToArray();
+            .Where(b => b.tappable && Reached(b.transform)).OrderBy(b => b.name).ToArray();
 
         static bool Reached(Transform t)
         {

@@ -1,7 +1,7 @@
 // The loading scene's pieces that come with QuadaNo (issue 3): QuadaNo's own components on the
-// scene-1 object (the internet check, the ads component, QuadaNo itself, and the listener that hands
-// the loading page's end to it), and the loading page canvas ("CANVAS UI LOADING PAGE"), kept across
-// the loads it watches.
+// scene-1 object (the internet check, the ads component, QuadaNo itself, and the listeners that hand
+// it the loading page's end and each level's end), and the loading page canvas ("CANVAS UI LOADING
+// PAGE"), kept across the loads it watches.
 using TalroDor.Internal;
 using TalroDor.Internal.Settings;
 using TalroDor.Internal.Settings.UI;
@@ -29,6 +29,9 @@ namespace Host
             var listener = quadaNo.AddComponent<AAGameEventListener>();
             Assets.Set(listener, "soGameEvent", assets.Get<AAGameEvent>("onLoadingPageFillAmountImageDone"));
             Assets.Set(listener, "response", done);
+            var completed = new UnityEvent<int, bool, int>();
+            completed.AddListener(q.OnLevelCompleted);
+            MenuScene.On<AAGameEventListener_OnLevelCompleted>(quadaNo, assets.Get<AAGameEventIntBoolInt>("levelCompletedEvent"), completed);
             return q;
         }
 

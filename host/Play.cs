@@ -54,9 +54,9 @@ namespace Host
                         Log($"success panel: {RewardManager.GetCoinsEarned()} coin(s) earned; claim x5 (rewarded video)");
                         reward.OnClickedClaimX5();
                         var rv = TalraTia.Tech.RVModules.RVWrapper.Instance;
-                        Wait("the next level", () => GameManager.instance != gm && GameManager.instance != null || rv.canvas.activeSelf && rv.rvModuleAuthorized.name == "ChestRoom", 15);
-                        if (GameManager.instance == gm) RVScene.Room(Log, Wait);
-                        Wait("the next level", () => GameManager.instance != gm && GameManager.instance != null, 15);
+                        Wait("the next level", () => Loaded(gm) || rv.canvas.activeSelf && rv.rvModuleAuthorized.name == "ChestRoom", 15);
+                        if (!Loaded(gm)) RVScene.Room(Log, Wait);
+                        Next(gm, "the next level");
                         Log($"reward claimed: main currency {before} -> {CurrencyManager.Instance.MainCurrency.currentAmount}");
                     }
                     else
@@ -65,7 +65,7 @@ namespace Host
                         Wait("the game-over panel", () => over.buttonNextLevel.gameObject.activeInHierarchy, 10);
                         Log("game-over panel: retry");
                         over.buttonNextLevel.OnClicked();
-                        Wait("the main scene reloaded", () => GameManager.instance != gm && GameManager.instance != null, 15);
+                        Next(gm, "the main scene reloaded");
                     }
                 }
                 var last = Level(assets);
@@ -83,6 +83,20 @@ namespace Host
                 Log("the session stopped: " + e);
                 return false;
             }
+        }
+
+        static bool Loaded(GameManager gm) => GameManager.instance != gm && GameManager.instance != null || SceneManager.GetActiveScene().buildIndex == 4;
+
+        // The next level, through the world map when it is on: its Play button is tapped once it shows.
+        static void Next(GameManager gm, string what)
+        {
+            Wait(what, () => Loaded(gm), 15);
+            if (SceneManager.GetActiveScene().buildIndex != 4) return;
+            UnityEngine.UI.Button play = null;
+            Wait("the world map's Play", () => (play = Array.Find(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Button>(), b => b.name == "WorldMapPlay" && b.tappable)) != null, 5);
+            Log("world map: tap Play");
+            play.Press();
+            Wait(what, () => GameManager.instance != null, 15);
         }
 
         internal static string Text(GameManager gm) => ((TMPro.TMP_Text)Assets.Field(typeof(GameManager), "textStart").GetValue(gm)).text;

@@ -196,7 +196,7 @@ namespace Host
         public static void Session(Action<string> log, Action<string, Func<bool>, float> wait)
         {
             double Coins() => CurrencyManager.Instance.MainCurrency.currentAmount;
-            Button Find(string name) => Array.Find(Object.FindObjectsOfType<Button>(), b => b.name == name && b.isActiveAndEnabled);
+            Button Find(string name) => Array.Find(Object.FindObjectsOfType<Button>(), b => b.name == name && b.tappable);
             void Tap(string name, float seconds)
             {
                 wait(name, () => Find(name) != null, seconds);
@@ -220,7 +220,7 @@ namespace Host
         /// skin claimed, the video's keys taken when offered) until the continue button leaves it.</summary>
         public static void Room(Action<string> log, Action<string, Func<bool>, float> wait)
         {
-            Button Find(string name) => Array.Find(Object.FindObjectsOfType<Button>(), b => b.name == name && b.isActiveAndEnabled);
+            Button Find(string name) => Array.Find(Object.FindObjectsOfType<Button>(), b => b.name == name && b.tappable);
             log("chest room opened");
             for (int i = 0; Find("ChestRoomContinue") == null && i < 40; i++, Engine.RunSeconds(1.5f))
                 (Find("ChestRoomClaim") ?? Find("ChestRoomRV") ?? Array.Find(Object.FindObjectsOfType<Chest>(), c => !c.isOpen)?.GetComponent<Button>())?.Press();

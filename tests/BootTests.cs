@@ -123,6 +123,7 @@ namespace Game.Tests
             var go = new GameObject("reload");
             var button = go.AddComponent<Button>();
             Engine.Build(() => go.AddComponent<ReloadScene>());
+            Engine.Step();
             button.Press();
             Engine.Step();
             Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);

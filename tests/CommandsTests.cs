@@ -2,6 +2,7 @@
 // current phone.
 using System;
 using System.IO;
+using System.Linq;
 using Host;
 using TalroDor.DrawClimber;
 using TalroDor.Internal;
@@ -18,6 +19,7 @@ namespace Game.Tests
 
         public override void Dispose()
         {
+            WorldMapScene.Option("--world-map", "no");
             base.Dispose();
             File.Delete(save);
             File.Delete(save + ".binary");
@@ -25,14 +27,14 @@ namespace Game.Tests
         }
 
         // A start of the host on the save file (its static state fresh, as a new process's).
-        string Start(string commands)
+        string Start(string commands, params string[] options)
         {
             RaceTests.Fresh();
             File.WriteAllText(save + ".commands", commands);
             var output = new StringWriter();
             var console = Console.Out;
             Console.SetOut(output);
-            try { Assert.Equal(0, Program.Main(new[] { "--save", save, "--commands", save + ".commands", "--seconds", "0" })); }
+            try { Assert.Equal(0, Program.Main(new[] { "--save", save, "--commands", save + ".commands", "--seconds", "0" }.Concat(options).ToArray())); }
             finally { Console.SetOut(console); }
             return output.ToString();
         }
@@ -67,6 +69,15 @@ namespace Game.Tests
             string output = Start("tap buttonStart\ndraw 0.2,0.2 0.3,0.6 0.5,0.8 0.7,0.6 0.8,0.2\nrace\n");
             Assert.Contains("stroke drawn through 5 points", output);
             Assert.Contains("[host] race won", output);
+        }
+
+        // The map's Play, tapped as soon as the map loads, reaches it only after its first frame (its Start).
+        [Fact]
+        public void PlayTappedAsTheWorldMapLoadsGoesToTheNextLevel()
+        {
+            string output = Start("tap buttonStart\ndraw\nrace\ntap claimRvBtn\ntap WorldMapPlay\nstate\n", "--world-map", "yes");
+            Assert.Contains("[host]   scene 3 (Main); level 2", output);
+            Assert.Contains("0 exception(s)", output);
         }
 
         // Level 2 draws just after the opponent search (its plane still growing); the quests' copies are told apart.

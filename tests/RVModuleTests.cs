@@ -56,9 +56,9 @@ namespace Game.Tests
             Assert.True(condition());
         }
 
-        static string[] Buttons() => Object.FindObjectsOfType<Button>().Where(b => b.isActiveAndEnabled && b.interactable && b.GetComponentInParent<RVWrapper>() != null).Select(b => b.name).ToArray();
+        static string[] Buttons() => Object.FindObjectsOfType<Button>().Where(b => b.tappable && b.GetComponentInParent<RVWrapper>() != null).Select(b => b.name).ToArray();
 
-        static void Tap(string name) => Object.FindObjectsOfType<Button>().First(b => b.name == name && b.isActiveAndEnabled).Press();
+        static void Tap(string name) => Object.FindObjectsOfType<Button>().First(b => b.name == name && b.tappable).Press();
 
         static void Force(RVModule module, int packId) =>
             ((RewardPickerOverrides)module.Get("overrides")).list.Add(new PickingException { rewardId = packId, isInclusive = true, pickCount = -1, showCount = -1 });

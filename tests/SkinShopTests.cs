@@ -39,7 +39,7 @@ namespace Game.Tests
             return Scene();
         }
 
-        static void Tap(string name) => Object.FindObjectsOfType<Button>().Single(b => b.name == name).Press();
+        static void Tap(string name) { Engine.Step(); Object.FindObjectsOfType<Button>().Single(b => b.name == name).Press(); }
 
         static string[] Owned(InventoryManager inv) => inv.GetPlayerSkinList().Select(s => s.id).OrderBy(s => s).ToArray();
 

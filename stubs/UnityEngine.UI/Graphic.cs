@@ -59,11 +59,15 @@ namespace UnityEngine.UI
         public partial class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
 
+        /// <summary>Stand-in only: whether a finger's tap reaches it: active, interactable, and past its
+        /// Start (the event system reaches nothing before its first frame).</summary>
+        public bool tappable => isActiveAndEnabled && IsInteractable() && started;
+
         /// <summary>Stand-in only: a finger's tap on the button: pointer down and up, then the click,
         /// to the button and to every pointer handler on its object, as the event system sends them.</summary>
         public void Press()
         {
-            if (!isActiveAndEnabled || !IsInteractable()) return;
+            if (!tappable) return;
             var data = new EventSystems.PointerEventData();
             foreach (var h in GetComponents<EventSystems.IPointerDownHandler>()) h.OnPointerDown(data);
             foreach (var h in GetComponents<EventSystems.IPointerUpHandler>()) h.OnPointerUp(data);
