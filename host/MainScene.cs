@@ -403,6 +403,7 @@ namespace Host
             listeners.AddComponent<Racing>();
             listeners.AddComponent<PropContacts>();
             SkinShopScene.Build(assets);
+            SettingsMenu.MainView(assets);
             assets.Add<TalraTia.Tech.ChestRoom.ChestRoomKeysManager>(new GameObject("ChestRoomKeysManager"));
             gmGo.SetActive(true);
         }

@@ -1,8 +1,8 @@
 // The settings (gear) menu and the platform services of the menu canvas (issue 18): the gear
 // (UI.GridTopLeftSetCanvasOrder) over its grid of entries - sound, vibration, privacy (GDPRHandler
 // shows it when GDPR applies), no ads and restore (NoAdsButtonContainerHandler), leaderboard,
-// Instagram -; the home screen's no-ads offer and the cross-promo tile (PushItem, with the channel
-// SDK's XyxManager); the SoundManager with its button sound, which the sound button's tap plays
+// Instagram -; the cross-promo tile (PushItem, with the channel SDK's XyxManager); the home screen's
+// no-ads offer, made with the main scene (MainView); the SoundManager with its button sound, which the sound button's tap plays
 // (SoundManager.PlayButtonFX, static, so added at run time). The SO events reach NoAdsManager and
 // the handlers through listeners on the gear (always active), as the scene's listener objects do.
 using System.Collections.Generic;
@@ -45,7 +45,17 @@ namespace Host
             return e;
         }
 
-        /// <summary>Builds the gear menu, the no-ads offer and the cross-promo tile in the menu canvas.</summary>
+        /// <summary>The main view's no-ads offer, made with the main scene: its Start decides on each load.</summary>
+        public static void MainView(Assets assets)
+        {
+            var canvas = new GameObject("CANVAS NO ADS MAIN VIEW", typeof(RectTransform), typeof(Canvas));
+            var mainView = Prefab.Child<RectTransform>(canvas.transform, "ButtonNoAdsMainView").gameObject.AddComponent<NoAdsButtonMainView>();
+            Assets.Set(mainView, "FS_INTERSTITIAL_SHOWN_COUNT", assets.Get<GlobalInt>("FS_INTERSTITIAL_COUNT"));
+            Prefab.Tap(mainView, mainView.PurchaseNoAds);
+            On<AAGameEventListenerBool>(canvas, assets.Get<AAGameEventBool>("gameHasStartedEvent"), R<bool>(mainView.OnGameStarted));
+        }
+
+        /// <summary>Builds the gear menu and the cross-promo tile in the menu canvas.</summary>
         public static void Build(Assets assets, Transform canvas)
         {
             var quadaNoSettings = assets.Get<QuadaNoSettings>("");
@@ -92,12 +102,6 @@ namespace Host
             Assets.Set(container, "buttonNoAds", noAds);
             Assets.Set(container, "buttonRestoreNoAds", restore);
 
-            var offer = new GameObject("ButtonNoAdsMainView", typeof(RectTransform));
-            offer.transform.SetParent(canvas);
-            var mainView = offer.AddComponent<NoAdsButtonMainView>();
-            Assets.Set(mainView, "FS_INTERSTITIAL_SHOWN_COUNT", assets.Get<GlobalInt>("FS_INTERSTITIAL_COUNT"));
-            Prefab.Tap(mainView, mainView.PurchaseNoAds);
-
             var tile = new GameObject("ButtonCrossPromo", typeof(RectTransform));
             tile.transform.SetParent(canvas);
             tile.AddComponent<RawImage>();
@@ -111,7 +115,7 @@ namespace Host
             var go = gear.gameObject;
             On<AAGameEventListener>(go, assets.Get<AAGameEvent>("onGameManagerStarted"),
                 R(gear.OnGameManagerStarted, container.OnGameManagerStarted, gdprHandler.OnGameManagerHasStarted));
-            On<AAGameEventListenerBool>(go, assets.Get<AAGameEventBool>("gameHasStartedEvent"), R<bool>(gear.OnGameHasStarted, mainView.OnGameStarted));
+            On<AAGameEventListenerBool>(go, assets.Get<AAGameEventBool>("gameHasStartedEvent"), R<bool>(gear.OnGameHasStarted));
             On<AAGameEventListenerBool>(go, assets.Get<AAGameEventBool>("noAdsPurchasedCallBackSuccess"), R<bool>(container.OnNoAdsSuccessCallBack));
             On<AAGameEventListenerBool>(go, assets.Get<AAGameEventBool>("noAdsIsInitEventBool"), R<bool>(container.NoAdsIsInitEvent));
             On<AAGameEventListener>(go, assets.Get<AAGameEvent>("onClickedNoAdsButton"), R(noAdsManager.OnClickedNoAdsButton));
