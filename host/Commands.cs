@@ -145,10 +145,15 @@ namespace Host
             Play.Wait("the race start (draw first)", () => gm.raceIsStarted, 5);
             Play.Wait("the finishing line", () => gm.player.hasEnteredFinishingLine, 120);
             bool won = gm.player.finishedFirst;
+            Say("race bar (0 to 100): " + Bar());
             Say($"race {(won ? "won" : "lost")}: level now {CurrentLevel.instance.currentLevel}, lose count {assets.Get<GlobalPlayerPrefsInt>("countTotalLoseCurrentLevel").value}");
             Play.Wait("the level-end panel", () => Active().Any(b => b.GetComponentInParent<UIPanelLevelEndInterface>()), 15);
             Engine.RunSeconds(0.5f);
         }
+
+        // The HUD's race bar: each racer's icon, by its place between the bar's ends.
+        static string Bar() => string.Join(", ", Object.FindObjectsOfType<UIRaceProgression>().OrderBy(i => i.name)
+            .Select(i => $"{i.name} {i.transform.localPosition.x:0}"));
 
         // Active, and not hidden by its own canvas group or canvas.
         static bool Shown(Transform t) => t.gameObject.activeSelf && !t.GetComponents<CanvasGroup>().Any(g => g.enabled && g.alpha <= 0f)
@@ -163,6 +168,7 @@ namespace Host
             var worn = shop == null ? "" : string.Join(", ", shop.currentlyUsedSkins.Where(p => p.Value != null).Select(p => $"{p.Key.name}: {p.Value.name}"));
             Say("  worn skin: " + (worn == "" ? "none" : worn));
             if (HubScene.State() is string hub) Say("  " + hub);
+            if (GameManager.instance != null && GameManager.instance.raceIsStarted) Say("  race bar (0 to 100): " + Bar());
             foreach (var root in Object.FindObjectsOfType<Transform>().Where(t => t.parent == null && (t is RectTransform || t.GetComponent<Canvas>())).OrderBy(t => t.name))
             {
                 var panels = Enumerable.Range(0, root.childCount).Select(root.GetChild).Where(Shown).Select(c => c.name).ToArray();

@@ -61,6 +61,22 @@ namespace Host
             m.panelSuccess = (UIPanelSuccess)Assets.Field(typeof(IMenuManager), "uiPanelSuccess").GetValue(m.menuManager);
             m.panelGameOver = (UIPanelGameOver)Assets.Field(typeof(IMenuManager), "uiPanelGameOver").GetValue(m.menuManager);
 
+            // The race bar on the HUD: its ends at x 0 and 100, an icon for each racer.
+            var bar = Prefab.Child<RectTransform>(m.panelInGame.transform, "RaceProgression");
+            var ends = new[] { Prefab.Child<RectTransform>(bar, "refPos0"), Prefab.Child<RectTransform>(bar, "refPos1") };
+            ends[1].localPosition = new Vector3(100, 0, 0);
+            foreach (var racer in new[] { "Player", "Challenger" })
+            {
+                var icon = Prefab.Child<UIRaceProgression>(bar, "Icon" + racer);
+                Assets.Set(icon, "refPos0", ends[0]);
+                Assets.Set(icon, "refPos1", ends[1]);
+                Assets.Set(icon, "progression", assets.Get<GlobalFloat>("progression" + racer));
+                Assets.Set(icon, "useThisIcon", assets.Get<GlobalBool>("useIcon" + racer));
+                assets.Get<GlobalBool>("useIcon" + racer).value = true;
+                MainScene.On(icon.gameObject, assets.Get<AAGameEvent>("onGameManagerStarted"), icon.OnGameManagerStarted);
+                MainScene.On(icon.gameObject, assets.Get<AAGameEvent>("soUpdateEvent"), icon.OnUpdate);
+            }
+
             var coins = new GameObject("RewardManager", typeof(RectTransform));
             m.rewardManager = coins.AddComponent<RewardManager>();
             CoinUI coinUI = Engine.Asset(() => new GameObject("CoinUI", typeof(RectTransform)).AddComponent<CoinUI>());

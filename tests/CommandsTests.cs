@@ -71,6 +71,15 @@ namespace Game.Tests
             Assert.Contains("[host] race won", output);
         }
 
+        // The HUD's race bar: the game's progressions move both icons from the start towards the end.
+        [Fact]
+        public void TheRaceBarShowsBothRacersProgress()
+        {
+            string output = Start("tap buttonStart\ndraw\nwait 2\nstate\nrace\n");
+            Assert.Matches(@"race bar \(0 to 100\): IconChallenger [1-9]\d?, IconPlayer [1-9]\d?\n", output.Replace("\r", ""));
+            Assert.Matches(@"\] race bar \(0 to 100\): IconChallenger 9\d, IconPlayer 9\d", output);
+        }
+
         // The map's Play, tapped as soon as the map loads, reaches it only after its first frame (its Start).
         [Fact]
         public void PlayTappedAsTheWorldMapLoadsGoesToTheNextLevel()
