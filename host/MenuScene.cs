@@ -92,6 +92,12 @@ namespace Host
             Prefab.Tap(Hidden(reward.claimRvBtn), reward.OnClickedClaimX5);
             Prefab.Tap(reward.noThanksBtn, reward.OnClickedNoThanks).gameObject.SetActive(false);
             reward.gameObject.SetActive(false);
+            // The endgame tests' copy of the reward: under their flags the panel waits for the finale.
+            var helper = m.panelSuccess.gameObject.AddComponent<TalroDor.DrawClimber.UIPAnelSuccessABTestHelper>();
+            helper.UIPanelSuccess = m.panelSuccess;
+            helper.DefaultContainer = reward;
+            helper.ABTestContainer = Object.Instantiate(reward, reward.transform.parent);
+            helper.ABTestContainer.name = "uiCollectRewardContainerABTest";
             foreach (var next in new[] { m.panelSuccess.buttonNextLevel, m.panelGameOver.buttonNextLevel })
                 Prefab.Tap(Hidden(next), next.OnClicked);
             m.panelGameOver.continueScreen.gameObject.SetActive(false);
@@ -102,6 +108,7 @@ namespace Host
                 R(m.panelInGame.OnGameManagerStarted, mm.OnGameManagerStarted, m.rewardManager.OnGameManagerStarted));
             On<AAGameEventListenerBool>(canvas, assets.Get<AAGameEventBool>("gameHasStartedEvent"),
                 R<bool>(m.panelInGame.OnGameHasStarted, mm.OnGameStarted, m.rewardManager.OnGameHasStarted));
+            On<AAGameEventListener>(canvas, assets.Get<AAGameEvent>("onWinAnimationDone"), R(m.panelSuccess.ShowSuccessPanel));
             var completed = new UnityEvent<int, bool, int>();
             completed.AddListener(mm.OnLevelCompleted);
             completed.AddListener(m.panelSuccess.OnLevelCompleted);

@@ -20,6 +20,7 @@ namespace Game.Tests
         public override void Dispose()
         {
             WorldMapScene.Option("--world-map", "no");
+            LevelObjects.forcedFlags.Clear();
             base.Dispose();
             File.Delete(save);
             File.Delete(save + ".binary");
@@ -78,6 +79,16 @@ namespace Game.Tests
             string output = Start("tap buttonStart\ndraw\nwait 2\nstate\nrace\n");
             Assert.Matches(@"race bar \(0 to 100\): IconChallenger [1-9]\d?, IconPlayer [1-9]\d?\n", output.Replace("\r", ""));
             Assert.Matches(@"\] race bar \(0 to 100\): IconChallenger 9\d, IconPlayer 9\d", output);
+        }
+
+        // Under the ski-jump finale the success panel waits for the landing, whose coins the claim (x5) includes.
+        [Fact]
+        public void TheJumpFinalesPanelComesAfterTheLandingAndItsClaimIncludesTheLandingCoins()
+        {
+            string output = Start("tap TestAppButton\ntap TestAppNextLevel\ntap TestAppNextLevel\ntap TestAppNextLevel\ntap TestAppApplyLevel\n" +
+                "tap TestAppButton\ntap buttonNextLevel\ntap NewItemClose\ntap buttonStart\ndraw\nrace\ntap claimRvBtn\nwait 8\nstate\n", "--ab", "_ABT_120_ENDGAME_JUMP");
+            Assert.True(output.IndexOf("lands at x=90 on Arrival 3") < output.IndexOf("[host] > tap claimRvBtn"));
+            Assert.Contains("[host]   scene 3 (Main); level 5; main currency 150;", output);
         }
 
         // The map's Play, tapped as soon as the map loads, reaches it only after its first frame (its Start).
