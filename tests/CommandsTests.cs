@@ -2,6 +2,7 @@
 // current phone.
 using System;
 using System.IO;
+using System.Linq;
 using Host;
 using TalroDor.DrawClimber;
 using TalroDor.Internal;
@@ -18,6 +19,8 @@ namespace Game.Tests
 
         public override void Dispose()
         {
+            WorldMapScene.Option("--world-map", "no");
+            LevelObjects.forcedFlags.Clear();
             base.Dispose();
             File.Delete(save);
             File.Delete(save + ".binary");
@@ -25,14 +28,14 @@ namespace Game.Tests
         }
 
         // A start of the host on the save file (its static state fresh, as a new process's).
-        string Start(string commands)
+        string Start(string commands, params string[] options)
         {
             RaceTests.Fresh();
             File.WriteAllText(save + ".commands", commands);
             var output = new StringWriter();
             var console = Console.Out;
             Console.SetOut(output);
-            try { Assert.Equal(0, Program.Main(new[] { "--save", save, "--commands", save + ".commands", "--seconds", "0" })); }
+            try { Assert.Equal(0, Program.Main(new[] { "--save", save, "--commands", save + ".commands", "--seconds", "0" }.Concat(options).ToArray())); }
             finally { Console.SetOut(console); }
             return output.ToString();
         }
@@ -59,6 +62,34 @@ namespace Game.Tests
             Assert.Contains("[host] error: no active button named nothing", output);
             Assert.Contains("[host] error: bad number in: draw 0.5", output);
             Assert.Contains("[host]   scene 3 (Main); level 1", output);
+        }
+
+        // The HUD's race bar: the game's progressions move both icons from the start towards the end.
+        [Fact]
+        public void TheRaceBarShowsBothRacersProgress()
+        {
+            string output = Start("tap buttonStart\ndraw\nwait 2\nstate\nrace\n");
+            Assert.Matches(@"race bar \(0 to 100\): IconChallenger [1-9]\d?, IconPlayer [1-9]\d?\n", output.Replace("\r", ""));
+            Assert.Matches(@"\] race bar \(0 to 100\): IconChallenger 9\d, IconPlayer 9\d", output);
+        }
+
+        // Under the ski-jump finale the success panel waits for the landing, whose coins the claim (x5) includes.
+        [Fact]
+        public void TheJumpFinalesPanelComesAfterTheLandingAndItsClaimIncludesTheLandingCoins()
+        {
+            string output = Start("tap TestAppButton\ntap TestAppNextLevel\ntap TestAppNextLevel\ntap TestAppNextLevel\ntap TestAppApplyLevel\n" +
+                "tap TestAppButton\ntap buttonNextLevel\ntap NewItemClose\ntap buttonStart\ndraw\nrace\ntap claimRvBtn\nwait 8\nstate\n", "--ab", "_ABT_120_ENDGAME_JUMP");
+            Assert.True(output.IndexOf("lands at x=90 on Arrival 3") < output.IndexOf("[host] > tap claimRvBtn"));
+            Assert.Contains("[host]   scene 3 (Main); level 5; main currency 150;", output);
+        }
+
+        // The map's Play, tapped as soon as the map loads, reaches it only after its first frame (its Start).
+        [Fact]
+        public void PlayTappedAsTheWorldMapLoadsGoesToTheNextLevel()
+        {
+            string output = Start("tap buttonStart\ndraw\nrace\ntap claimRvBtn\ntap WorldMapPlay\nstate\n", "--world-map", "yes");
+            Assert.Contains("[host]   scene 3 (Main); level 2", output);
+            Assert.Contains("0 exception(s)", output);
         }
 
         // Level 2 draws just after the opponent search (its plane still growing); the quests' copies are told apart.
