@@ -92,9 +92,7 @@ namespace Host
             var start = new UnityEvent();
             start.AddListener(rm.OnGameStarted);
             MenuScene.On<AAGameEventListener>(hub.gameObject, assets.Get<AAGameEvent>("onGameManagerStarted"), start);
-            var completed = new UnityEvent<int, bool, int>();
-            completed.AddListener(SloMoEvents.OnLevelCompleted);
-            MenuScene.On<AAGameEventListenerIntBoolInt>(hub.gameObject, assets.Get<AAGameEventIntBoolInt>("levelCompletedEvent"), completed);
+            MainScene.On(hub.gameObject, assets.Get<AAGameEventIntBoolInt>("levelCompletedEvent"), SloMoEvents.OnLevelCompleted);
             return rm;
         }
 

@@ -242,9 +242,7 @@ namespace Host
             Trigger(takeOff, new Vector3(0.5f, 4, 3));
             takeOff.AddComponent<EndGameJumpStart>().EndGameJump = jump;
             jump.onWinAnimationDone = win;
-            var update = jumpZone.AddComponent<AAGameEventListenerBool>();
-            Assets.Set(update, "soGameEvent", assets.Get<UpdateBoolEvent>("OnUpdate"));
-            ((UnityEvent<bool>)MainScene.Response(update)).AddListener(jump.ONUpdate);
+            MainScene.On(jumpZone, assets.Get<UpdateBoolEvent>("OnUpdate"), jump.ONUpdate);
             sel.JumpEndGame = jumpZone;
 
             var podiumZone = G(go, "EndGamePodium", 15);
