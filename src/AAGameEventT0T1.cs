@@ -8,6 +8,6 @@ public class AAGameEventT0T1<T0, T1> : ScriptableObject
 
     public void Raise(T0 t0, T1 t1)
     {
-        Action(t0, t1);
+        Action?.Invoke(t0, t1);
     }
 }
