@@ -32,7 +32,7 @@ public static class AdSizeMapping
             case MoPub.MaxAdSize.ScreenWidthHeight280:
                 // Dividing pixel width by dpi/160 turns it into density-independent units: 1080 px
                 // at 480 dpi gives 1080/3 = 360.
-                return Screen.width / (Screen.dpi / 160);
+                return Screen.dpi > 0 ? Screen.width / (Screen.dpi / 160) : Screen.width;
             default:
                 return 300;
         }
