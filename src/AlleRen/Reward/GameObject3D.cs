@@ -70,7 +70,7 @@ namespace AlleRen.Reward
             if (sequence != null)
                 sequence.Kill();
 
-            Destroy(this);
+            Destroy(gameObject);
         }
     }
 }
