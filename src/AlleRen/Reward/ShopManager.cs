@@ -72,6 +72,10 @@ namespace AlleRen.Reward
 
             instance = this;
 
+            loseNumber = PlayerPrefs.GetInt("LOSE_NUMBER", 0);
+            winNumber = PlayerPrefs.GetInt("WIN_NUMBER", 0);
+            videoNumber = PlayerPrefs.GetInt("VIDEO_NUMBER", 0);
+
             iconShop.color = Color.black;
 
             this.textReadyShop.gameObject.SetActive(false);
