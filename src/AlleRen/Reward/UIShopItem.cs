@@ -156,7 +156,7 @@ namespace AlleRen.Reward
                 if (item != this)
                 {
                     item.scriptableShopElement.isSelected = false;
-                    scriptableShopElement.isInUse = false;
+                    item.scriptableShopElement.isInUse = false;
                     item.CheckIsSelected();
                 }
             }
