@@ -27,10 +27,10 @@ public class ButtonAnimation : MonoBehaviour
     }
     private void OnEnable()
     {
-        // Re-enabling stops any tween left running, so a half-finished press cannot resume.
+        // Re-enabling completes any tween left running, so a half-finished press cannot resume.
         if (twenner != null)
         {
-            transform.DOKill();
+            transform.DOKill(true);
         }
     }
     void OnUpdateWorldBuilder(int level)

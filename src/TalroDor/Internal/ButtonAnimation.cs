@@ -53,7 +53,7 @@ namespace TalroDor.Internal
 		{
 			if (twenner != null)
 			{
-				transform.DOKill();
+				transform.DOKill(true);
 			}
 		}
 
