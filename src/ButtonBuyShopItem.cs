@@ -268,7 +268,10 @@ public class ButtonBuyShopItem : MonoBehaviour
             // The affordability check for FUNRACE lives in REFRESH, which hides the button when
             // the price is above the balance.
             REFRESH();
-            DOBuyAndUnlockAndSelectAndUse();
+            if (gameObject.activeSelf)
+            {
+                DOBuyAndUnlockAndSelectAndUse();
+            }
         }
         else if (ABTestHandler.ABT3_MONET_FLIPMAN || ABTestHandler.ABT3_MONET_TRAINTAXI)
         {
