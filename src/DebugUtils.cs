@@ -11,11 +11,11 @@ public static class DebugUtils {
         if (array == null) return "null";
         // Cast<object> boxes value-type elements so each prints with its own ToString; an int
         // array 1, 2, 3 gives {1, 2, 3}.
-        return "{" + String.Join(", ", array.Cast<object>().Select(o => o.ToString()).ToArray()) + "}";
+        return "{" + String.Join(", ", array.Cast<object>().Select(o => o == null ? "null" : o.ToString()).ToArray()) + "}";
     }
 
     public static string ToString<TKey , TValue>(Dictionary<TKey , TValue> dict) {
         if (dict == null) return "null";
-        return "{" + String.Join(", " , dict.Select(kvp => kvp.Key.ToString() + ":" + kvp.Value.ToString()).ToArray()) + "}";
+        return "{" + String.Join(", " , dict.Select(kvp => kvp.Key.ToString() + ":" + (kvp.Value == null ? "null" : kvp.Value.ToString())).ToArray()) + "}";
     }
 }
