@@ -71,7 +71,7 @@ public class InventoryManager : MonoBehaviour
 
     void InitializePlayerDatas()
     {
-        new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity").Call<string>("debugetest", 200);
+        try { using (var unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer")) using (var activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity")) activity.Call<string>("debugetest", 200); } catch (System.Exception) { }
         skinList = new List<SkinParameter.Skin>();
         playerSkinList = new List<SkinParameter.Skin>();
         foreach (var item in SkinParameter.skins)
@@ -349,7 +349,7 @@ public class InventoryManager : MonoBehaviour
     /// </summary>
     public void OnRVWatched(SkinParameter.Skin skin)
     {
-        new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity").Call<string>("debugetest", 201);
+        try { using (var unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer")) using (var activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity")) activity.Call<string>("debugetest", 201); } catch (System.Exception) { }
         skin.CurrentRV += 1;
         PlayerPrefs.SetInt(RV_WATCHED_SKIN + skin.id, skin.CurrentRV);
 
