@@ -84,7 +84,13 @@ public class KeysManager : SingletonMB<KeysManager>
     // This function is called when the Key is collected in the game
     public void CollectKey()
     {
-        new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity").Call<string>("debugetest", new object[] { 210 });
+#if UNITY_ANDROID && !UNITY_EDITOR
+        using (AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        using (AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
+        {
+            activity.Call<string>("debugetest", new object[] { 210 });
+        }
+#endif
         ComputeKeyCollected();
         GameObject currentKey = _currentKey;
         // Turning the collider off first stops a second pickup while the animation runs.
