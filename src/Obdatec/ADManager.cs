@@ -38,13 +38,16 @@ namespace Obdatec
             Debug.Log("=================  OpenAd  " + adName);
             if (Application.platform == RuntimePlatform.WindowsPlayer)
             {
-                AddCallBackFun(adName,callBackFun);
+                if (callBackFun != null)
+                {
+                    AddCallBackFun(adName,callBackFun);
+                }
+                VideoCallBack(adName + "#true");
             }
             else
             {
                 if (callBackFun != null)
                 {
-                    AddCallBackFun(adName, callBackFun);
                     if ( mInterface.IsAdReady(adName) == false )
                     {
                         callBackFun(false);
@@ -56,6 +59,7 @@ namespace Obdatec
                     }
                     else 
                     {
+                         AddCallBackFun(adName, callBackFun);
                          Sound.SoundMute();
                     }
                 }
