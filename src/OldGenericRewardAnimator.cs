@@ -104,11 +104,11 @@ public class OldGenericRewardAnimator : SingletonMB<OldGenericRewardAnimator>
 
         sequence.AppendCallback(() =>
         {
+            _playingSequences.Remove(sequence);
             foreach (ImageAnimationItem item in currencyIcons)
             {
                 _readyItems.Enqueue(item);
                 _movingItems.Remove(item);
-                _playingSequences.Remove(sequence);
                 item.Tr.SetParent(references.DefaultLayer, false);
                 item.gameObject.SetActive(false);
             }
@@ -176,6 +176,7 @@ public class OldGenericRewardAnimator : SingletonMB<OldGenericRewardAnimator>
                 animatedItem.Tr.localScale = Vector3.one;
             }
 
+            animatedItem.Tr.SetParent(origin, false);
             animatedItem.Tr.localPosition = Vector3.zero + (Vector3.up * 100);
             animatedItem.Text.text = "+ " + qty;
             animatedItem.gameObject.SetActive(false);
