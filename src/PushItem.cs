@@ -26,6 +26,7 @@ public class PushItem : MonoBehaviour
     private VideoPlayer videoPlayer;
     private RawImage rawImage;
     private XYXItem xyxItem;
+    private Texture2D loadedTexture;
     public string videoCachePath
     {
         get
@@ -161,7 +162,7 @@ public class PushItem : MonoBehaviour
                         bindObj.transform.localScale = Vector3.zero;
                         return;
                     }
-                    rawImage.texture = w.texture;
+                    SetLoadedTexture(w.texture);
                     videoPlayer.enabled = false;
                     XyxManager.Instance.Exposure(xyxItem.adShowUrl, xyxItem.icon);
                     bindObj.transform.localScale = showScaleV3;
@@ -185,13 +186,22 @@ public class PushItem : MonoBehaviour
             }
             else
             {
-                rawImage.texture = w.texture;
+                SetLoadedTexture(w.texture);
                 videoPlayer.enabled = false;
                 SaveImageCache(xyxItem.icon, w.bytes);
             }
             XyxManager.Instance.Exposure(xyxItem.adShowUrl, xyxItem.icon);
             bindObj.transform.localScale = showScaleV3;
         })));
+    }
+    private void SetLoadedTexture(Texture2D tex)
+    {
+        if (loadedTexture != null)
+        {
+            Destroy(loadedTexture);
+        }
+        loadedTexture = tex;
+        rawImage.texture = tex;
     }
     private void handleClick()
     {
@@ -211,6 +221,10 @@ public class PushItem : MonoBehaviour
     }
     void OnDestroy()
     {
+        if (loadedTexture != null)
+        {
+            Destroy(loadedTexture);
+        }
         // The manager instance is checked because it may already be gone during teardown.
         if (dataIndex >= 0 && XyxManager.Instance)
         {
