@@ -90,6 +90,7 @@ namespace Raltato {
                 i++;
             }
             foreach(GameObject go in allGO) {
+                go.SetActive(false);
                 Destroy(go.gameObject);
             }
         }
