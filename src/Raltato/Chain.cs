@@ -35,9 +35,9 @@ namespace Raltato
 
         private float ChainLengthRecalculateMeshes()
         {
-            // The cache counts as fresh when it holds as many renderers as there are prefabs, and
+            // The cache counts as fresh when it holds as many renderers as there are pieces, and
             // the loop below adds one per piece.
-            if (_meshRenderers.Count == prefabs.Count)
+            if (_meshRenderers.Count == this.length)
                 return ChainLength();
             _meshRenderers.Clear();
 
@@ -92,7 +92,7 @@ namespace Raltato
             // Starts at minus half the total width to centre the pieces. Three pieces of width 2
             // with spaceX 0 give a total of 6 and a start of −3, placing the pieces at −2, 0 and
             // 2.
-            float currentLenght = - ChainLengthRecalculateMeshes() / 2;
+            float currentLenght = - (ChainLengthRecalculateMeshes() + (length + 1) * spaceX) / 2;
 
             for (int i = 0; i < length; i++)
             {
@@ -106,6 +106,13 @@ namespace Raltato
                     Destroy(spring);
                     Destroy(rigidbody);
                     Debug.LogError("Chain : Null gameObject in list");
+                    return;
+                }
+                if (i >= _meshRenderers.Count)
+                {
+                    Destroy(spring);
+                    Destroy(rigidbody);
+                    Debug.LogError("Chain : Missing Renderer");
                     return;
                 }
                 meshRend = _meshRenderers[i % count];
