@@ -15,7 +15,7 @@ namespace Raltato {
         public SpringJoint springJnt;
 
         void OnValidate(){
-			rigidBody.mass = resistance;
+			if(rigidBody) rigidBody.mass = resistance;
 
             if(springJnt) {
                 springJnt.spring = 100 * resistance / bounce;
