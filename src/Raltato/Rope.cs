@@ -72,7 +72,7 @@ namespace Raltato
             }
 
             HingeJoint weightJoint = g.gameObject.AddComponent<HingeJoint>();
-            weightJoint.axis = Vector3.right;
+            weightJoint.axis = Vector3.forward;
             weightJoint.connectedBody = g2.GetComponent<Rigidbody>();
             weightJoint.enablePreprocessing = false;
         }
