@@ -95,7 +95,7 @@ public class ScrollPanelManager : MonoBehaviour
         for (int i = 0; i < _screensTransforms.Length; i++)
             _screensTransforms[i].sizeDelta = new Vector2(screenWidth, _SizeReferentView.rect.height);
 
-        _scrollPanelTransform.anchoredPosition = -new Vector2(SelectedIndex * screenWidth, _scrollPanelTransform.anchoredPosition.y);
+        _scrollPanelTransform.anchoredPosition = new Vector2(-SelectedIndex * screenWidth, _scrollPanelTransform.anchoredPosition.y);
     }
 
     #endregion
