@@ -7,6 +7,6 @@ public class SetText : MonoBehaviour
 
     void Awake()
     {
-        GetComponent<UnityEngine.UI.Text>().text = AndroidText;
+        GetComponent<UnityEngine.UI.Text>().text = Application.platform == RuntimePlatform.IPhonePlayer ? iOSText : AndroidText;
     }
 }
