@@ -34,6 +34,11 @@ public class SkinPages : MonoBehaviour
         ScrollPanelManager.onSnapStep += IndexChanged;
     }
 
+    private void OnDisable()
+    {
+        ScrollPanelManager.onSnapStep -= IndexChanged;
+    }
+
     private void IndexChanged(int index)
     {
         foreach (var dot in _dots)
