@@ -18,6 +18,7 @@ namespace TalraTia.Tech.Buttons {
       if (delay.delay > 0f) {
         if (DalmevanSauce.IsRewardedVideoAvailable()) {
           delay.StartCountdown();
+          delay.DelayEnded -= OnDelayEnded;
           delay.DelayEnded += OnDelayEnded;
         }
         return;
@@ -40,6 +41,7 @@ namespace TalraTia.Tech.Buttons {
       base.OnRewardedVideoLoadComplete(isLoaded);
       if (isLoaded && delay != null) {
         delay.StartCountdown();
+        delay.DelayEnded -= OnDelayEnded;
         delay.DelayEnded += OnDelayEnded;
       }
     }
