@@ -11,13 +11,12 @@ namespace TalraTia.Tech.ChestRoom {
     private List<KeyVisual> keys = new List<KeyVisual>();
 
     public void SetKeys(int _numberOfKey) {
-      // Existing icons are reused first, and each one re-enabled counts against the request; the
-      // method stops as soon as the request reaches zero.
+      // Existing icons are reused first, and each one, re-enabled or already on, counts against the
+      // request; the method stops as soon as the request reaches zero.
       for (int _i = 0; _i < keys.Count; _i++) {
         if (_numberOfKey > 0) {
-          if (keys[_i].CanBeEnable()) {
-            _numberOfKey--;
-          }
+          keys[_i].CanBeEnable();
+          _numberOfKey--;
         }
         else {
           return;
@@ -25,7 +24,7 @@ namespace TalraTia.Tech.ChestRoom {
       }
 
       // With no existing keys, a request of 3 spawns 3 enabled icons.
-      for (int _i = _numberOfKey - keys.Count; _i > 0; _i--) {
+      for (int _i = _numberOfKey; _i > 0; _i--) {
         KeyVisual _key = Instantiate(keyPrefab, transform);
         keys.Add(_key);
         _key.Enable();
