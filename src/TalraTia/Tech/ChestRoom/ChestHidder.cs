@@ -38,7 +38,7 @@ namespace TalraTia.Tech.ChestRoom {
     /// </summary>
     private async void WaitBeforeItemAnimator() {
       await Task.Delay(TimeSpan.FromSeconds(delayItemAnimator));
-      OnTriggerItemAnimator.Invoke();
+      OnTriggerItemAnimator?.Invoke();
     }
   }
 }

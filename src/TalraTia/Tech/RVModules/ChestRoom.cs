@@ -144,6 +144,7 @@ namespace TalraTia.Tech.ChestRoom
             chestArea.Clean();
             OnUseKey -= UseAKey;
             OnAskForReward -= Complete;
+            OnTriggerItemAnimator -= UseItemAnimator;
             onClickedNextLevelButton.Raise();
         }
     }
