@@ -142,7 +142,7 @@ namespace TalraTia.Tech.RVModules
                     }
 
                     var overrideServer = RemoteConfigManager.Instance.GetItems<PickingException>();
-                    overrides.list = overrideServer;
+                    if (overrides != null) overrides.list = overrideServer;
 
                 }
             }
@@ -455,7 +455,7 @@ namespace TalraTia.Tech.RVModules
 
         public void RVCompleted(bool _completed)
         {
-            onRVCompleted?.Invoke(this, true);
+            onRVCompleted?.Invoke(this, _completed);
             // Success is tracked as RV_Watched, with the GameObject name as source, before the
             // subclass handles the reward.
             if (_completed)
