@@ -114,11 +114,11 @@ namespace TalraTia.Tech.RVModules
         {
             if (candidates.Count <= 0) return int.MinValue;
 
-            // Both branches of the ternary yield probabilitySum, so the roll lies between 1 and
-            // the sum. With weights 10, 30 and 60 and a roll of 35: 35-10=25 stays above 1, then
-            // 25-30=-5 falls to 1 or below, so the second candidate wins.
+            // Both branches of the ternary yield probabilitySum, so the roll lies between the lower
+            // bound and the lower bound plus the sum. With weights 10, 30 and 60 and a roll of 35:
+            // 35-10=25 stays above 1, then 25-30=-5 falls to 1 or below, so the second candidate wins.
             float roll = Random.Range(RewardPickerData.LowerBound,
-                probabilitySum != RewardPickerData.UpperBound ? probabilitySum : RewardPickerData.UpperBound);
+                RewardPickerData.LowerBound + (probabilitySum != RewardPickerData.UpperBound ? probabilitySum : RewardPickerData.UpperBound));
 
             for (int i = 0; i < candidates.Count; i++)
             {
