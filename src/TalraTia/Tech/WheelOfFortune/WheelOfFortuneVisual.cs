@@ -137,7 +137,7 @@ namespace TalraTia.Tech.WheelOfFortune
 
             for (int i = 0; i < slices.Count; i++)
             {
-                if(slices[i].Candidate.id == rewardId)
+                if(slices[i].gameObject.activeSelf && slices[i].Candidate.id == rewardId)
                 {
                     __matches.Add(i);
                 }
