@@ -90,6 +90,7 @@ namespace TalraTia.Tool.DailyReward {
                 return;
             }
 
+            List<DailyReward> previousRewards = dailyRewards;
             dailyRewards = new List<DailyReward>();
 
             for (int i = 0; i < dailyRewardServers.Count; i++) {
@@ -98,6 +99,11 @@ namespace TalraTia.Tool.DailyReward {
                 if (dayServer != null) {
                     DailyReward dailyReward = new DailyReward();
                     dailyReward.Initialize(dayServer);
+
+                    if (previousRewards != null && dailyRewards.Count < previousRewards.Count && previousRewards[dailyRewards.Count] != null) {
+                        dailyReward.hasBeenCollected = previousRewards[dailyRewards.Count].hasBeenCollected;
+                    }
+
                     dailyRewards.Add(dailyReward);
                 }
             }
