@@ -48,7 +48,7 @@ namespace TalraTia.Tool.DailyReward
 			}
             else
             {
-				_value = _BaseValue + _DailyIncreaseValue * _NumberofActiveDays;
+				_value = _BaseValue + _DailyIncreaseValue * (_NumberofActiveDays - 1);
             }
 			return _value;
 		}
