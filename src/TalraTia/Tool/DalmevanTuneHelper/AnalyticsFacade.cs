@@ -44,7 +44,10 @@ namespace TalraTia.Tool.DalmevanTuneHelper {
     {
       if (!IsInitialized)
       {
-        earlyBindings.Add(observable);
+        if (!earlyBindings.Contains(observable))
+        {
+          earlyBindings.Add(observable);
+        }
         return;
       }
 
@@ -59,6 +62,11 @@ namespace TalraTia.Tool.DalmevanTuneHelper {
 
     public static void DettachObservable(IAnalyticsObservable observable)
     {
+      if (!IsInitialized)
+      {
+        earlyBindings.Remove(observable);
+        return;
+      }
       for (var i = 0; i < observers.Count; ++i)
       {
         if (observers[i].IsCandidate(observable))
