@@ -111,6 +111,7 @@ namespace TalraTia.Tool.Shop
                         {
                             if (subCat is SubCategorySkinData skinSubcategory)
                             {
+                                noSkinCollecteFound = false;
                                 foreach (var item in skinSubcategory.skins)
                                 {
                                     if (!item.IsCollected)
