@@ -55,6 +55,7 @@ namespace TalroDor.DrawClimber
         }
 
         private void OnDestroy() {
+            DOTween.Kill(this);
             DestroyArm();
         }
 
@@ -80,7 +81,7 @@ namespace TalroDor.DrawClimber
             }
 
             if (ABTestHandler.instance.hapticSteps && this.isPlayer && contactPointList.Count > 0) {
-                if (lastArmCollisionIsRightArm != lastHapticPlayedIsForRightArm || (Mathf.DeltaAngle(newArmRotation, lastArmRotation) > 150f)) {
+                if (lastArmCollisionIsRightArm != lastHapticPlayedIsForRightArm || (Mathf.Abs(Mathf.DeltaAngle(newArmRotation, lastArmRotation)) > 150f)) {
                     if (Time.realtimeSinceStartup - lastHapticArm > 0.15f) {
                         lastHapticPlayedIsForRightArm = lastArmCollisionIsRightArm;
                         HapticHelper.LightImpact();
@@ -191,14 +192,14 @@ namespace TalroDor.DrawClimber
             int length = 0;
             foreach (Collider c in rightArmColliders)
             {
-                if (c.enabled)
+                if (c != null && c.enabled)
                 {
                     length++;
                 }
             }
             foreach (Collider c in leftArmColliders)
             {
-                if (c.enabled)
+                if (c != null && c.enabled)
                 {
                     length++;
                 }
@@ -216,12 +217,13 @@ namespace TalroDor.DrawClimber
 
 
         public void DoHappyHands() {
+            DOTween.Kill(this);
             var seq = DOTween.Sequence();
             seq.Insert(0f,leftArmParent.parent.DOLocalRotate(new Vector3(0,0,-35),.3f).SetEase(Ease.Linear));
             seq.Insert(0.1f,rightArmParent.parent.DOLocalRotate(new Vector3(0,0,35),.3f).SetEase(Ease.Linear));
             seq.Insert(0.4f,leftArmParent.parent.DOLocalRotate(new Vector3(0,0,35),.3f).SetEase(Ease.Linear));
             seq.Insert(0.5f,rightArmParent.parent.DOLocalRotate(new Vector3(0,0,-35),.3f).SetEase(Ease.Linear));
-            seq.SetLoops(-1);
+            seq.SetLoops(-1).SetTarget(this);
         }
 
         void DestroyParts(Collider collider) {
