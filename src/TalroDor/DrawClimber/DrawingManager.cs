@@ -92,7 +92,7 @@ namespace TalroDor.DrawClimber
         public void DestroyTutoAnim()
         {
             waitingForDestroy = false;
-            Destroy(tutoAnim);
+            Destroy(tutoAnim.gameObject);
             tutoAnim = null;
         }
         
