@@ -329,7 +329,7 @@ namespace TalroDor.DrawClimber
                 offsetPositions.Add(Vector3.zero);
                 portionsRotation.Add(Vector3.zero);
             }
-            Clear(true);
+            Clear(false);
             Build(true);
         }
 
