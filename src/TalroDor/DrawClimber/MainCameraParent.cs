@@ -28,6 +28,8 @@ namespace TalroDor.DrawClimber
 		
         bool isAnimating;
 
+        Vector3 restScale;
+
         // Awake is called when the script instance is being loaded.
 
         private void Awake()
@@ -35,6 +37,7 @@ namespace TalroDor.DrawClimber
             transform.localPosition = cameraPosition.value;
             transform.localRotation = Quaternion.Euler(cameraRotation.value);
             transform.localScale = Vector3.one * cameraScale.value;
+            restScale = transform.localScale;
         }
 
         private void Start()
@@ -48,6 +51,7 @@ namespace TalroDor.DrawClimber
 			{
 				transform.localScale *= 1.5f;
 			}
+			restScale = transform.localScale;
         }
 
         public override void OnGameManagerStarted()
@@ -98,12 +102,12 @@ namespace TalroDor.DrawClimber
             this.isAnimating = true;
             transform.DOScale(0.1f, 0.5f).SetUpdate(true).OnComplete(() =>
             {
-                this.isAnimating = false;
-                transform.DOScale(cameraScale.value, 0.5f).SetDelay(0.5f).SetUpdate(true).OnComplete(() =>
+                this.isAnimating = true;
+                transform.DOScale(restScale, 0.5f).SetDelay(0.5f).SetUpdate(true).OnComplete(() =>
                 {
                     OnAnimCamUpgradeUICompleted.Raise();
                     this.transform.DOKill();
-                    this.transform.localScale = cameraScale.value * Vector3.one;
+                    this.transform.localScale = restScale;
                     this.isAnimating = false;
                 });
             });
