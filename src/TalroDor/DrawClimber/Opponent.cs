@@ -518,9 +518,11 @@ namespace TalroDor.DrawClimber
             int random = Random.Range(0, armShapesRandomList.Count);
 
             int nbTry = 10;
+            ArmShape pickedShape = null;
 
             while (nbTry > 0)
             {
+                pickedShape = SUtil.Get(armShapesRandomList, random);
                 armShapesRandomList.RemoveAt(random);
                 if (armShapesRandomList.Count == 0)
                 {
@@ -534,7 +536,7 @@ namespace TalroDor.DrawClimber
                     break;
                 }
 
-                foreach (var item in SUtil.Get(armShapesRandomList, random).portionFeatures)
+                foreach (var item in pickedShape.portionFeatures)
                 {
                     if (string.Compare(item.value, portionFeature) == 0)
                     {
@@ -552,7 +554,7 @@ namespace TalroDor.DrawClimber
             }
 
 
-            if (LastArmShape == SUtil.Get(armShapesRandomList, random))
+            if (LastArmShape == pickedShape)
             {
                 creatingArms = false;
 
@@ -561,12 +563,12 @@ namespace TalroDor.DrawClimber
 
             yield return null;
 
-            newArmShape = Instantiate(SUtil.Get(armShapesRandomList, random)).GetComponentInChildren<ArmShape>();
+            newArmShape = Instantiate(pickedShape).GetComponentInChildren<ArmShape>();
             newArmShape.Init();
             CreateNewArms(newArmShape.spline);
             Destroy(newArmShape.gameObject);
 
-            LastArmShape = SUtil.Get(armShapesRandomList, random);
+            LastArmShape = pickedShape;
             creatingArms = false;
         }
 
@@ -586,6 +588,7 @@ namespace TalroDor.DrawClimber
             {
                 StopCoroutine(CreateArmShapeCoroutine);
             }
+            creatingArms = false;
         }
 
         public override void RespawnPlayer()
@@ -596,6 +599,7 @@ namespace TalroDor.DrawClimber
             {
                 StopCoroutine(CreateArmShapeCoroutine);
             }
+            creatingArms = false;
 
             base.RespawnPlayer();
 
