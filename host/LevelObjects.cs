@@ -344,7 +344,7 @@ namespace Host
                     g.rigidBody.velocity += Vector3.down * 9.81f * dt;
                     g.transform.position += g.rigidBody.velocity * dt;
                 }
-            if (body.isKinematic) { bins.Remove(racer); return; }
+            if (body.isKinematic) { bins.Remove(racer); body.velocity = Vector3.zero; return; }
             var t = racer.transform;
             if (flying.TryGetValue(racer, out float ground))
             {

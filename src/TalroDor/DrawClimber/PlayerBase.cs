@@ -499,6 +499,12 @@ namespace TalroDor.DrawClimber
                 SaveVelocities();
                 DestroyArm();
             }
+            else
+            {
+                SaveVelocities();
+                veloArmSaved = Vector3.zero;
+                angularVeloArmSaved = Vector3.zero;
+            }
             arm = Instantiate(armPrefab, armParent);
             arm.transform.localPosition = Vector3.zero;
             arm.transform.localRotation = Quaternion.identity;
@@ -604,6 +610,7 @@ namespace TalroDor.DrawClimber
             updateArmCoroutine = null;
             showRendrersCoroutine = null;
             showCollidersCoroutine = null;
+            isArmGrowing = false;
 
             if (isArmCreated)
             {
@@ -668,7 +675,10 @@ namespace TalroDor.DrawClimber
             }
 
             if (meshRenderersRightLength == 0)
+            {
+                isArmGrowing = false;
                 yield break;
+            }
 
             while (pos == Vector3.zero && mf == null)
             {
@@ -723,6 +733,7 @@ namespace TalroDor.DrawClimber
 
             if (meshRenderersLeftLength == 0)
             {
+                isArmGrowing = false;
                 yield break;
             }
 
@@ -1167,7 +1178,7 @@ namespace TalroDor.DrawClimber
                 arm.hingeJoint.motor = jointMotor;
 
                 currentArmRotation = (int)Mathf.Abs((arm.transform.localRotation.eulerAngles.z - lastArmRotation) * 100);
-                currentPlayerPos = (int)((transform.position - lastPlayerPos).magnitude) * 100;
+                currentPlayerPos = (int)((transform.position - lastPlayerPos).magnitude * 100);
 
                 if (isArmCreated)
                 {
