@@ -294,7 +294,10 @@ namespace TalroDor.DrawClimber
             _initialTime = Time.time;
             _twicePositionTime = 0;
 
-            DalmevanSauce.TrackCustomEvent("StartWithQuestsToClaim");
+            if (HasQuestToClaim())
+            {
+                DalmevanSauce.TrackCustomEvent("StartWithQuestsToClaim");
+            }
         }
 
         public void OnRankChanged(int rank)
