@@ -79,7 +79,7 @@ namespace TalroDor.DrawClimber
 
                     for (int i = 0; i < gameObjectList.Count; i++)
                     {
-                        gameObjectList[i].AddComponent<Rigidbody>();
+                        gameObjectList[i].AddComponent<Rigidbody>().mass = massList[i];
                     }
 
                     for (int i = 0; i < colliderList.Length; i++)
