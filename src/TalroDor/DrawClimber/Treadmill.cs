@@ -211,7 +211,7 @@ namespace TalroDor.DrawClimber {
                         waveLengthRatio = 1;
                     }
                     newWavePos.Add(perpendicular * (Mathf.Sin((((wavePos + targetLength) * waveLength) / transform.lossyScale.x + (Time.timeSinceLevelLoad - waveTimer) * waveSpeed) % 360 * Mathf.Deg2Rad) * waveAmplitude * transform.lossyScale.x * waveLengthRatio));
-                    spawnLength += spawnLengths[i] * catmullPos;
+                    spawnLength += spawnLengths[i];
                 }
 
                 if (doRotate) {
@@ -705,6 +705,8 @@ namespace TalroDor.DrawClimber {
                 case PREFAB_MODE.STARTEND:
                     if (prefabIndex.Count > 0) {
                         index = Mathf.Clamp(1, 0, (meshPrefab.Count - 1));
+                    } else {
+                        index = 0;
                     }
 
                     break;
