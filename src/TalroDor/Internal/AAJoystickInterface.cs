@@ -28,6 +28,7 @@ namespace TalroDor.Internal
 
 		#region MonoBehaviour callbacks
 		public virtual void Init(float zDistance) {
+			zDist = zDistance;
 			screenWidthToWorldX = cam.ScreenToWorldPoint(new Vector3(cam.pixelWidth, cam.pixelHeight / 2f, zDist)).x - cam.ScreenToWorldPoint(new Vector3(0, cam.pixelHeight / 2f, zDist)).x;
 			ratioScreenToWorldX = screenWidthToWorldX / cam.pixelWidth;
 		}
