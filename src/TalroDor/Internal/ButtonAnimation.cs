@@ -25,6 +25,7 @@ namespace TalroDor.Internal
 				button = GetComponent<Button>();
 			}
 
+			button.onClick.RemoveListener(OnClicked);
 			button.onClick.AddListener(OnClicked);
 		}
 
@@ -51,6 +52,13 @@ namespace TalroDor.Internal
 
 		void OnEnable()
 		{
+			if (button == null)
+			{
+				button = GetComponent<Button>();
+			}
+
+			button.onClick.AddListener(OnClicked);
+
 			if (twenner != null)
 			{
 				transform.DOKill(true);
