@@ -31,6 +31,7 @@ namespace TalroDor.Internal
             {
                 return;
             }
+            isCollected = true;
             onCollectCoinEvent.Raise();
             HapticHelper.MediumImpact();
             AAPoolManager.instance.SpawnTextInGame("+1", transform.position, Quaternion.identity);
