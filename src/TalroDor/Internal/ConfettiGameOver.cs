@@ -52,9 +52,25 @@ namespace TalroDor.Internal
 
         private void Start()
         {
-            // The lambdas ignore the scene arguments, so both events lead to the same cleanup.
-            SceneManager.sceneLoaded += (arg0, mode) => { OnSceneLoaded(); };
-            SceneManager.sceneUnloaded += (arg0) => { OnSceneLoaded(); };
+            // The handlers ignore the scene arguments, so both events lead to the same cleanup.
+            SceneManager.sceneLoaded += HandleSceneLoaded;
+            SceneManager.sceneUnloaded += HandleSceneUnloaded;
+        }
+
+        private void OnDestroy()
+        {
+            SceneManager.sceneLoaded -= HandleSceneLoaded;
+            SceneManager.sceneUnloaded -= HandleSceneUnloaded;
+        }
+
+        private void HandleSceneLoaded(Scene arg0, LoadSceneMode mode)
+        {
+            OnSceneLoaded();
+        }
+
+        private void HandleSceneUnloaded(Scene arg0)
+        {
+            OnSceneLoaded();
         }
 
         private void OnSceneLoaded()
