@@ -95,7 +95,13 @@ namespace TalroDor.Internal
         {
             StopAllCoroutines();
             onContinueScreenSuccess.RemoveAllListeners();
-            DOTween.KillAll();
+            DOTween.Kill(imageFilm);
+            DOTween.Kill(canvasGroupAskForContinue);
+            DOTween.Kill(imageCountDownPopUpContinue);
+            DOTween.Kill(parentCountdown);
+            DOTween.Kill(buttonNoCanvasGroup);
+            if (canvasGroupAskForContinue) DOTween.Kill(canvasGroupAskForContinue.transform);
+            if (buttonCountdown) DOTween.Kill(buttonCountdown.transform);
         }
 
         #endregion
@@ -171,7 +177,7 @@ namespace TalroDor.Internal
                     buttonNoCanvasGroup.interactable = true;
                     buttonNoCanvasGroup.blocksRaycasts = true;
                     buttonNoCanvasGroup.DOFade(1, 0.3f);
-                });
+                }).SetTarget(buttonNoCanvasGroup);
 
                 imageCountDownPopUpContinue.DOFillAmount(1, 3).SetEase(Ease.Linear).SetUpdate(true).OnComplete(() =>
                 {
@@ -283,7 +289,7 @@ namespace TalroDor.Internal
             {
                 if (showCountDown)
                 {
-                    canvasGroupAskForContinue.alpha = 1;
+                    parentCountdown.alpha = 1;
 
                     parentCountdown.interactable = true;
                     parentCountdown.blocksRaycasts = true;
