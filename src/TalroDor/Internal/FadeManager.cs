@@ -65,7 +65,7 @@ namespace TalroDor.Internal
         {
             canvasHidder.gameObject.SetActive(true);
             canvasHidder.DOKill();
-            canvasImageHidder.color = colorIn.Get();
+            canvasImageHidder.color = forcedColor;
 
             // The overlay stays interactive and raycast-blocking once opaque, so input under it is
             // blocked until a fade out or a flash changes that.
@@ -99,7 +99,7 @@ namespace TalroDor.Internal
         {
             canvasHidder.gameObject.SetActive(true);
             canvasHidder.DOKill();
-            canvasImageHidder.color = colorOut.Get();
+            canvasImageHidder.color = forcedColor;
 
             canvasHidder.interactable = true;
             canvasHidder.blocksRaycasts = true;
