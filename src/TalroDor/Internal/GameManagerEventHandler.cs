@@ -47,6 +47,7 @@ namespace TalroDor.Internal
         [ContextMenu("DO IT")]
         void DOiT()
         {
+            if (iGM == null) return;
             iGM.menuManagerSettings = menuManagerSettings;
             iGM.colorManager = colorManager;
             
