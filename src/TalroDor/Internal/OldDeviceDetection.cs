@@ -19,6 +19,10 @@ public class OldDeviceDetection : MonoBehaviour
 	private void Awake()
 	{
 		isOldDevice.value = false;
+	}
+
+	private void OnEnable()
+	{
 		SceneManager.sceneLoaded += SceneManagerOnsceneLoaded;
 	}
 
