@@ -16,7 +16,7 @@ namespace TalroDor.Internal
         {
             print("other = " + other.name);
             PlayerBase player = other.GetComponentInParent<PlayerBase>();
-            if (!player.GetIsPlayer()) { return; }
+            if (player == null || !player.GetIsPlayer()) { return; }
 
             isEntered = true;
             collider.enabled = false;
