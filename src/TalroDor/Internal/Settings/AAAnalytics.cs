@@ -239,10 +239,6 @@ namespace TalroDor.Internal.Settings
                 }
             }
 
-            Dictionary<string, object> newEvent = new Dictionary<string, object>();
-            
-            Analytics.CustomEvent(GAME_START, newEvent);
-
             Analytics.FlushEvents();
 
             if (Array.IndexOf(GameCountsToTrackOnTenjin, gameCount) > -1)
