@@ -78,7 +78,13 @@ namespace TalroDor.Internal.Settings
 
 		public APPSTORE_ACCOUNT APPSTORE_ACCOUNT { get { return APPSTORE_ACCOUNT.DALMEVAN; } }
 
-        public string appId{ get {return Android_appId;} }
+        public string appId{ get {
+#if UNITY_IOS
+            return iOS_appId;
+#else
+            return Android_appId;
+#endif
+        } }
 
 
         [SerializeField]
