@@ -39,7 +39,7 @@ namespace TalroDor.Internal.Settings
 
             set
             {
-                if (value != temp)
+                if (value != m_currentLevel.value)
                 {
                     m_currentLevel.value = value;
                 }
