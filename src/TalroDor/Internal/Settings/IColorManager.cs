@@ -325,7 +325,7 @@ namespace TalroDor.Internal.Settings
                 {
                     // Null entries are skipped. The key is checked for each material, so if a
                     // theme lacks a key, those materials keep their current colour.
-                    if (mat == null)
+                    if (mat == null || mat.material == null)
                         continue;
                     if (ContainsColor(colorIndex, kvp.Key) == false)
                         continue;
@@ -353,7 +353,7 @@ namespace TalroDor.Internal.Settings
                     continue;
                 foreach (var mat in kvp.Value)
                 {
-                    if (mat == null)
+                    if (mat == null || mat.material == null)
                         continue;
                     if (ContainsColor(colorIndex, kvp.Key) == false)
                         continue;
