@@ -16,6 +16,7 @@ namespace UnityEngine
         readonly Dictionary<string, object> properties = new Dictionary<string, object>();
         public Shader shader;
         public Material(Shader shader) { this.shader = shader; }
+        public Material(Material source) { shader = source.shader; foreach (var p in source.properties) properties[p.Key] = p.Value; }
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Color GetColor(string name) => properties.TryGetValue(name, out var v) && v is Color c ? c : Color.white;
         public void SetColor(string name, Color value) => properties[name] = value;

@@ -121,7 +121,7 @@ namespace TalroDor.Internal.Spline
                 {
                     armMat = armPack.armsMaterials[i % armPack.armsMaterials.Count];
                     armRenderer = meshAlongSpline.meshPrefab[i].GetComponent<Renderer>();
-                    armRenderer.sharedMaterial = armMat;
+                    armRenderer.sharedMaterial = armPack.armsColors.Count > 0 ? new Material(armMat) : armMat;
                     if (armPack.armsColors.Count > 0)
                         armRenderer.sharedMaterial.color = armPack.armsColors[i % armPack.armsColors.Count];
                 }
