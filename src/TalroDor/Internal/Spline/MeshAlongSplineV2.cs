@@ -344,6 +344,9 @@ namespace TalroDor.Internal.Spline {
                         if (Application.isPlaying) {
                             Destroy(meshBender[0].gameObject);
                         }
+                        else {
+                            DestroyImmediate(meshBender[0].gameObject);
+                        }
                         meshBender[0] = null;
                     }
 
@@ -358,6 +361,9 @@ namespace TalroDor.Internal.Spline {
                         if (Application.isPlaying) {
                             Destroy(meshCollider[0].gameObject);
                         }
+                        else {
+                            DestroyImmediate(meshCollider[0].gameObject);
+                        }
                         meshCollider[0] = null;
                     }
                     meshCollider.RemoveAt(0);
@@ -367,6 +373,9 @@ namespace TalroDor.Internal.Spline {
                     if (prefabsOverMesh[0]) {
                         if (Application.isPlaying) {
                             Destroy(prefabsOverMesh[0].gameObject);
+                        }
+                        else {
+                            DestroyImmediate(prefabsOverMesh[0].gameObject);
                         }
                         prefabsOverMesh[0] = null;
                     }
@@ -416,7 +425,8 @@ namespace TalroDor.Internal.Spline {
             while (iList.Count > id) {
                 if (iList[iList.Count - 1] != null) {
                     if (Application.isPlaying) {
-                        Destroy(iList[iList.Count - 1] as UnityEngine.Object);
+                        UnityEngine.Object target = iList[iList.Count - 1] as UnityEngine.Object;
+                        Destroy(target is Component ? ((Component)target).gameObject : target);
                     }
 
                 }
