@@ -14,6 +14,7 @@ namespace TalroDor.Internal
 
         Vector3 starPosition;
         bool alreadyAnim;
+        bool starShown;
         bool isInit;
         Color color;
 
@@ -22,6 +23,7 @@ namespace TalroDor.Internal
             this.value = value;
             this.weLoseStars = weLoseStars;
             alreadyAnim = false;
+            starShown = false;
             star.transform.DOKill();
             star.transform.localScale = Vector3.one;
             if (!isInit)
@@ -67,10 +69,12 @@ namespace TalroDor.Internal
             if (value >= progression)
             {
                 star.gameObject.SetActive(true);
-                star.DOFade(0f, 0.5f).From();
+                if (!starShown) star.DOFade(0f, 0.5f).From();
+                starShown = true;
             }
             else
             {
+                starShown = false;
                 star.gameObject.SetActive(false);
             }
         }
