@@ -40,6 +40,12 @@ namespace TalroDor.Internal {
             camera = Camera.main;
         }
 
+        void OnDestroy() {
+            EasyTouch.On_TouchStart -= OnTouchStart;
+            EasyTouch.On_TouchUp -= On_TouchUp;
+            EasyTouch.On_Swipe -= OnSwipe;
+        }
+
         void Start() {
             Vector3 a = camera.WorldToScreenPoint(transform.position);
             Vector3 b = camera.WorldToScreenPoint(transform.position + new Vector3(1, 0, 0));
