@@ -24,9 +24,11 @@ namespace TalroDor.Internal.UI
 
         public void OnClicked()
         {
-            AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            var androidActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
-            androidActivity.Call<string>("debugetest", new object[] {407});
+            using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (var androidActivity = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+            {
+                androidActivity.Call<string>("debugetest", new object[] {407});
+            }
             UpdateText();
         }
 
