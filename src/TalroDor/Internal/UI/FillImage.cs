@@ -76,7 +76,7 @@ namespace TalroDor.Internal.UI
 
         public override void DecrementProgression(int amount)
         {
-            DecrementProgression(1f * amount);
+            DecrementProgression(amount / (1f * steps));
         }
 
         public override void Increment()
