@@ -190,6 +190,8 @@ namespace TalroDor.Internal.UI
                         canvases[i].sortingOrder = tempInt + toAdd;
                     }
                 }
+
+				tempInt--;
 			}
         }
 
