@@ -179,6 +179,7 @@ namespace TalroDor.Internal.UI
             instance.diamondCount++;
 
             instance.textDiamond.SetText(instance.diamondCount.ToString());
+            PlayerPrefs.SetInt("DIAMOND_COUNT", instance.diamondCount);
 
             instance.textDiamond.DOKill();
             instance.textDiamond.transform.localScale = Vector3.one;
@@ -191,7 +192,7 @@ namespace TalroDor.Internal.UI
 
             UnityEngine.CrashReportHandler.CrashReportHandler.SetUserMetadata(this.name, "Awake");
 
-            if (FindObjectOfType<IMenuManager>() != this)
+            if (instance != null && instance != this)
                 GameObject.Destroy(gameObject);
             else
             {
@@ -391,7 +392,8 @@ namespace TalroDor.Internal.UI
             menuManagerCanvasGroup.alpha = 1;
 
             SceneManager.sceneLoaded += SceneManagerOnSceneLoaded;
-            textNewBestScore.gameObject.SetActive(false);
+            if (textNewBestScore)
+                textNewBestScore.gameObject.SetActive(false);
 
             instance.progression.IsEnabled = false;
         }

@@ -59,7 +59,7 @@ namespace TalroDor.Internal.UI
 
         void Awake()
         {
-            if (FindObjectOfType<RewardManager>() != this)
+            if (instance != null && instance != this)
             {
                 Destroy(gameObject);
                 return;
