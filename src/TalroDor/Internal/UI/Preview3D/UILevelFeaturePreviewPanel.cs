@@ -75,11 +75,6 @@ namespace TalroDor.Internal.UI.Preview3D
 				Destroy(temp);
 			}
 
-			foreach (MeshRenderer temp in go.GetComponentsInChildren<MeshRenderer>(true))
-			{
-                temp.material.color = temp.sharedMaterial.color;
-            }
-
 			foreach (Collider temp in go.GetComponentsInChildren<Collider>(true))
 			{
 				temp.enabled = false;
