@@ -272,7 +272,7 @@ namespace TalroDor.Internal.UI
                             {
                                 starElements[0].SetValue(2);
                                 starElements[1].SetValue(2);
-                                starElements[2].SetValue(2);
+                                starElements[2].SetValue(1);
                             }
                             else if (count == 6)
                             {
