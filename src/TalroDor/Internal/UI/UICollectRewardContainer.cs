@@ -96,7 +96,7 @@ namespace TalroDor.Internal.UI
             for (var i = RewardManager.GetCoinsEarned(); i < coinEarnTotal * 5; i++)
             {
                 onCollectCoin.Raise();
-                textCountCoins.SetText(RewardManager.GetCoinsEarned().ToString());
+                textCountCoins.SetText("<sprite=\"CoinUI\" index=0>{0}", RewardManager.GetCoinsEarned());
 
                 if (Time.realtimeSinceStartup - timeStart > 1.5f) continue;
                 yield return null;
