@@ -124,7 +124,7 @@ namespace TalroDor.Internal.UI
 
             currentStep = currentProgressionInt;//Completed level progression
 
-            if (steps < 0)
+            if (currentStep < 0)
             {
                 currentStep = 0;
             }
