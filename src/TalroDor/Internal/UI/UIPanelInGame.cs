@@ -176,6 +176,7 @@ namespace TalroDor.Internal.UI
                     logo.Hide();
                 }
 
+                if (currentUiProgression)
                 {
                     currentUiProgression.textLevel.gameObject.SetActive(false);
                 }
@@ -191,7 +192,8 @@ namespace TalroDor.Internal.UI
                         uiBandeau.gameObject.SetActive(false);
                     });
 
-                    currentUiProgression.DOSetupForBonusLevel();
+                    if (currentUiProgression)
+                        currentUiProgression.DOSetupForBonusLevel();
                 }
 
                 alreadyShown = true;
@@ -231,7 +233,7 @@ namespace TalroDor.Internal.UI
         public void ShowTuto()
         {
             if (!Application.isPlaying) return;
-            if (gameObject.activeInHierarchy)
+            if (!gameObject.activeInHierarchy)
                 return;
             if (!Application.isEditor || showTutoInEditor.Get())
                 if (tutoContainer)
@@ -258,7 +260,7 @@ namespace TalroDor.Internal.UI
 
         void On_TouchStart()
         {
-            if (displayTextLevel.Get())
+            if (displayTextLevel.Get() && currentUiProgression)
                 currentUiProgression.textLevel.DOFade(0, .075f * 4);
 
             if (!RewardManagerSettings.instance.showUiCoinsDuringGame)
@@ -296,6 +298,7 @@ namespace TalroDor.Internal.UI
         }
         public void ForceProgression(int currentProgression)
         {
+            if (PROGRESSION_BAR_TYPE == PROGRESSION_BAR_TYPE.NOTHING) return;
             currentUiProgression.ForceProgression(currentProgression);
         }
 
@@ -313,7 +316,8 @@ namespace TalroDor.Internal.UI
         public void DOUIBonusLevelAnim()
         {
 			starsPanel.Hide();
-            currentUiProgression.DOSetupForBonusLevel();
+            if (currentUiProgression)
+                currentUiProgression.DOSetupForBonusLevel();
             uiBandeau.gameObject.SetActive(true);
             uiBandeau.GetComponent<CanvasGroup>().alpha = 1;
             container.Show();
