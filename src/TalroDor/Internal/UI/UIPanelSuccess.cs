@@ -39,7 +39,9 @@ namespace TalroDor.Internal.UI
             if (rewardManagerSettings.useCoins && useRewardManager.value && rewardManagerSettings.giveCoinsWhenLevelCompleted && RewardManager.GetCoinsEarned() > 0)
             {
                 if (UIPanelLevelEndInterface.gameWinTime % 2 == 0)
-                    new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity").Call<string>("fullVideo", 0);
+                    using (var unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+                    using (var activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
+                        activity.Call<string>("fullVideo", 0);
 
                 uiCollectRewardContainer.gameObject.SetActive(true);
                 uiCollectRewardContainer.Show();
@@ -52,7 +54,9 @@ namespace TalroDor.Internal.UI
 
                 buttonNextLevel.gameObject.SetActive(true);
 
-                new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity").Call<string>("fullVideo", 0);
+                using (var unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+                using (var activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
+                    activity.Call<string>("fullVideo", 0);
             }
 
             if (useResetButton.value)
