@@ -49,7 +49,7 @@ namespace TalroDor.Internal.UI
             var currentLevel = SOSingleton<Settings.CurrentLevel>.instance.currentLevel;
             textCurrentLevel.SetText($"{AALocalizationManager.Translate("LEVEL").ToUpper()} {{0}}", (int)(currentLevel));
 
-            currentStep.value = currentLevel % totalSteps.value;
+            currentStep.value = ((currentLevel - 1) % totalSteps.value) + 1;
 
             int currentStepRef = currentStep.value;
 
