@@ -105,7 +105,7 @@ namespace TalroDor.SymmetryDrawing
 
             pointList.Add(bezierNodes[0].transform.position);
             distanceList.Add(0);
-            tangentList.Add((GetVelocity(0.0f, bezierNodes[0].transform.position, bezierNodes[0].controlPointStart.transform.position, bezierNodes[1].controlPointEnd.transform.position, bezierNodes[1].transform.position)));
+            tangentList.Add((GetVelocity(0.0f, bezierNodes[0].transform.position, bezierNodes[0].controlPointStart.transform.position, bezierNodes[1 % bezierNodes.Length].controlPointEnd.transform.position, bezierNodes[1 % bezierNodes.Length].transform.position)));
 
             curveLength = 0.0f;
             rest = 0.0f;
@@ -351,7 +351,7 @@ namespace TalroDor.SymmetryDrawing
 
             if (stretch == true)
             {
-                sectionLength = temp_curveLength / steps;
+                sectionLength = temp_curveLength / Mathf.Max(steps, 1);
             }
             else
             {
