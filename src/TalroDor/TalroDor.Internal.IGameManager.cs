@@ -310,12 +310,13 @@ namespace Internal {
 			countTotalLoseCurrentLevel.value++;
 			gameOverWhyEvent.Raise(reasonOfGameOver);
 			FadeManager.instance.DOFlash();
-			QuadaNo.ShowPopupContinue(OnGameOver_PopupContinueCallback);
 			showingPopupContinue = true;
+			QuadaNo.ShowPopupContinue(OnGameOver_PopupContinueCallback);
 		}
 		public virtual void OnGameOver_PopupContinueCallback(bool success)
 		{
 			Debug.Log("2020-----TalroDor.Internal-IGameManager-OnGameOver_PopupContinueCallback");
+			showingPopupContinue = false;
 			if (success)
 			{
 				OnGameOver_PopupContinue_SUCCESS_Callback();
