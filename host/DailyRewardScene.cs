@@ -1,4 +1,4 @@
-// The daily reward (issue 12), built in the loading scene and kept across the loads: the session
+// The daily reward, built in the loading scene and kept across the loads: the session
 // and day counter (TimeManager), the item particles, the CycleController with its cycle (six days:
 // five of coins, the sixth a skin of its sub-category, as Resources "Data") and the CyclePopup with
 // its day rows, its claim button and its x3 rewarded-video button. Remote configs are off.

@@ -1,4 +1,4 @@
-// The AlleRen reward hub (issue 15), built in the loading scene; its RewardManager keeps it across
+// The AlleRen reward hub, built in the loading scene; its RewardManager keeps it across
 // the loads. The hub canvas holds the diamond counter, the left button grid (gift, wheel, shop),
 // the free-diamonds, daily-missions and chest-room buttons, the key corner and the panels: daily
 // reward, daily missions (two sets of three), wheel of fortune (4 and 3 slices), roulette shop

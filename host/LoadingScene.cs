@@ -1,4 +1,4 @@
-// The loading scene's pieces that come with QuadaNo (issue 3): QuadaNo's own components on the
+// The loading scene's pieces that come with QuadaNo: QuadaNo's own components on the
 // scene-1 object (the internet check, the ads component, QuadaNo itself, and the listeners that hand
 // it the loading page's end and each level's end), and the loading page canvas ("CANVAS UI LOADING
 // PAGE"), kept across the loads it watches.

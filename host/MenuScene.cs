@@ -1,4 +1,4 @@
-// The menu canvas (issue 7): IMenuManager (MenuManager) with its panels - the in-game HUD with its
+// The menu canvas: IMenuManager (MenuManager) with its panels - the in-game HUD with its
 // three progress bars, start button and tutorial; the success panel with the reward popup; the
 // game-over panel with the continue popup; confetti, ranking, stars, munition - and the coin HUD
 // (RewardManager), as the canvas prefab holds them. Every settings singleton the menus read is

@@ -1,4 +1,4 @@
-// The level props (issue 17), as the game's level prefabs carry them: after the main scene's
+// The level props, as the game's level prefabs carry them: after the main scene's
 // levels, one level for each prop portion (bridge with a chain rail, elevator up to the next
 // floor, rolling wheel, falling-objects trap with a rope group); their listeners on the update events; the racers'
 // bodies on the player's layer 9 and their ground mask; the robot and helicopter skins of the

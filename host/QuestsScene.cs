@@ -1,4 +1,4 @@
-// The quests in the main scene (issue 12): the QuestsManager with its config (three quests of
+// The quests in the main scene: the QuestsManager with its config (three quests of
 // different types and the global quest) and the listeners relaying the game's SO events to it, the
 // quests screen (QuestsView, its quest element prefab with claim and skip buttons); the quests
 // button on its own canvas sits among the menu's meta buttons (ShopScene). The quests AB test is validated, as the AB-test asset holds it.

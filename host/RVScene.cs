@@ -1,4 +1,4 @@
-// The rewarded-video canvas (issue 11), a child of the menu canvas and kept with it: RVWrapper
+// The rewarded-video canvas, a child of the menu canvas and kept with it: RVWrapper
 // with its three modules, named as the buttons ask for them (WheelOfFortune, FreeChest,
 // ChestRoom), their state listeners, visuals and buttons; the reward-picker data (coin packs and
 // a skin) as Resources "Data" assets; the level key prefab that the pool manager spawns. Animation

@@ -1,4 +1,4 @@
-// The settings (gear) menu and the platform services of the menu canvas (issue 18): the gear
+// The settings (gear) menu and the platform services of the menu canvas: the gear
 // (UI.GridTopLeftSetCanvasOrder) over its grid of entries - sound, vibration, privacy (GDPRHandler
 // shows it when GDPR applies), no ads and restore (NoAdsButtonContainerHandler), leaderboard,
 // Instagram -; the cross-promo tile (PushItem, with the channel SDK's XyxManager); the home screen's

@@ -1,4 +1,4 @@
-// The skins shop (issue 10), in the menu canvas and kept across loads with it: the catalogue as
+// The skins shop, in the menu canvas and kept across loads with it: the catalogue as
 // Resources "Data" (two categories: "Climbers", the GameManager's skinShopCategory, with three
 // skins paid in coins at a rising price and two unlocked by a rewarded video; "Specials", two
 // skins paid in coins), the Shop, the shop screen (ShopView, its paged scroll rect with a page per

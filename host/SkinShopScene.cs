@@ -1,4 +1,4 @@
-// Issue 16: the root-folder skin inventory and key bank (kept across loads; a reload's copies
+// The root-folder skin inventory and key bank (kept across loads; a reload's copies
 // destroy themselves), the skin shop screen with its coin, RV and chest grids, pages and slots,
 // the chest-room entry, controller and UI with its chests, and the reward animator, as the main
 // scene held them. OpenShop and OpenView have no caller in the game's code: two opening buttons

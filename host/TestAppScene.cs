@@ -1,4 +1,4 @@
-// The debug tools of the menu canvas (issue 14): the creative test app's button (TestAppButton),
+// The debug tools of the menu canvas: the creative test app's button (TestAppButton),
 // which opens the Resources canvas "Canvas Creative Test App" (its buttons TestAppPrevLevel,
 // TestAppNextLevel, TestAppApplyLevel, TestAppUnlockSkins, TestAppLockSkins, TestAppAdd1Hour,
 // TestAppNoAds, TestAppAllABTests, TestAppHideUI, TestAppReset, TestAppExit); the hidden AB-test

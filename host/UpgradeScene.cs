@@ -1,4 +1,4 @@
-// The home screen's upgrades (issue 13). In the menu canvas, kept across loads: the UpgradeManager
+// The home screen's upgrades. In the menu canvas, kept across loads: the UpgradeManager
 // with its speed, arms and offline-earnings UpgradeButtons (level, price, hand tutorial, a Button to
 // tap), and the offline-earnings popup with its claim buttons. Each button writes its VALUE_TO_USE
 // into the asset its reader holds: the racers' upgrade_speedValue and upgrade_armsStrenghtValue, the

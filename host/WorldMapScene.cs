@@ -1,4 +1,4 @@
-// The world map (issue 14), build index 4, the scene after the main game's (3): a won or lost level
+// The world map, build index 4, the scene after the main game's (3): a won or lost level
 // loads it when the AB flag useWorldMap is on (--world-map yes puts that flag among the validated
 // AB tests, so the game's own AB-test start sets it). The map's data: two themes of four levels,
 // each theme a prefab of level markers (cylinder, path to the next, level number, ring of particles).

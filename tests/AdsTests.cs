@@ -1,4 +1,4 @@
-// QuadaNo (issue 3).
+// QuadaNo.
 using UnityEngine;
 using Xunit;
 

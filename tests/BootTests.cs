@@ -1,4 +1,4 @@
-// Issue 3: the boot chain through the host's scenes, scene changes, the no-ads purchase,
+// The boot chain through the host's scenes, scene changes, the no-ads purchase,
 // localization, nicknames, fades and haptics.
 using System.Linq;
 using Host;

@@ -1,4 +1,4 @@
-// Issue 4: the coins a level earns, multiplied at the claim, fly to the counter and end up in
+// The coins a level earns, multiplied at the claim, fly to the counter and end up in
 // the main currency (TalroDor.Internal.UI.RewardManager with its pooled CoinUI).
 using System;
 using System.IO;

@@ -1,4 +1,4 @@
-// Issue 19: the start's typed commands, the quit as Unity's, one save for the whole game, a
+// The start's typed commands, the quit as Unity's, one save for the whole game, a
 // current phone.
 using System;
 using System.IO;

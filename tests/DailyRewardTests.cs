@@ -1,4 +1,4 @@
-// Issue 12: the daily reward of the loading scene (host/DailyRewardScene.cs): the login day counted
+// The daily reward of the loading scene (host/DailyRewardScene.cs): the login day counted
 // from the sessions and days TimeManager keeps, the popup opened while today's reward is not
 // collected, the claim paying the day's value once, x3 through the rewarded video, the skin day.
 using System;

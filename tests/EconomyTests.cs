@@ -1,4 +1,4 @@
-// Issue 4: the studio toolkit's economy (currencies, payments, skins), its saved store
+// The studio toolkit's economy (currencies, payments, skins), its saved store
 // (BinaryPrefs), session/day counting and timers, through the game's own classes.
 using System;
 using System.IO;

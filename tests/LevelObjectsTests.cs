@@ -1,4 +1,4 @@
-// Issue 20: the level objects from level 3 on, met in a race through the host's main scene and
+// The level objects from level 3 on, met in a race through the host's main scene and
 // its race (the engine's part): booster, spike, collapsing ground, coin button, slow-motion sign,
 // the new-item panel, the finales, and the race a poor stroke loses.
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Issue 7: the menus around a level - the progress bars that decide the win and the start button.
+// The menus around a level - the progress bars that decide the win and the start button.
 using Host;
 using TalroDor.Internal.Settings;
 using TalroDor.Internal.Settings.UI;

@@ -1,4 +1,4 @@
-// Issue 17: the level props in the host's levels 3 to 6 (bridge, elevator, rolling wheel,
+// The level props in the host's levels 3 to 6 (bridge, elevator, rolling wheel,
 // falling-objects trap) and the robot and helicopter skins under their AB test.
 using System.Linq;
 using Host;

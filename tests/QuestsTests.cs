@@ -1,4 +1,4 @@
-// Issue 12: the quests of the main scene (host/QuestsScene.cs): progress from the game's own events
+// The quests of the main scene (host/QuestsScene.cs): progress from the game's own events
 // in a played level, saved at the level's end and read back on the next launch, the quests screen
 // opened by its button, a done quest claimed once for its coins, one skipped by the video.
 using System;

@@ -1,4 +1,4 @@
-// Issue 11: the rewarded-video modules on the host's RV canvas - the wheel of fortune, the free
+// The rewarded-video modules on the host's RV canvas - the wheel of fortune, the free
 // chest, the chest room - and the level key that opens the chest room.
 using System;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Issue 6: a level from start to finish in the host's main scene (build index 3): the lanes,
+// A level from start to finish in the host's main scene (build index 3): the lanes,
 // the start to race sequence, the finishing line, checkpoints and respawn, the opponent's
 // legs and speed, the reload with the stored level.
 using System.Collections.Generic;

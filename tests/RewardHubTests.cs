@@ -1,4 +1,4 @@
-// Issue 15: the AlleRen reward hub through the host's scenes and its buttons: free diamonds and
+// The AlleRen reward hub through the host's scenes and its buttons: free diamonds and
 // the saved count, the roulette shop, daily missions, the wheel, the chest room.
 using System;
 using System.IO;

@@ -1,4 +1,4 @@
-// Issue 18: the gear menu and the platform services, through the host's menu canvas: sound,
+// The gear menu and the platform services, through the host's menu canvas: sound,
 // vibration, privacy, no ads, leaderboard, the cross-promo tile; the MoPub rewarded-video adapter.
 using System;
 using System.Collections.Generic;

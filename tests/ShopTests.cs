@@ -1,4 +1,4 @@
-// Issue 10: the skins shop in the host's menu canvas - buying with coins at a rising price, the
+// The skins shop in the host's menu canvas - buying with coins at a rising price, the
 // video unlock, the worn skin on the player's climber across a restart, the shop button's badge,
 // and the wheel and free-chest buttons asking the RV canvas for their modules.
 using System;

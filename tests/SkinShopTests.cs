@@ -1,4 +1,4 @@
-// Issue 16: the root-folder skin inventory, the skin shop's coin grid and slots, the chest room and
+// The root-folder skin inventory, the skin shop's coin grid and slots, the chest room and
 // the key bank, through the host's scene objects and their buttons.
 using System;
 using System.IO;

@@ -1,4 +1,4 @@
-// Issue 13: the home screen's upgrades bought with coins or a video, their value in the race, and
+// The home screen's upgrades bought with coins or a video, their value in the race, and
 // the offline earnings for the time away, through the host's scenes.
 using System;
 using System.IO;

@@ -1,4 +1,4 @@
-// Issue 14: the world map between levels and the scene order, the creative test app's level
+// The world map between levels and the scene order, the creative test app's level
 // switch, the hidden AB-test switch, and the joystick's and swipe control's moves from EasyTouch.
 using System.Collections.Generic;
 using System.Linq;
