@@ -148,11 +148,11 @@ namespace Raltato
             GameObject[] allGO = new GameObject[objectsParent.childCount];
             foreach (Transform go in objectsParent)
             {
-                allGO[i] = (go).gameObject;
+                allGO[i] = go.gameObject;
                 i++;
             }
             foreach (GameObject go in allGO) {
-                Destroy(((GameObject)go).gameObject);
+                Destroy(go.gameObject);
             }
         }
 
