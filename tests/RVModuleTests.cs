@@ -148,6 +148,37 @@ namespace Game.Tests
             Assert.Equal(1400.0, Coins);
             Assert.Empty(Engine.exceptions);
         }
+
+        // Two packs of weight one each get picked.
+        [Fact]
+        public void APickerOfTwoUnitWeightsPicksBoth()
+        {
+            var data = ScriptableObject.CreateInstance<RewardPickerData>();
+            data.bestRewardCandidate = new Candidate(110, 1);
+            data.rewardCandidates.Add(new Candidate(101, 1));
+            UnityEngine.Random.InitState(1);
+            Assert.Equal(new[] { 101, 110 }, new RewardPicker(data).Pick(40).Distinct().OrderBy(i => i));
+        }
+
+        // A refill shows as many keys as asked, spent icons and new ones alike.
+        [Fact]
+        public void TheKeyAreaRefillsToTheRequestedKeys()
+        {
+            var room = (ChestRoom)Show("ChestRoom");
+            KeyArea area = null;
+            Engine.Build(() => { area = new GameObject("Keys").AddComponent<KeyArea>(); area.keyPrefab = room.keyArea.keyPrefab; });
+            int[] Keys() => area.GetComponentsInChildren<KeyVisual>().Select(k => k.isKeyEnable ? 1 : 0).ToArray();
+            area.SetKeys(2);
+            area.UseAKey();
+            area.UseAKey();
+            area.SetKeys(3);
+            Assert.Equal(new[] { 1, 1, 1 }, Keys());
+
+            area.UseAKey();
+            area.SetKeys(3);
+            Assert.Equal(new[] { 1, 1, 1 }, Keys());
+            Assert.Empty(Engine.exceptions);
+        }
     }
 
     public class LevelKeyTests : EngineTest
