@@ -114,6 +114,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ATreadmillLaidFromAStartPartToAnEndPartBuildsItsParts()
+        {
+            // The level's treadmill set to lay a start part, then end parts, as its Start builds it.
+            RaceTests.Boot(4, out assets, a =>
+            {
+                var level = a.Get<LevelManager>("LevelManager").dicLevels["LEVEL MANAGER v1"].levels.OfType<Level>().Single(l => l.name == "Level 4");
+                var t = level.getLevelPortionsList().Select(p => p.GetComponentInChildren<Treadmill>(true)).Single(x => x != null);
+                t.prefabMode = PREFAB_MODE.STARTEND;
+                t.meshPrefab.Add(t.meshPrefab[0]);
+            });
+            Assert.Equal(PREFAB_MODE.STARTEND, One<Treadmill>(GameManager.instance).prefabMode);
+            Assert.NotEmpty(Object.FindObjectsOfType<TreadmillPart>());
+            Assert.Empty(Engine.exceptions);
+        }
+
+        [Fact]
         public void ANewItemTypeShowsItsPanelOnceAndNeverAgain()
         {
             RaceTests.Boot(3, out assets);

@@ -68,6 +68,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ALastingForceSpikeRebuildsTheBridgeFromItsNewPlanksOnly()
+        {
+            // A short stroke keeps the racer on the course for the 27 spiking passes a rebuild takes.
+            var bridge = In<Bridge>(Race(8, stroke: LevelObjectsTests.Poor));
+            var joint = bridge.joints[3];
+            joint.currentForce = Vector3.right * 2000;
+            Assert.True(Engine.RunUntil(() => !joint, 400));
+            Assert.Equal(9, bridge.jointsCount);
+            Assert.All(bridge.joints, j => Assert.True(j));
+            Assert.Empty(Engine.exceptions);
+        }
+
+        [Fact]
         public void TheElevatorCarriesTheRacerUpAndGoesBackDown()
         {
             var gm = Race(9);
