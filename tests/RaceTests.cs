@@ -231,6 +231,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void WhileThePlayerWaitsToDrawTheOpponentKeepsChangingItsLegs()
+        {
+            var gm = Main(2);
+            Start(gm);
+            // Its shapes come out of a shuffled bag: no legs last more than two draws (at most 1.25 s apart).
+            Arm legs = null;
+            int kept = 0, longest = 0;
+            for (int i = 0; i < 900; i++, Engine.Step())
+            {
+                var arm = gm.opponent.GetComponentInChildren<Arm>();
+                if (arm != legs) { legs = arm; kept = 0; } else longest = Mathf.Max(longest, ++kept);
+            }
+            Assert.False(gm.raceIsStarted);
+            Assert.InRange(longest, 1, 160);
+        }
+
+        [Fact]
         public void NextLevelReloadsTheMainSceneWithTheStoredLevel()
         {
             var gm = Main(1);
