@@ -23,11 +23,11 @@ public class ChestUI : MonoBehaviour
         if (_opened)
             return;
 
-        _opened = true;
         _reward = _chestRoom.GetNextReward(transform.position);
 
         if (_reward != null)
         {
+            _opened = true;
             _Chest.SetActive(false);
             DisplayReward(_reward);
         }
