@@ -72,5 +72,20 @@ namespace Game.Tests
             Assert.Equal(17, coins.currentAmount);
             Assert.Empty(Engine.exceptions);
         }
+
+        [Fact]
+        public void AClaimOfMoreThanFiftyCoinsCreditsEveryCoin()
+        {
+            Currency coins = Coins();
+            RewardManager manager = Scene();
+            for (int i = 0; i < 15; i++) RewardManager.DOCollectCoin();
+            manager.OnClickedClaimCoin(5);
+
+            var start = (RectTransform)new GameObject("start", typeof(RectTransform)).transform;
+            RewardManager.SpawnUICoins(start, start, (RectTransform)manager.transform, null);
+            Engine.RunSeconds(6f);
+            Assert.Equal(75, coins.currentAmount);
+            Assert.Empty(Engine.exceptions);
+        }
     }
 }

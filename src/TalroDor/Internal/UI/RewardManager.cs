@@ -307,7 +307,14 @@ namespace TalroDor.Internal.UI
                                        instance.Add1coin();
                                    }
                                }
-                               if (--callbackCount == 0) callbackAnimCoins?.Invoke();
+                               if (--callbackCount == 0)
+                               {
+                                   if (instance.addToCurrency)
+                                   {
+                                       instance.coinCount.Add(GetCoinsEarned() - (int)f * loop);
+                                   }
+                                   callbackAnimCoins?.Invoke();
+                               }
 
                            });
                    }
